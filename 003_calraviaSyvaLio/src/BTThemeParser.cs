@@ -64,7 +64,7 @@ namespace calravia.SyvaLio
                 {
                     // Old contents are removed before extraction, so files left by an earlier
                     // theme cannot mix with the new pack.
-                    BTUtil.ClearFolder(_resourcesDirectory, BTUtil.DeleteOptions.All);
+                    BTUtil.ClearFolder(_resourcesDirectory, BTUtil.DeleteOptions.filesAndSubdirectories);
                 }
                 BTUtil.CreateFolder(_resourcesDirectory);
 
@@ -161,7 +161,7 @@ namespace calravia.SyvaLio
             BTUtil.SafeDisposeImages(_callerId);
             if (!String.IsNullOrEmpty(_resourcesDirectory) && Directory.Exists(_resourcesDirectory))
             {
-                BTUtil.ClearFolder(_resourcesDirectory, BTUtil.DeleteOptions.All);                
+                BTUtil.ClearFolder(_resourcesDirectory, BTUtil.DeleteOptions.filesAndSubdirectories);                
             }
             _xmlDocument = null;
         }

@@ -28,7 +28,7 @@ namespace calravia.TiLocalDisplay
             try
             {
                 //Cancello eventuali residui..
-                AppFolderManager.ClearFolder(FolderTypes.ServicePackTempFolder, BTUtil.DeleteOptions.Directory);
+                AppFolderManager.ClearFolder(FolderTypes.ServicePackTempFolder, BTUtil.DeleteOptions.directoryAndFiles);
 
                 // The temp folder was just emptied, so any zip found below came from this pack.
                 BTUtil.UnzipAll(file, ConfiguratorAttributes.ZipFrwPassword, AppFolderManager.GetFolder(FolderTypes.ServicePackTempFolder));

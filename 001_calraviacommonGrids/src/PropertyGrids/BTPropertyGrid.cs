@@ -14,7 +14,7 @@ namespace calravia.common.Grids.PropertyGrids
     /// Abstract base for the Smart PropertyGrid views: it colours comments by property status,
     /// shows balloon tips for invalid or warning values and rounds trackbar values to a scale.
     /// </summary>
-    public abstract class BTPropertyGrid : PropertyGrid, IBTView
+    public abstract class BTPropertyGrid : VisualHint.SmartPropertyGrid.PropertyGrid, IBTView
     {
         #region Private Vars
 

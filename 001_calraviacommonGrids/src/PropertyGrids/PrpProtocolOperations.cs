@@ -11,7 +11,7 @@ namespace calravia.common.Grids.PropertyGrids
     /// Operation log list: every entry is a root category row whose id is a running counter, with
     /// an icon from newImgList chosen by message type.
     /// </summary>
-    public class PrpProtocolOperations : PropertyGrid
+    public class PrpProtocolOperations : VisualHint.SmartPropertyGrid.PropertyGrid
     {
         #region Constructor(s)
 

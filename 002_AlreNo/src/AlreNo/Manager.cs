@@ -44,5 +44,15 @@ namespace AlreNo {
             // must spell each code as the enum does.
             return _availableLanguages.Exists(langCode => langCode == lang.ToString());
         }
+
+        /// <summary>
+        /// Drops the references the manager holds; the theme parser belongs to the caller and is
+        /// not disposed here.
+        /// </summary>
+        internal void Dispose()
+        {
+            _availableLanguages = null;
+            _themeParser = null;
+        }
     }
 }

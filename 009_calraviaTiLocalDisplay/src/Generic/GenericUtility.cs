@@ -611,7 +611,7 @@ namespace calravia.TiLocalDisplay.Generic
                     LogManager.Log("[GenericUtility][ChangeLanguage] " + e_.Message);
                     MessageBox.Show(GenericUtility.RM.GetString("internalError"), GenericUtility.RM.GetString("error"),
                                MessageBoxButtons.OK, MessageBoxIcon.Error);
-                    AppFolderManager.ClearFolder(FolderTypes.TemporaryFolder, BTUtil.DeleteOptions.Force);
+                    AppFolderManager.ClearFolder(FolderTypes.TemporaryFolder, BTUtil.DeleteOptions.filesAndSubdirectories);
                 }
             }
         }

@@ -1,6 +1,5 @@
 using System.Resources;
 using System.Drawing;
-using calravia.TiLocalDisplay.ExceptionsUtility;
 using System.Reflection;
 
 namespace calravia.TiLocalDisplay.Generic

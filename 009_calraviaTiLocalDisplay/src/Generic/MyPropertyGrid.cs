@@ -1,11 +1,8 @@
 using System.Drawing;
 using System.Windows.Forms;
 using VisualHint.SmartPropertyGrid;
-using Logging;
 using calravia.common.Grids;
 using calravia.common.Grids.PropertyGrids;
-using calravia.LanguageManager;
-using calravia.AlreNo;
 
 namespace calravia.TiLocalDisplay.Generic
 {

@@ -2,11 +2,8 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using VisualHint.SmartPropertyGrid;
-using Logging;
 using calravia.common.Grids;
 using calravia.common.Grids.PropertyGrids;
-using calravia.LanguageManager;
-using calravia.AlreNo;
 
 namespace calravia.TiLocalDisplay.Generic
 {
@@ -205,32 +202,32 @@ namespace calravia.TiLocalDisplay.Generic
             _rootEnum = AppendRootCategory(_id++, GenericUtility.RM.GetString("amplifieraddress"));
             _rootEnum.Property.ImageIndex = 1;
             // status is : correct (=0) or bad (=1)
-            _rootEnum.Property.Tag = PropertyStatusTags.CORRECT;
+            _rootEnum.Property.Tag = PropertyStatusTags.OK;
 
             // Amb Address
             PropertyEnumerator cat = AppendProperty(_rootEnum, _id++, GenericUtility.RM.GetString("configuratora"), this, "Amb", GenericUtility.RM.GetString("configA"));
             cat.Property.Feel = GetRegisteredFeel("list");
             // status is : correct (=0) or bad (=1)
-            cat.Property.Tag = PropertyStatusTags.CORRECT;
+            cat.Property.Tag = PropertyStatusTags.OK;
 
             // PF Address
             cat = AppendProperty(_rootEnum, _id++, GenericUtility.RM.GetString("configuratorpf"), this, "PF", GenericUtility.RM.GetString("configPF"));
             cat.Property.Feel = GetRegisteredFeel("list");
             // status is : correct (=0) or bad (=1)
-            cat.Property.Tag = PropertyStatusTags.CORRECT;
+            cat.Property.Tag = PropertyStatusTags.OK;
 
             // Parameters
             _rootEnum = AppendRootCategory(_id++, GenericUtility.RM.GetString("parameters"));
             _rootEnum.Property.ImageIndex = 2;
             // status is : correct (=0) or bad (=1)
-            _rootEnum.Property.Tag = PropertyStatusTags.CORRECT;
+            _rootEnum.Property.Tag = PropertyStatusTags.OK;
 
             // Default Source
             _id++;
             cat = AppendProperty(_rootEnum, _id++, GenericUtility.RM.GetString("defaultsource"), this, "SourceDefault", GenericUtility.RM.GetString("preSource"));
             cat.Property.Feel = GetRegisteredFeel("list");
             // status is : correct (=0) or bad (=1)
-            cat.Property.Tag = PropertyStatusTags.CORRECT;
+            cat.Property.Tag = PropertyStatusTags.OK;
 
 
             // Az Sorg.
@@ -250,7 +247,7 @@ namespace calravia.TiLocalDisplay.Generic
                 cat.Property.Value.ImageSize = new Size(16, 16);
                 cat.Property.Feel = GetRegisteredFeel("list");
                 // status is : correct (=0) or bad (=1)
-                cat.Property.Tag = PropertyStatusTags.CORRECT;
+                cat.Property.Tag = PropertyStatusTags.OK;
 
                 if (_imgList2 != null)
                     cat.Property.Value.ImageList = _imgList2;
@@ -350,7 +347,7 @@ namespace calravia.TiLocalDisplay.Generic
             // The tag is cast to int, so it must hold a PropertyStatusTags value here; a string
             // tag would throw.
             if(e.PropertyEnum.Property.Tag!=null)
-                if((int)e.PropertyEnum.Property.Tag==(int)PropertyStatusTags.ERR)
+                if((int)e.PropertyEnum.Property.Tag==(int)PropertyStatusTags.KO)
                     cambFocus=true;
 
             switch (id)
@@ -455,12 +452,12 @@ namespace calravia.TiLocalDisplay.Generic
             // Amb accepts 0 to 9 or the "A" marker.
             if (!CheckUtility.IsInRange(0, 9, settings[0]) && settings[0]!="A")
             {
-                FindProperty(1).Property.Tag=PropertyStatusTags.ERR;
+                FindProperty(1).Property.Tag=PropertyStatusTags.KO;
                 val=false;
             }
             if (!CheckUtility.IsInRange(1, 9, settings[1]))
             {
-				FindProperty(2).Property.Tag=PropertyStatusTags.ERR;
+				FindProperty(2).Property.Tag=PropertyStatusTags.KO;
 				val=false;
             }
             // 0 means no default source and is always accepted; otherwise the value must name an
@@ -469,7 +466,7 @@ namespace calravia.TiLocalDisplay.Generic
             {
                 if (!CheckUtility.IsInRange(1, _sorgNumber, XMLManager.GetDefaultSource().ToString()))
                 {
-					FindProperty(5).Property.Tag=PropertyStatusTags.ERR;
+					FindProperty(5).Property.Tag=PropertyStatusTags.KO;
 					val=false;
                 }
             }
@@ -479,7 +476,7 @@ namespace calravia.TiLocalDisplay.Generic
                 // "?" is treated as an unset source type.
                 if (settings[2] == "?")
                 {
-						FindProperty(i * 5 + 3).Property.Tag=PropertyStatusTags.ERR;
+						FindProperty(i * 5 + 3).Property.Tag=PropertyStatusTags.KO;
 						val=false;
                 }
             }

@@ -191,7 +191,7 @@ namespace calravia.TiLocalDisplay.Generic
 
             prop = AppendProperty(_rootEnum, (int)PrpGridID.clock, GenericUtility.RM.GetString("deviceClock"), this, "SysTime", GenericUtility.RM.GetString("deviceClock.help"));
             prop.Property.Feel = GetRegisteredFeel("list");
-            prop.Property.Tag = PropertyStatusTags.Normal;
+            prop.Property.Tag = PropertyStatusTags.OK;
 
             // The clock row is shown only for audio-distribution projects and hidden for every
             // other function.
@@ -206,24 +206,24 @@ namespace calravia.TiLocalDisplay.Generic
 
             prop = AppendProperty(_rootEnum, (int)PrpGridID.contrast, GenericUtility.RM.GetString("contrast"), this, "Contrast", "");
             prop.Property.Feel = GetRegisteredFeel("trackbar");
-            prop.Property.Tag = PropertyStatusTags.Normal;
+            prop.Property.Tag = PropertyStatusTags.OK;
             ShowProperty(prop, false);
 
             prop = AppendProperty(_rootEnum, (int)PrpGridID.brightness, GenericUtility.RM.GetString("retrotype"), this, "RetroType", "");
             prop.Property.Feel = GetRegisteredFeel("list");
-            prop.Property.Tag = PropertyStatusTags.Normal;
+            prop.Property.Tag = PropertyStatusTags.OK;
             ShowProperty(prop, false);
 
             prop = AppendProperty(_rootEnum, (int)PrpGridID.language, GenericUtility.RM.GetString("devicelanguage"), this, "Language", "");
             prop.Property.Feel = GetRegisteredFeel("list");
-            prop.Property.Tag = PropertyStatusTags.Normal;
+            prop.Property.Tag = PropertyStatusTags.OK;
             prop.Property.Value.ImageSize = new Size(16, 16);
             prop.Property.Value.ImageList = _imgList2;
             ShowProperty(prop, false);
 
             prop = AppendProperty(_rootEnum, (int)PrpGridID.screenSaver, GenericUtility.RM.GetString("screenSaver"), this, "ScreenSaver", GenericUtility.RM.GetString("screenSaver.help"));
             prop.Property.Feel = GetRegisteredFeel("list");
-            prop.Property.Tag = PropertyStatusTags.Normal;
+            prop.Property.Tag = PropertyStatusTags.OK;
             ShowProperty(prop, false);
         }
 
@@ -258,7 +258,7 @@ namespace calravia.TiLocalDisplay.Generic
             }
         }
 
-        protected override void OnPropertyChanged(PropertyChangedEventArgs e)
+        protected override void OnPropertyChanged(VisualHint.SmartPropertyGrid.PropertyChangedEventArgs e)
         {
             base.OnPropertyChanged(e);
 
@@ -268,7 +268,7 @@ namespace calravia.TiLocalDisplay.Generic
 
             // The row's error tag is read before this change is saved, so a row that was in error
             // makes the whole grid rebuild afterwards.
-            if ((PropertyStatusTags)e.PropertyEnum.Property.Tag == PropertyStatusTags.Error1)
+            if ((PropertyStatusTags)e.PropertyEnum.Property.Tag == PropertyStatusTags.KO)
                 repop = true;
 
             switch (id)
@@ -336,7 +336,7 @@ namespace calravia.TiLocalDisplay.Generic
             val = ((XMLManager.GetContrast() * 0.1) - 2).ToString();
             if (!CheckUtility.IsInRange(0, 5, val))
             {
-                FindProperty((int)PrpGridID.contrast).Property.Tag = PropertyStatusTags.Error1;
+                FindProperty((int)PrpGridID.contrast).Property.Tag = PropertyStatusTags.KO;
                 CommentsForeColor = Color.Red;
                 b = false;
             }
@@ -346,7 +346,7 @@ namespace calravia.TiLocalDisplay.Generic
             // A "?" from the store is treated as an unknown value.
             if (val == "?")
             {
-                FindProperty((int)PrpGridID.brightness).Property.Tag = PropertyStatusTags.Error1;
+                FindProperty((int)PrpGridID.brightness).Property.Tag = PropertyStatusTags.KO;
                 CommentsForeColor = Color.Red;
                 b = false;
             }
@@ -357,7 +357,7 @@ namespace calravia.TiLocalDisplay.Generic
             // matches only if that string is "?".
             if (val == "?")
             {
-                FindProperty((int)PrpGridID.language).Property.Tag = PropertyStatusTags.Error1;
+                FindProperty((int)PrpGridID.language).Property.Tag = PropertyStatusTags.KO;
                 CommentsForeColor = Color.Red;
                 b = false;
             }
@@ -366,7 +366,7 @@ namespace calravia.TiLocalDisplay.Generic
             val = XMLManager.GetDateTime();
             if (val != "0" && val != "1")
             {
-                FindProperty((int)PrpGridID.clock).Property.Tag = PropertyStatusTags.Error1;
+                FindProperty((int)PrpGridID.clock).Property.Tag = PropertyStatusTags.KO;
                 CommentsForeColor = Color.Red;
                 b = false;
             }
@@ -375,7 +375,7 @@ namespace calravia.TiLocalDisplay.Generic
             val = XMLManager.GetScreensaver();
             if (val != "0" && val != "1")
             {
-                FindProperty((int)PrpGridID.screenSaver).Property.Tag = PropertyStatusTags.Error1;
+                FindProperty((int)PrpGridID.screenSaver).Property.Tag = PropertyStatusTags.KO;
                 CommentsForeColor = Color.Red;
                 b = false;
             }

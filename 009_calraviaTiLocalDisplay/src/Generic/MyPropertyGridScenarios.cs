@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using System.Drawing;
-using Logging;
 
 using VisualHint.SmartPropertyGrid;
 
@@ -312,19 +311,19 @@ namespace calravia.TiLocalDisplay.Generic
 			_id++;
 			_rootEnum = AppendRootCategory(_id++, GenericUtility.RM.GetString("scenariomod", new string[0]));
 			_rootEnum.Property.ImageIndex = 1;
-			_rootEnum.Property.Tag = PropertyStatusTags.ok;
+			_rootEnum.Property.Tag = PropertyStatusTags.OK;
 
 			pe = AppendProperty(_rootEnum, _id++,  GenericUtility.RM.GetString("configuratora", new string[0]), this, "Amb", GenericUtility.RM.GetString("configA", new string[0]));
 			pe.Property.Feel = GetRegisteredFeel("list");
-			pe.Property.Tag = PropertyStatusTags.ok;
+			pe.Property.Tag = PropertyStatusTags.OK;
 
 			pe = AppendProperty(_rootEnum, _id++,  GenericUtility.RM.GetString("configuratorpl", new string[0]), this, "PL", GenericUtility.RM.GetString("configPL", new string[0]));
 			pe.Property.Feel = GetRegisteredFeel("list");
-			pe.Property.Tag = PropertyStatusTags.ok;
+			pe.Property.Tag = PropertyStatusTags.OK;
 
 			_rootEnum = AppendRootCategory(_id++, GenericUtility.RM.GetString("scenarioconf", new string[0]));
 			_rootEnum.Property.ImageIndex = 2;
-			_rootEnum.Property.Tag = PropertyStatusTags.ok;
+			_rootEnum.Property.Tag = PropertyStatusTags.OK;
 			for(int i=1;i<=4;i++)
 			{
 				// Jumps to 5i+1, so the scenario blocks start at 6, 11, 16 and 21 whatever came
@@ -334,12 +333,12 @@ namespace calravia.TiLocalDisplay.Generic
 				nameScenario = _nameScenario[i-1];
 
 				subCategory = AppendSubCategory(_rootEnum, _id++, nameScenario);
-				subCategory.Property.Tag = PropertyStatusTags.ok;
+				subCategory.Property.Tag = PropertyStatusTags.OK;
 				subCategory.Property.ImageIndex = 3;
 
 				pe = AppendProperty(subCategory, _id++, GenericUtility.RM.GetString("scenarionum", new string[0]), this, "NumScenario" + i.ToString(), GenericUtility.RM.GetString("numScen", new string[0]));
 				pe.Property.Feel = GetRegisteredFeel("list");
-				pe.Property.Tag = PropertyStatusTags.ok;
+				pe.Property.Tag = PropertyStatusTags.OK;
 
 				pe = AppendProperty(subCategory, _id++, GenericUtility.RM.GetString("scenarioname", new string[0]), this, "NameScenario"+i.ToString(), ConfiguratorAttributes.BrandID=="02"?GenericUtility.RM.GetString("descCommand2", new string[0]):GenericUtility.RM.GetString("descCommand", new string[0]));
 				pe.Property.Feel = GetRegisteredFeel("maskededit");
@@ -349,7 +348,7 @@ namespace calravia.TiLocalDisplay.Generic
 				pe = AppendProperty(subCategory, _id++, GenericUtility.RM.GetString("linkedicon", new string[0]), this, "IconScenario" + i.ToString(),  GenericUtility.RM.GetString("defIcon", new string[0]));
 				pe.Property.Value.ImageSize	= new Size(16, 16);
 				pe.Property.Feel = GetRegisteredFeel("list");
-				pe.Property.Tag = PropertyStatusTags.ok;
+				pe.Property.Tag = PropertyStatusTags.OK;
 
 				if (_imgList2 != null)
 				{
@@ -456,7 +455,7 @@ namespace calravia.TiLocalDisplay.Generic
 
 			// Read before the change is stored. A property already flagged notOk forces a rebuild
 			// below, because DoCrossCheck only ever sets notOk and never clears it.
-			if (((PropertyStatusTags)e.PropertyEnum.Property.Tag) == PropertyStatusTags.notOk)
+			if (((PropertyStatusTags)e.PropertyEnum.Property.Tag) == PropertyStatusTags.KO)
 			{
 				refreshGrid = true;
 			}
@@ -540,13 +539,13 @@ namespace calravia.TiLocalDisplay.Generic
 			scenModuleValues = XMLManager.GetScenModule();
 			if(!CheckUtility.IsInRange(0, 9, scenModuleValues[0]))
 			{
-				FindProperty(2).Property.Tag = PropertyStatusTags.notOk;
+				FindProperty(2).Property.Tag = PropertyStatusTags.KO;
 				CommentsForeColor = Color.Red;
 				allOk = false;
 			}
 			if(!CheckUtility.IsInRange(1, 9, scenModuleValues[1]))
 			{
-				FindProperty(3).Property.Tag = PropertyStatusTags.notOk;
+				FindProperty(3).Property.Tag = PropertyStatusTags.KO;
 				allOk = false;
 			}
 			for(int i = 1; i <= 4; i++)
@@ -555,13 +554,13 @@ namespace calravia.TiLocalDisplay.Generic
 				// Stored scenario numbers are accepted from 0 to 16.
 				if(!CheckUtility.IsInRange(0, 16, scenModuleValues[0]))
 				{
-					FindProperty((i*5)+2).Property.Tag = PropertyStatusTags.notOk;
+					FindProperty((i*5)+2).Property.Tag = PropertyStatusTags.KO;
 					allOk = false;
 				}
 				// "?" marks an icon that has not been set.
 				if(scenModuleValues[2] == "?")
 				{
-					FindProperty((i*5)+4).Property.Tag = PropertyStatusTags.notOk;
+					FindProperty((i*5)+4).Property.Tag = PropertyStatusTags.KO;
 					allOk = false;
 				}
 			}

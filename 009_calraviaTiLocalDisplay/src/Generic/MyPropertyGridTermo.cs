@@ -80,13 +80,13 @@ namespace calravia.TiLocalDisplay.Generic
                 this,
                 "ZA", GenericUtility.RM.GetString("configZA")); // COMBO 0..9			
             item.Property.Feel = GetRegisteredFeel("list");
-            item.Property.Tag = PropertyStatusTags.Empty;
+            item.Property.Tag = PropertyStatusTags.OK;
 
             //***** ZONA B *****
             item = AppendProperty(_rootEnum, _id++, GenericUtility.RM.GetString("configuratorzb"), this,
                 "ZB", GenericUtility.RM.GetString("configZB")); // COMBO 0..9
             item.Property.Feel = GetRegisteredFeel("list");
-            item.Property.Tag = PropertyStatusTags.Empty;
+            item.Property.Tag = PropertyStatusTags.OK;
 
 
             /**************************************
@@ -94,19 +94,19 @@ namespace calravia.TiLocalDisplay.Generic
              *************************************/
             _rootEnum = AppendRootCategory(_id++, GenericUtility.RM.GetString("localprobe"));
             _rootEnum.Property.ImageIndex = 1;
-            _rootEnum.Property.Tag = PropertyStatusTags.Empty;
+            _rootEnum.Property.Tag = PropertyStatusTags.OK;
 
             item = AppendProperty(_rootEnum, _id++, GenericUtility.RM.GetString("present"), this,
                 "ProbeMode", GenericUtility.RM.GetString("probemodeDesc")); // COMBO SI/NO
             item.Property.Feel = GetRegisteredFeel("list");
-            item.Property.Tag = PropertyStatusTags.Empty;
+            item.Property.Tag = PropertyStatusTags.OK;
 
             /*************************************
              PARAMETERS<>
              *************************************/
             _rootEnum = AppendRootCategory(_id++, GenericUtility.RM.GetString("parameters"));
             _rootEnum.Property.ImageIndex = 2;
-            _rootEnum.Property.Tag = PropertyStatusTags.Empty;
+            _rootEnum.Property.Tag = PropertyStatusTags.OK;
             // Skips id 7 so the Sla property gets id 8, the id its combo, setter and range check
             // expect.
             _id++;
@@ -115,7 +115,7 @@ namespace calravia.TiLocalDisplay.Generic
             item = AppendProperty(_rootEnum, _id++, GenericUtility.RM.GetString("configuratorsla"), this,
                 "Sla", GenericUtility.RM.GetString("defSLA")); // COMBO 
             item.Property.Feel = GetRegisteredFeel("list");
-            item.Property.Tag = PropertyStatusTags.Empty;
+            item.Property.Tag = PropertyStatusTags.OK;
 
 
             _id++;
@@ -193,7 +193,7 @@ namespace calravia.TiLocalDisplay.Generic
             int id = e.PropertyEnum.Property.Id;
             var f5 = false;
             if ((PropertyStatusTags) e.PropertyEnum.Property.Tag ==
-                PropertyStatusTags.Incongruent)
+                PropertyStatusTags.KO)
             {
                 // The tag is incongruent, needs to reset it up to empty and re check grid
                 f5 = true;
@@ -276,14 +276,14 @@ namespace calravia.TiLocalDisplay.Generic
             if (!CheckUtility.IsInRange(0, 9, val))
             {
                 FindProperty(2).Property.Tag =
-                    PropertyStatusTags.Incongruent;
+                    PropertyStatusTags.KO;
                 result = false;
             }
             val = XMLManager.GetTermoPL();
             if (!CheckUtility.IsInRange(0, 9, val))
             {
                 FindProperty(3).Property.Tag =
-                    PropertyStatusTags.Incongruent;
+                    PropertyStatusTags.KO;
                 result = false;
             }
             // Configurator A e B in 0-0 not allowed
@@ -291,8 +291,8 @@ namespace calravia.TiLocalDisplay.Generic
             string tempB = XMLManager.GetTermoPL();
             if (tempA == tempB && tempA == "0")
             {
-                FindProperty(2).Property.Tag = PropertyStatusTags.Incongruent;
-                FindProperty(3).Property.Tag = PropertyStatusTags.Incongruent;
+                FindProperty(2).Property.Tag = PropertyStatusTags.KO;
+                FindProperty(3).Property.Tag = PropertyStatusTags.KO;
                 result = false;
             }
 
@@ -302,7 +302,7 @@ namespace calravia.TiLocalDisplay.Generic
                 if (!CheckUtility.IsInRange(0, 4, val))
                 {
                     FindProperty(6).Property.Tag =
-                        PropertyStatusTags.Incongruent;
+                        PropertyStatusTags.KO;
                     result = false;
                 }
             }
@@ -312,26 +312,26 @@ namespace calravia.TiLocalDisplay.Generic
                 if (!CheckUtility.IsInRange(0, 2, val))
                 {
                     FindProperty(7).Property.Tag =
-                        PropertyStatusTags.Incongruent;
+                        PropertyStatusTags.KO;
                     result = false;
                 }
             }
             // The Sla tag is cleared first because its allowed minimum depends on the probe mode,
             // so a switch of mode can make a value valid again. Example: Sla 0 is valid with MODa
             // and invalid with MODb.
-            FindProperty(8).Property.Tag = PropertyStatusTags.Empty;
+            FindProperty(8).Property.Tag = PropertyStatusTags.OK;
             if (!CheckUtility.IsInRange(XMLManager.GetProjectFunction() == Functions.TermoregolazioneMODa ? 0 : 1, 8,
                 XMLManager.GetTermoSla()))
             {
                 FindProperty(8).Property.Tag =
-                    PropertyStatusTags.Incongruent;
+                    PropertyStatusTags.KO;
                 result = false;
             }
             val = XMLManager.GetTermoDel();
             if (!CheckUtility.IsInRange(0, 9, val))
             {
                 FindProperty(9).Property.Tag =
-                    PropertyStatusTags.Incongruent;
+                    PropertyStatusTags.KO;
                 result = false;
             }
 

@@ -9,7 +9,6 @@ using Janus.Windows.UI.Tab;
 
 using DevComponents.DotNetBar;
 
-using LanguageManager;
 
 namespace calravia.TiLocalDisplay.Generic
 {

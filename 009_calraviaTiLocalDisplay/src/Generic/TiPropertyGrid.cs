@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using VisualHint.SmartPropertyGrid;
-using Logging;
 using Skybound.VisualTips;
 using Skybound.VisualTips.Rendering;
 using calravia.common.Grids;
@@ -14,7 +13,7 @@ namespace calravia.TiLocalDisplay.Generic
     /// <summary>
     /// classe property grid output base
     /// </summary>
-    public abstract class TiPropertyGrid : PropertyGrid
+    public abstract class TiPropertyGrid : VisualHint.SmartPropertyGrid.PropertyGrid
     {
         private VisualTipProvider vtp = new VisualTipProvider();
         private VisualTip visualTip = new VisualTip();
@@ -39,7 +38,7 @@ namespace calravia.TiLocalDisplay.Generic
         public TiPropertyGrid()
 		{
 			
-            InPlaceCtrlVisible += new PropertyGrid.InPlaceCtrlVisibleEventHandler(TiPropertyGrid_InPlaceCtrlVisible);
+            InPlaceCtrlVisible += new VisualHint.SmartPropertyGrid.PropertyGrid.InPlaceCtrlVisibleEventHandler(TiPropertyGrid_InPlaceCtrlVisible);
             
             // Custom mode together with both columns lets tooltips show over names and values
             // alike.

@@ -86,7 +86,7 @@ namespace calravia.TiLocalDisplay.Managers
 
         public static void CreateFolder(FolderTypes folder)
         {
-            ClearFolder(folder, BTUtil.DeleteOptions.Force);
+            ClearFolder(folder, BTUtil.DeleteOptions.filesAndSubdirectories);
             BTUtil.CreateFolder(foldersDB[folder].Path);
         }
 
@@ -118,7 +118,7 @@ namespace calravia.TiLocalDisplay.Managers
                 {
                     if (folder.FolderAttribute == FolderAttributes.Temporary)
                     {
-                        BTUtil.ClearFolder(folder.Path, BTUtil.DeleteOptions.Force);
+                        BTUtil.ClearFolder(folder.Path, BTUtil.DeleteOptions.filesAndSubdirectories);
                     }
 
                     BTUtil.CreateFolder(folder.Path);
@@ -132,7 +132,7 @@ namespace calravia.TiLocalDisplay.Managers
             {
                 if (folder.FolderAttribute == FolderAttributes.Temporary)
                 {
-                    BTUtil.ClearFolder(folder.Path, BTUtil.DeleteOptions.Force);
+                    BTUtil.ClearFolder(folder.Path, BTUtil.DeleteOptions.filesAndSubdirectories);
                 }
             }
         }

@@ -1,4 +1,3 @@
-using calravia.TiLocalDisplay.ExceptionsUtility;
 
 namespace calravia.TiLocalDisplay.Protocol
 {

@@ -487,7 +487,7 @@ namespace calravia.TiLocalDisplay.Protocol
 
                         case OperationResult.OpResult.Success:
                             SetCancelButtonMode(CancelButtonMode.closeFormEndOk, true);
-                            prpProtocolOperations1.AddOperation(calravia.common.Grids.PropertyGrids.PrpProtocolOperations.PrpGridMessageType.Successfull, benchmark.Msg);
+                            prpProtocolOperations1.AddOperation(calravia.common.Grids.PropertyGrids.PrpProtocolOperations.PrpGridMessageType.Success, benchmark.Msg);
                             FormOperationResult = true;
                             break;
 
@@ -495,7 +495,7 @@ namespace calravia.TiLocalDisplay.Protocol
                             SetCancelButtonMode(CancelButtonMode.closeFormEndCancel, true);
                             // Aborted results carry an empty Msg, so the log shows the localized
                             // abortedOp text instead.
-                            prpProtocolOperations1.AddOperation(calravia.common.Grids.PropertyGrids.PrpProtocolOperations.PrpGridMessageType.Abort, GenericUtility.RM.GetString("abortedOp"));
+                            prpProtocolOperations1.AddOperation(calravia.common.Grids.PropertyGrids.PrpProtocolOperations.PrpGridMessageType.Warning, GenericUtility.RM.GetString("abortedOp"));
                             FormOperationResult = false;
                             break;
                     }
@@ -729,11 +729,11 @@ namespace calravia.TiLocalDisplay.Protocol
 
                     case OperationState.OpType.ReportMsgStatusAndPercentage:
                         progressBar1.Value = e.ProgressPercentage;
-                        prpProtocolOperations1.AddOperation(calravia.common.Grids.PropertyGrids.PrpProtocolOperations.PrpGridMessageType.Successfull, opState.Msg);
+                        prpProtocolOperations1.AddOperation(calravia.common.Grids.PropertyGrids.PrpProtocolOperations.PrpGridMessageType.Success, opState.Msg);
                         break;
 
                     case OperationState.OpType.ReportMsgStatusOnly:
-                        prpProtocolOperations1.AddOperation(calravia.common.Grids.PropertyGrids.PrpProtocolOperations.PrpGridMessageType.Successfull, opState.Msg);
+                        prpProtocolOperations1.AddOperation(calravia.common.Grids.PropertyGrids.PrpProtocolOperations.PrpGridMessageType.Success, opState.Msg);
                         break;
 
                     case OperationState.OpType.StartStop10MinProgress:

@@ -2362,11 +2362,11 @@ namespace calravia.TiLocalDisplay.Protocol
                 commManager.Write(cmd, worker, e);
                 byte[] rd = commManager.Read(worker, e);
                 // parser is shared with QueryDevice and always holds the last parsed answer. An
-                // invalid frame gives 3101, and any answer other than BYE_BYE gives 3100.
+                // invalid frame gives 3101, and any answer other than BYE gives 3100.
                 parser = new ProtocolParser(rd);
                 if (parser.IsValid())
                 {
-                    if (parser.GetProtocolFunction() != ProtocolParser.ProtocolFunctions.BYE_BYE)
+                    if (parser.GetProtocolFunction() != ProtocolParser.ProtocolFunctions.BYE)
                     {
                         throw new BTException(3100, GenericUtility.RM.GetString("errorDuringCommunicationClosing"));
                     }

@@ -546,7 +546,7 @@ namespace calravia.common.utils
                         // Raised for every entry before the single-file filter, so listeners also
                         // see the names of entries that are then skipped.
                         if (ZipEvent != null)
-                            ZipEvent(null, (object)entryFileName);
+                            ZipEvent(null, entryFileName);
 
                         // The filter compares the bare file name only, so the first entry with
                         // that name in any folder of the archive is the one extracted.

@@ -1,0 +1,20 @@
+using calravia.TiLocalDisplay;
+
+namespace TiLocalDisplay.Tests
+{
+    /// <summary>
+    /// The program's own start (Program.Init), run once for all tests.
+    /// </summary>
+    static class App
+    {
+        static bool _started;
+
+        public static void Start()
+        {
+            if (_started)
+                return;
+            Program.Init();
+            _started = true;
+        }
+    }
+}
