@@ -16,5 +16,14 @@ namespace TiLocalDisplay.Tests
             Program.Init();
             _started = true;
         }
+
+        /// <summary>
+        /// The start menu, as Program.Main opens it.
+        /// </summary>
+        public static StartMenu StartMenu()
+        {
+            Start();
+            return new StartMenu();
+        }
     }
 }

@@ -20,7 +20,7 @@ namespace TiLocalDisplay.Tests
             Assert.Equal("0", IniFileManager.GetValue("Log", "level"));
             Assert.NotNull(XMLManager.XmlDoc.SelectSingleNode("//function"));
 
-            using (StartMenu start = new StartMenu())
+            using (StartMenu start = App.StartMenu())
             {
                 start.Show();
                 Assert.Equal("New project", start.Controls.Find("uiButtonNew", true)[0].Text);

@@ -344,6 +344,7 @@ namespace calravia.TiLocalDisplay.Generic
 				pe.Property.Feel = GetRegisteredFeel("maskededit");
 				// The eight-character mask matches the 1 to 8 length check in OnPropertyChanged.
 				pe.Property.Value.Look = new PropertyMaskedEditLook("CCCCCCCC", ' ');
+				pe.Property.Tag = PropertyStatusTags.OK;
 
 				pe = AppendProperty(subCategory, _id++, GenericUtility.RM.GetString("linkedicon", new string[0]), this, "IconScenario" + i.ToString(),  GenericUtility.RM.GetString("defIcon", new string[0]));
 				pe.Property.Value.ImageSize	= new Size(16, 16);

@@ -301,8 +301,10 @@ namespace calravia.TiLocalDisplay.Generic
             {
                 if (!CheckUtility.IsInRange(0, 4, val))
                 {
-                    FindProperty(6).Property.Tag =
-                        PropertyStatusTags.KO;
+                    // Populate creates no row 6: the wrong value makes the grid not valid without a mark.
+                    if (FindProperty(6).Property != null)
+                        FindProperty(6).Property.Tag =
+                            PropertyStatusTags.KO;
                     result = false;
                 }
             }
@@ -311,8 +313,10 @@ namespace calravia.TiLocalDisplay.Generic
             {
                 if (!CheckUtility.IsInRange(0, 2, val))
                 {
-                    FindProperty(7).Property.Tag =
-                        PropertyStatusTags.KO;
+                    // Populate creates no row 7: the wrong value makes the grid not valid without a mark.
+                    if (FindProperty(7).Property != null)
+                        FindProperty(7).Property.Tag =
+                            PropertyStatusTags.KO;
                     result = false;
                 }
             }
@@ -330,8 +334,10 @@ namespace calravia.TiLocalDisplay.Generic
             val = XMLManager.GetTermoDel();
             if (!CheckUtility.IsInRange(0, 9, val))
             {
-                FindProperty(9).Property.Tag =
-                    PropertyStatusTags.KO;
+                // Populate creates no row 9: the wrong value makes the grid not valid without a mark.
+                if (FindProperty(9).Property != null)
+                    FindProperty(9).Property.Tag =
+                        PropertyStatusTags.KO;
                 result = false;
             }
 
