@@ -1,3 +1,6 @@
+using System;
+using System.Reflection;
+using System.Windows.Forms;
 using calravia.TiLocalDisplay;
 
 namespace TiLocalDisplay.Tests
@@ -24,6 +27,35 @@ namespace TiLocalDisplay.Tests
         {
             Start();
             return new StartMenu();
+        }
+
+        /// <summary>
+        /// Runs the action and answers the first message box it shows with OK, as a user would;
+        /// returns the message's text, null when none came.
+        /// </summary>
+        public static string AnswerMessageBox(Action action)
+        {
+            string message = null;
+            Timer timer = new Timer();
+            timer.Interval = 100;
+            timer.Tick += delegate
+            {
+                foreach (Form form in Application.OpenForms)
+                {
+                    if (form.GetType().Name.Contains("MessageBox"))
+                    {
+                        // Mono's message box draws its text itself and keeps it in a field.
+                        message = (string)form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                        timer.Stop();
+                        form.Close();
+                        return;
+                    }
+                }
+            };
+            timer.Start();
+            action();
+            timer.Stop();
+            return message;
         }
     }
 }

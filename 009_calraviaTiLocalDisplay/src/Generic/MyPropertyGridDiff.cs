@@ -168,11 +168,12 @@ namespace calravia.TiLocalDisplay.Generic
                 SourceDefault = GenericUtility.RM.GetString("none");
 
             // All four slots are read even when fewer sources are configured. A type other than
-            // "0" or "1" leaves the slot's previous text unchanged.
+            // "0" or "1" is shown empty.
             for (int i = 0; i <= 3; i++)
             {
                 settings = XMLManager.GetDiffSource(i + 1);
                 SetAddressSource(i, settings[0]);
+                SetNameSource(i, settings[1]);
                 switch (settings[2])
                 {
                     case "0":
@@ -181,13 +182,16 @@ namespace calravia.TiLocalDisplay.Generic
                     case "1":
                         SetTypeSource(i, GenericUtility.RM.GetString("aux"));
                         break;
+                    default:
+                        SetTypeSource(i, string.Empty);
+                        break;
                 }
             }
         }
 
         /// <summary>
         /// Property ids encode position: 1 Amb, 2 PF, 5 default source, and for source i the
-        /// category is i*5+1 and the type is i*5+3. Example: source 2 gives category 11 and type
+        /// category is i*5+1, the name i*5+2 and the type i*5+3. Example: source 2 gives category 11 and type
         /// 13. The handlers below rely on this layout, so any change to the ids must be made in all
         /// of them.
         /// </summary>
@@ -240,8 +244,11 @@ namespace calravia.TiLocalDisplay.Generic
                 PropertyEnumerator Cat0 = AppendSubCategory(_rootEnum, _id++, GenericUtility.RM.GetString("source", i.ToString()));
                 Cat0.Property.ImageIndex = 3;
 
-                // Id i*5+2 is skipped, so the type property lands on i*5+3.
-                _id++;
+                // Nome Sorgente: id i*5+2, the type property lands on i*5+3.
+                cat = AppendProperty(Cat0, _id++, GenericUtility.RM.GetString("sourcename"), this, "NameSource" + i, "");
+                cat.Property.Feel = GetRegisteredFeel("edit");
+                cat.Property.Tag = PropertyStatusTags.OK;
+
                 // Tipo Sorgente
                 cat = AppendProperty(Cat0, _id++, GenericUtility.RM.GetString("sourcetype"), this, "TypeSource" + i, "");
                 cat.Property.Value.ImageSize = new Size(16, 16);
@@ -568,8 +575,8 @@ namespace calravia.TiLocalDisplay.Generic
             switch (moveWay)
             {
                 case XMLManager.MoveWay.up:
-                    // The first source cannot move up and the fourth cannot move down. Nothing
-                    // moves while only one source exists.
+                    // The first source cannot move up and the last one in use cannot move down.
+                    // Nothing moves while only one source exists.
                     if (_sorgNumber > 1 && pos != 1)
                     {
                         XMLManager.MoveDiffElement(pos, moveWay);
@@ -577,7 +584,7 @@ namespace calravia.TiLocalDisplay.Generic
                     }
                     return ReturnValue.undone;
                 case XMLManager.MoveWay.down:
-                    if (_sorgNumber > 1 && pos != 4)
+                    if (_sorgNumber > 1 && pos != _sorgNumber)
                     {
                         XMLManager.MoveDiffElement(pos, moveWay);
                         return ReturnValue.done;

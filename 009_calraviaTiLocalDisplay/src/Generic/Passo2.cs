@@ -123,17 +123,41 @@ namespace calravia.TiLocalDisplay.Generic
 
         public void AddElement()
         {
-            _grid.AddElement();
+            ElementChanged(_grid.AddElement());
         }
 
         public void DelElement()
         {
-            _grid.DelElement();
+            ElementChanged(_grid.DelElement());
         }
 
         public void MoveElement(XMLManager.MoveWay moveWay)
         {
-            _grid.MoveElement(moveWay);
+            ElementChanged(_grid.MoveElement(moveWay));
+        }
+
+        /// <summary>
+        /// A change of the elements redraws the grid from the XML; a selection outside any element
+        /// is told to the user, an element that can't be added, removed or moved changes nothing.
+        /// </summary>
+        private void ElementChanged(MyPropertyGrid.ReturnValue result)
+        {
+            switch (result)
+            {
+                case MyPropertyGrid.ReturnValue.done:
+                    _grid.FullfillValues();
+                    _grid.Populate();
+                    _grid.DoCrossCheck();
+                    GenericUtility.CurrentProject.ProjectValidity = _grid.IsGridValid ? ProjectValidity.valid : ProjectValidity.noValid;
+                    GenericUtility.CurrentProject.projectState = ProjectState.noSaved;
+                    ValidityIcon();
+                    SaveIcon();
+                    break;
+                case MyPropertyGrid.ReturnValue.noCatSelected:
+                    MessageBox.Show(GenericUtility.RM.GetString("noSourceSelected"), GenericUtility.RM.GetString("warning"),
+                                    MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    break;
+            }
         }
 
         /// <summary>
