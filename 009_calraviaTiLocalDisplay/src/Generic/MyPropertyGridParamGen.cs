@@ -207,24 +207,20 @@ namespace calravia.TiLocalDisplay.Generic
             prop = AppendProperty(_rootEnum, (int)PrpGridID.contrast, GenericUtility.RM.GetString("contrast"), this, "Contrast", "");
             prop.Property.Feel = GetRegisteredFeel("trackbar");
             prop.Property.Tag = PropertyStatusTags.OK;
-            ShowProperty(prop, false);
 
             prop = AppendProperty(_rootEnum, (int)PrpGridID.brightness, GenericUtility.RM.GetString("retrotype"), this, "RetroType", "");
             prop.Property.Feel = GetRegisteredFeel("list");
             prop.Property.Tag = PropertyStatusTags.OK;
-            ShowProperty(prop, false);
 
             prop = AppendProperty(_rootEnum, (int)PrpGridID.language, GenericUtility.RM.GetString("devicelanguage"), this, "Language", "");
             prop.Property.Feel = GetRegisteredFeel("list");
             prop.Property.Tag = PropertyStatusTags.OK;
             prop.Property.Value.ImageSize = new Size(16, 16);
             prop.Property.Value.ImageList = _imgList2;
-            ShowProperty(prop, false);
 
             prop = AppendProperty(_rootEnum, (int)PrpGridID.screenSaver, GenericUtility.RM.GetString("screenSaver"), this, "ScreenSaver", GenericUtility.RM.GetString("screenSaver.help"));
             prop.Property.Feel = GetRegisteredFeel("list");
             prop.Property.Tag = PropertyStatusTags.OK;
-            ShowProperty(prop, false);
         }
 
         protected override void OnDisplayedValuesNeeded(DisplayedValuesNeededEventArgs e)

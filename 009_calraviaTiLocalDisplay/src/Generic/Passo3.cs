@@ -48,7 +48,8 @@ namespace calravia.TiLocalDisplay.Generic
             panelGrid.Controls.Add(_grid);
             _grid.FullfillValues();
             _grid.Populate();
-            _grid.DoCrossCheck();
+            if (!_grid.DoCrossCheck())
+                GenericUtility.CurrentProject.ProjectValidity = ProjectValidity.noValid;
             _updateHourTimer.Start();
             UpdateHour();
         }
