@@ -187,6 +187,8 @@ namespace calravia.TiLocalDisplay
 
         private void uiButtonLanguage_Click(object sender, EventArgs e)
         {
+            GenericUtility.ChangeLanguage(this);
+            SetTexts();
         }
 
         #endregion

@@ -30,6 +30,30 @@ namespace TiLocalDisplay.Tests
         }
 
         /// <summary>
+        /// Runs the action and answers the first dialog of type T it opens with answer.
+        /// </summary>
+        public static void AnswerDialog<T>(Action action, Action<T> answer) where T : Form
+        {
+            Timer timer = new Timer();
+            timer.Interval = 100;
+            timer.Tick += delegate
+            {
+                foreach (Form form in Application.OpenForms)
+                {
+                    if (form is T && form.Visible)
+                    {
+                        timer.Stop();
+                        answer((T)form);
+                        return;
+                    }
+                }
+            };
+            timer.Start();
+            action();
+            timer.Stop();
+        }
+
+        /// <summary>
         /// Runs the action and answers the first message box it shows with OK, as a user would;
         /// returns the message's text, null when none came.
         /// </summary>

@@ -142,8 +142,8 @@ namespace calravia.common.AlreNo
                 }
             }
             // This brings the dialog to the foreground so it receives input when it opens over
-            // other windows.
-            SetForegroundWindow(Handle);
+            // other windows; the Windows call SetForegroundWindow is not there under Mono.
+            BringToFront();
 
         }
         private void btnConfirm_Click(object sender, EventArgs e)
