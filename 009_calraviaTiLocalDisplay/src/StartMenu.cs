@@ -1,8 +1,11 @@
 using System;
 using System.Drawing;
+using System.IO;
+using System.Xml;
 using System.Windows.Forms;
 using calravia.common.Exceptions;
 using calravia.TiLocalDisplay.Generic;
+using calravia.TiLocalDisplay.Managers;
 using calravia.TiLocalDisplay.Protocol;
 using Janus.Windows.EditControls;
 
@@ -147,6 +150,38 @@ namespace calravia.TiLocalDisplay
         }
 
         /// <summary>
+        /// Opens a saved project: its XML holds when its HMAC does, then Passo2 shows it; a
+        /// tampered file or a file that is no project changes nothing.
+        /// </summary>
+        internal void OpenProject(string file)
+        {
+            XmlDocument doc = new XmlDocument();
+            try
+            {
+                GenericUtility.Load(file);
+                doc.Load(Path.Combine(AppFolderManager.GetFolder(FolderTypes.TemporaryFolder), "TiLocalDisplay.xml"));
+            }
+            catch (Exception ex)
+            {
+                LogManager.LogException(ex, "[StartMenu][OpenProject]");
+                MessageBox.Show(GenericUtility.RM.GetString("errorfileload"), GenericUtility.RM.GetString("error"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
+            if (!GenericUtility.CompareHMAC(GenericUtility.Key, doc))
+            {
+                MessageBox.Show(GenericUtility.RM.GetString("corruptedFile"), GenericUtility.RM.GetString("error"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
+            XMLManager.XmlDoc = doc;
+            GenericUtility.Action = Generic.Action.Open;
+            GenericUtility.CurrentProject = new CurrentProject();
+            GenericUtility.CurrentProject.Name = file;
+            GenericUtility.CurrentProject.Function = XMLManager.GetProjectFunction();
+            GenericUtility.CurrentProject.projectState = ProjectState.saved;
+            ShowPasso2();
+        }
+
+        /// <summary>
         /// Passo2 on the project in XMLManager.XmlDoc; the start menu comes back when it closes.
         /// </summary>
         internal void ShowPasso2()
@@ -175,6 +210,12 @@ namespace calravia.TiLocalDisplay
 
         private void uiButtonOpen_Click(object sender, EventArgs e)
         {
+            using (OpenFileDialog dlg = new OpenFileDialog())
+            {
+                dlg.Filter = GenericUtility.RM.GetString("tilocalfiles");
+                if (dlg.ShowDialog(this) == DialogResult.OK)
+                    OpenProject(dlg.FileName);
+            }
         }
 
         private void uiButtonUpload_Click(object sender, EventArgs e)

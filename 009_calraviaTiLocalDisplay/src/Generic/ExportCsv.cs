@@ -85,10 +85,9 @@ namespace calravia.TiLocalDisplay.Generic
                         sw.WriteLine(s);
                         s = "\"" + GenericUtility.RM.GetString("probe") + "\";\"\"";
                         sw.WriteLine(s);
-                        // Both probe rows use the same label key; only the value differs.
                         s = "\"" + GenericUtility.RM.GetString("configuratorza") + "\";\"" + XMLManager.GetTermoA() + "\"";
                         sw.WriteLine(s);
-                        s = "\"" + GenericUtility.RM.GetString("configuratorza") + "\";\"" + XMLManager.GetTermoPL() + "\"";
+                        s = "\"" + GenericUtility.RM.GetString("configuratorzb") + "\";\"" + XMLManager.GetTermoPL() + "\"";
                         sw.WriteLine(s);
                         s = "\"\";\"\"";
                         sw.WriteLine(s);
@@ -142,9 +141,8 @@ namespace calravia.TiLocalDisplay.Generic
 
                             parametri = XMLManager.GetDiffSource(i);
 
-                            // The index is appended straight after the localized label, with no
-                            // space, e.g. label plus "2" for the second source.
-                            s = "\"" + GenericUtility.RM.GetString("source") + i + "\";\"\"";
+                            // The localized label holds the index, e.g. "Source 2" for the second source.
+                            s = "\"" + GenericUtility.RM.GetString("source", i) + "\";\"\"";
                             sw.WriteLine(s);
                             // Reads indexes 1 and 2 of the source array; index 0 is not exported.
                             s = "\"" + GenericUtility.RM.GetString("sourcename") + "\";\"" + parametri[1] + "\"";

@@ -383,7 +383,7 @@ namespace calravia.TiLocalDisplay.Generic
                         {
                             baseFolder += Path.DirectorySeparatorChar;
                         }
-                        string destPath = Path.GetFullPath(tempFolder + "\\" + theEntry.Name);
+                        string destPath = Path.GetFullPath(Path.Combine(tempFolder, theEntry.Name));
                         if (!destPath.StartsWith(baseFolder, StringComparison.OrdinalIgnoreCase))
                         {
                             throw new IOException("Archive entry '" + theEntry.Name + "' is outside the temporary folder.");
@@ -433,8 +433,8 @@ namespace calravia.TiLocalDisplay.Generic
                 zOut.Password = "ZIP_PASSWORD_PLACEHOLDER";
 
                 System.IO.Directory.CreateDirectory(AppFolderManager.GetFolder(FolderTypes.TemporaryFolder));
-                Encode(Key, XMLManager.XmlDoc).Save(AppFolderManager.GetFolder(FolderTypes.TemporaryFolder) + "\\" + "TiLocalDisplay.xml");
-                using (fs = File.OpenRead(AppFolderManager.GetFolder(FolderTypes.TemporaryFolder) + "\\" + "TiLocalDisplay.xml"))
+                Encode(Key, XMLManager.XmlDoc).Save(Path.Combine(AppFolderManager.GetFolder(FolderTypes.TemporaryFolder), "TiLocalDisplay.xml"));
+                using (fs = File.OpenRead(Path.Combine(AppFolderManager.GetFolder(FolderTypes.TemporaryFolder), "TiLocalDisplay.xml")))
                 {
                     byte[] buffer = new byte[fs.Length];
                     fs.Read(buffer, 0, buffer.Length);

@@ -1,5 +1,7 @@
 using System;
 using System.Windows.Forms;
+using calravia.common.Exceptions;
+using Janus.Windows.EditControls;
 
 namespace calravia.TiLocalDisplay.Generic
 {
@@ -13,6 +15,7 @@ namespace calravia.TiLocalDisplay.Generic
 
         private MyPropertyGridParamGen _grid;
         private Timer _updateHourTimer;
+        private UIButton uiButtonExport;
 
         #endregion
 
@@ -24,6 +27,11 @@ namespace calravia.TiLocalDisplay.Generic
             _updateHourTimer = new Timer();
             _updateHourTimer.Interval = 1000;
             _updateHourTimer.Tick += new EventHandler(updateHourTimer_Tick);
+            uiButtonExport = new UIButton();
+            uiButtonExport.Size = new System.Drawing.Size(120, 30);
+            uiButtonExport.Name = "uiButtonExport";
+            uiButtonExport.Click += new EventHandler(uiButtonExport_Click);
+            flowLayoutPanelFile.Controls.Add(uiButtonExport);
             InitGrid();
             SetTexts();
             GenericUtility.ThemeParser.ApplyTheme(this);
@@ -54,6 +62,27 @@ namespace calravia.TiLocalDisplay.Generic
             UpdateHour();
         }
 
+        internal override void SetTexts()
+        {
+            base.SetTexts();
+            uiButtonExport.Text = GenericUtility.RM.GetString("exportcsv");
+        }
+
+        /// <summary>
+        /// Writes the project's function to a CSV file.
+        /// </summary>
+        internal void ExportProject(string file)
+        {
+            try
+            {
+                ExportCsv.Export(XMLManager.GetProjectFunction(), file);
+            }
+            catch (BTException ex)
+            {
+                MessageBox.Show(ex.Message, GenericUtility.RM.GetString("error"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+        }
+
         private void UpdateHour()
         {
             labelInfo.Text = DateTime.Now.ToString("HH.mm");
@@ -66,6 +95,13 @@ namespace calravia.TiLocalDisplay.Generic
         private void updateHourTimer_Tick(object sender, EventArgs e)
         {
             UpdateHour();
+        }
+
+        private void uiButtonExport_Click(object sender, EventArgs e)
+        {
+            string file = AskFile("csvfiles");
+            if (file != null)
+                ExportProject(file);
         }
 
         protected override void OnFormClosed(FormClosedEventArgs e)

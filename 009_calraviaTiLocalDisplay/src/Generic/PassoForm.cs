@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
+using calravia.common.Exceptions;
 using Janus.Windows.EditControls;
 
 namespace calravia.TiLocalDisplay.Generic
@@ -23,6 +24,9 @@ namespace calravia.TiLocalDisplay.Generic
         private Label labelSaved;
         protected TableLayoutPanel tableLayoutPanelCtrl;
         protected UIButton uiButtonBack;
+        protected FlowLayoutPanel flowLayoutPanelFile;
+        private UIButton uiButtonSave;
+        private UIButton uiButtonSaveAs;
 
         #endregion
 
@@ -64,11 +68,25 @@ namespace calravia.TiLocalDisplay.Generic
             uiButtonBack.Tag = "standardForm/buttonsBack";
             uiButtonBack.Click += new EventHandler(uiButtonBack_Click);
 
+            flowLayoutPanelFile = new FlowLayoutPanel();
+            uiButtonSave = new UIButton();
+            uiButtonSaveAs = new UIButton();
+            uiButtonSave.Size = new Size(120, 30);
+            uiButtonSave.Name = "uiButtonSave";
+            uiButtonSave.Click += new EventHandler(uiButtonSave_Click);
+            uiButtonSaveAs.Size = new Size(120, 30);
+            uiButtonSaveAs.Name = "uiButtonSaveAs";
+            uiButtonSaveAs.Click += new EventHandler(uiButtonSaveAs_Click);
+            flowLayoutPanelFile.Controls.Add(uiButtonSave);
+            flowLayoutPanelFile.Controls.Add(uiButtonSaveAs);
+            flowLayoutPanelFile.Dock = DockStyle.Fill;
+
             tableLayoutPanelCtrl.ColumnCount = 3;
             tableLayoutPanelCtrl.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 130F));
             tableLayoutPanelCtrl.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
             tableLayoutPanelCtrl.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 130F));
             tableLayoutPanelCtrl.Controls.Add(uiButtonBack, 0, 0);
+            tableLayoutPanelCtrl.Controls.Add(flowLayoutPanelFile, 1, 0);
             tableLayoutPanelCtrl.Dock = DockStyle.Bottom;
             tableLayoutPanelCtrl.Height = 40;
             tableLayoutPanelCtrl.Tag = "plugInForm/tableLayoutPanel";
@@ -112,6 +130,8 @@ namespace calravia.TiLocalDisplay.Generic
             else
                 Text = ConfiguratorAttributes.SoftwareFriendlyName;
             uiButtonBack.Text = GenericUtility.RM.GetString("back");
+            uiButtonSave.Text = GenericUtility.RM.GetString("save");
+            uiButtonSaveAs.Text = GenericUtility.RM.GetString("saveas");
             ValidityIcon();
             SaveIcon();
         }
@@ -129,9 +149,53 @@ namespace calravia.TiLocalDisplay.Generic
             labelSaved.Text = GenericUtility.RM.GetString(saved ? "projectsaved" : "projectnotsaved");
         }
 
+        /// <summary>
+        /// Asks the user for a file; null when the dialog is cancelled.
+        /// </summary>
+        protected string AskFile(string filterKey)
+        {
+            using (SaveFileDialog dlg = new SaveFileDialog())
+            {
+                dlg.Filter = GenericUtility.RM.GetString(filterKey);
+                if (dlg.ShowDialog(this) != DialogResult.OK)
+                    return null;
+                return dlg.FileName;
+            }
+        }
+
+        /// <summary>
+        /// Saves the project in the file; the title shows the file and SaveIcon the saved state.
+        /// </summary>
+        internal void SaveProject(string file)
+        {
+            try
+            {
+                GenericUtility.Save(file);
+            }
+            catch (BTException ex)
+            {
+                MessageBox.Show(ex.Message, GenericUtility.RM.GetString("error"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+            SetTexts();
+        }
+
         #endregion
 
         #region Events
+
+        private void uiButtonSave_Click(object sender, EventArgs e)
+        {
+            string file = GenericUtility.CurrentProject.Name ?? AskFile("tilocalfiles");
+            if (file != null)
+                SaveProject(file);
+        }
+
+        private void uiButtonSaveAs_Click(object sender, EventArgs e)
+        {
+            string file = AskFile("tilocalfiles");
+            if (file != null)
+                SaveProject(file);
+        }
 
         private void uiButtonBack_Click(object sender, EventArgs e)
         {
