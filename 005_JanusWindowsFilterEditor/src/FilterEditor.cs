@@ -648,17 +648,17 @@ namespace Janus.Windows.FilterEditor
 			{
 				if (_table != value)
 				{
-					if (_table != null)
-					{
-						_table.ColumnsChanged -= new EventHandler(_table_ColumnsChanged);
-						_table.FilterConditionChanged -= new EventHandler(_table_FilterConditionChanged);
-					}
-
 					// IsValidTable accepts any table while no table or no source control is set.
 					// Otherwise the table must be the source's root table or have it as an
 					// ancestor.
 					if (!IsValidTable(value))
 						throw new ArgumentException("The Table of the Grid or a table in RelationColumns tree.");
+
+					if (_table != null)
+					{
+						_table.ColumnsChanged -= new EventHandler(_table_ColumnsChanged);
+						_table.FilterConditionChanged -= new EventHandler(_table_FilterConditionChanged);
+					}
 
 					// Drops the cached field list so it is built from the new table the next time
 					// it is requested.
@@ -1115,7 +1115,7 @@ namespace Janus.Windows.FilterEditor
 		/// </summary>
 		private bool IsValidTable(IJanusTable t)
 		{
-			return (_table == null || _sourceControl == null || t == _sourceControl.RootTable || t.ParentTable == _sourceControl.RootTable || IsValidTable(t.ParentTable));
+			return (_table == null || _sourceControl == null || t == _sourceControl.RootTable || (t != null && IsValidTable(t.ParentTable)));
 		}
 
 		private void CreateFieldList(IJanusTable table, UICommandCollection fieldList)
@@ -1143,13 +1143,11 @@ namespace Janus.Windows.FilterEditor
 
 				if (key == null || key.Length == 0)
 					key = field.Key;
-				else
-					key = "field" ;
 
 				int index = 1;
 				while (this._fieldListContextMenu.Commands.Contains(key)) 
 				{
-					key = field.DataMember + index.ToString();
+					key = field.DataMember + (index++).ToString();
 				}
 
 				dataObject.Key = key;
@@ -1194,7 +1192,7 @@ namespace Janus.Windows.FilterEditor
 						int index = 1;
 						while (this._fieldListContextMenu.Commands.Contains(key)) 
 						{
-							key = childTable.DataMember + index.ToString();
+							key = childTable.DataMember + (index++).ToString();
 						}
 
 						dataObject.Key = key;

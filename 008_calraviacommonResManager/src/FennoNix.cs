@@ -37,7 +37,7 @@ namespace calravia.common.ResManager
         {
             // This calls the base lookup directly, so the NOSTRING placeholders of subclasses
             // never make a missing key look present.
-            string res = base.GetString(key);
+            string res = base.GetString(key, null);
             return (res != null);
         }
     }

@@ -182,6 +182,24 @@ namespace calravia.TiLocalDisplay
         }
 
         /// <summary>
+        /// The protocol wizard uploads the display's configuration into the template; when it
+        /// succeeds Passo2 shows it as a new, unsaved project.
+        /// </summary>
+        internal void UploadProject()
+        {
+            using (ProtocolOperations wizard = new ProtocolOperations(this, ProtocolOperations.ProtocolOperation.UploadConf))
+            {
+                wizard.ShowDialog(this);
+                if (!wizard.FormOperationResult)
+                    return;
+            }
+            GenericUtility.Action = Generic.Action.Upload;
+            GenericUtility.CurrentProject = new CurrentProject();
+            GenericUtility.CurrentProject.Function = XMLManager.GetProjectFunction();
+            ShowPasso2();
+        }
+
+        /// <summary>
         /// Passo2 on the project in XMLManager.XmlDoc; the start menu comes back when it closes.
         /// </summary>
         internal void ShowPasso2()
@@ -220,6 +238,7 @@ namespace calravia.TiLocalDisplay
 
         private void uiButtonUpload_Click(object sender, EventArgs e)
         {
+            UploadProject();
         }
 
         private void uiButtonFirmware_Click(object sender, EventArgs e)

@@ -227,4 +227,68 @@ namespace Janus.Data
         public JanusCondition(IJanusField field, ConditionOperator conditionOperator, object value1, object value2)
             : base(field, conditionOperator, value1, value2) { }
     }
+
+    /// <summary>A plain field: its key is also its data member; shown with no image.</summary>
+    public class JanusField : IJanusField
+    {
+        public JanusField(string key, string displayName)
+        {
+            Key = key;
+            DataMember = key;
+            DisplayName = displayName ?? "";
+            DefaultFilterEditType = FilterEditType.TextBox;
+        }
+
+        public string Key { get; private set; }
+        public string DataMember { get; private set; }
+        public string DisplayName { get; private set; }
+        public FilterEditType FilterEditType { get; private set; }
+        public FilterEditType DefaultFilterEditType { get; private set; }
+        public Image GetDisplayImage() { return null; }
+    }
+
+    /// <summary>A plain table: fields, child tables and the filter condition applied to it.</summary>
+    public class JanusTable : IJanusTable
+    {
+        private readonly List<IJanusField> _fields;
+        private readonly List<IJanusTable> _childTables = new List<IJanusTable>();
+        private IFilterCondition _filterCondition;
+
+        public JanusTable(string dataMember, string tableCaption, params IJanusField[] fields)
+        {
+            DataMember = dataMember;
+            TableCaption = tableCaption;
+            _fields = new List<IJanusField>(fields);
+        }
+
+        public string DataMember { get; private set; }
+        public string TableCaption { get; private set; }
+        public IJanusTable ParentTable { get; private set; }
+        public IEnumerable Fields { get { return _fields; } }
+        public ICollection ChildTables { get { return _childTables; } }
+
+        public void AddChildTable(JanusTable table)
+        {
+            table.ParentTable = this;
+            _childTables.Add(table);
+        }
+
+        /// <summary>Setting another condition raises <see cref="FilterConditionChanged"/>.</summary>
+        public IFilterCondition FilterCondition
+        {
+            get { return _filterCondition; }
+            set
+            {
+                if (_filterCondition == value) return;
+                _filterCondition = value;
+                EventHandler h = FilterConditionChanged;
+                if (h != null) h(this, EventArgs.Empty);
+            }
+        }
+
+        public IJanusCondition CreateCondition() { return new JanusCondition(); }
+
+        public event EventHandler ColumnsChanged;
+        public event EventHandler FilterConditionChanged;
+    }
 }

@@ -37,7 +37,7 @@ namespace ICSharpCode.SharpZipLib.Zip
             /// library decrypt and test the entry's 12-byte encryption header and nothing more, so
             /// with the right password the entry's data is still all there for the caller. With a
             /// wrong (or missing) password the entry comes back with isPasswordWrong set, and the
-            /// next call returns null: the caller skips the entry and stops.
+            /// next call returns null; the caller refuses the archive.
             /// </summary>
             public ZipEntry GetNextEntry(bool checkPassword, out bool isPasswordWrong)
             {

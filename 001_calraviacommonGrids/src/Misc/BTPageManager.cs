@@ -32,11 +32,11 @@ namespace calravia.common.Grids.Misc
 
 		/// <summary>
 		/// Reads the index and title after the change has happened; with no page left selected,
-		/// SelectedTab is null and building the args throws.
+		/// the index is -1 and the title null.
 		/// </summary>
 		private void uiTab_SelectedTabChanged(object sender, TabEventArgs e)
 		{
-			PageManagerEventArgs args = new PageManagerEventArgs(this.uiTab.SelectedIndex, this.uiTab.SelectedTab.Text);
+			PageManagerEventArgs args = new PageManagerEventArgs(this.uiTab.SelectedIndex, this.uiTab.SelectedTab?.Text);
 			if (SelectedIndexChanged != null)
 				SelectedIndexChanged(sender, args);
 		}

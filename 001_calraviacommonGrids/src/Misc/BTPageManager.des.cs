@@ -36,6 +36,7 @@ namespace calravia.common.Grids.Misc
 			this.Padding = new System.Windows.Forms.Padding(0, 0, 0, 0);
 			this.Margin = new System.Windows.Forms.Padding(0, 0, 0, 3);
 			this.Dock = System.Windows.Forms.DockStyle.Fill;
+			((System.ComponentModel.ISupportInitialize)(this.uiTab)).EndInit();
 			this.ResumeLayout(false);
 
 		}

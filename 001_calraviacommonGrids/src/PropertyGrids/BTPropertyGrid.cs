@@ -273,9 +273,10 @@ namespace calravia.common.Grids.PropertyGrids
                     case PropertyStatusTags.KO:
                         CommentsForeColor = Color.Red;
                         break;
-                    // Warnings leave the comment colour as it was and show an orange-red tip; the
-                    // message is empty unless the tag was a BTPropertyTag.
+                    // Warnings show the comment in black and an orange-red tip; the message is
+                    // empty unless the tag was a BTPropertyTag.
                     case PropertyStatusTags.WA:                        
+                        CommentsForeColor = Color.Black;
                         ShowTooltip(message, null, InPlaceControl, e.PropertyEnum, MessageLevel.Warning);
                         break;
                 }

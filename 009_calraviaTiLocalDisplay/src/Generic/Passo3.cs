@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using calravia.common.Exceptions;
+using calravia.TiLocalDisplay.Protocol;
 using Janus.Windows.EditControls;
 
 namespace calravia.TiLocalDisplay.Generic
@@ -16,6 +17,7 @@ namespace calravia.TiLocalDisplay.Generic
         private MyPropertyGridParamGen _grid;
         private Timer _updateHourTimer;
         private UIButton uiButtonExport;
+        private UIButton uiButtonDownload;
 
         #endregion
 
@@ -32,6 +34,11 @@ namespace calravia.TiLocalDisplay.Generic
             uiButtonExport.Name = "uiButtonExport";
             uiButtonExport.Click += new EventHandler(uiButtonExport_Click);
             flowLayoutPanelFile.Controls.Add(uiButtonExport);
+            uiButtonDownload = new UIButton();
+            uiButtonDownload.Size = new System.Drawing.Size(160, 30);
+            uiButtonDownload.Name = "uiButtonDownload";
+            uiButtonDownload.Click += new EventHandler(uiButtonDownload_Click);
+            flowLayoutPanelFile.Controls.Add(uiButtonDownload);
             InitGrid();
             SetTexts();
             GenericUtility.ThemeParser.ApplyTheme(this);
@@ -66,6 +73,7 @@ namespace calravia.TiLocalDisplay.Generic
         {
             base.SetTexts();
             uiButtonExport.Text = GenericUtility.RM.GetString("exportcsv");
+            uiButtonDownload.Text = GenericUtility.RM.GetString("downloadconf");
         }
 
         /// <summary>
@@ -80,6 +88,17 @@ namespace calravia.TiLocalDisplay.Generic
             catch (BTException ex)
             {
                 MessageBox.Show(ex.Message, GenericUtility.RM.GetString("error"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+        }
+
+        /// <summary>
+        /// The protocol wizard downloads the project to the display.
+        /// </summary>
+        internal void DownloadProject()
+        {
+            using (ProtocolOperations wizard = new ProtocolOperations(this, ProtocolOperations.ProtocolOperation.DownloadConf))
+            {
+                wizard.ShowDialog(this);
             }
         }
 
@@ -102,6 +121,11 @@ namespace calravia.TiLocalDisplay.Generic
             string file = AskFile("csvfiles");
             if (file != null)
                 ExportProject(file);
+        }
+
+        private void uiButtonDownload_Click(object sender, EventArgs e)
+        {
+            DownloadProject();
         }
 
         protected override void OnFormClosed(FormClosedEventArgs e)

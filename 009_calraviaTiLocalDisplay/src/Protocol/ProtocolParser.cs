@@ -626,6 +626,7 @@ namespace calravia.TiLocalDisplay.Protocol
             else if (BTUtil.CompareByteArrays(UPM, token)) _function = ProtocolFunctions.UPM;
             else if (BTUtil.CompareByteArrays(DWM, token)) _function = ProtocolFunctions.DWM;
             else if (BTUtil.CompareByteArrays(UPT, token)) _function = ProtocolFunctions.UPT;
+            else if (BTUtil.CompareByteArrays(BYE, token)) _function = ProtocolFunctions.BYE;
             else throw new BTException(GenericUtility.RM.GetString("unsupportedOp", GetPrintableString(token)));
 
             // check STX char after the header

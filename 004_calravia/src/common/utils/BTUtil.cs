@@ -364,7 +364,7 @@ namespace calravia.common.utils
         private static string GetZipDirName(string curDir, string baseDir)
         {
             // Example: base C:\src and folder C:\src\a\b give "a/b".
-            string zipDirName = curDir.Replace(baseDir + @"\", "");
+            string zipDirName = curDir.Replace(baseDir + Path.DirectorySeparatorChar, "");
             zipDirName = zipDirName.Replace(@"\", @"/");
             return zipDirName;
         }
@@ -521,7 +521,7 @@ namespace calravia.common.utils
                         zEntry = zInStream.GetNextEntry(true, out isPasswordWrong);
                         if (isPasswordWrong)
                         {
-                            continue;
+                            throw new BTException(10002, "Invalid password");
                         }
                         if (zEntry == null)
                         {

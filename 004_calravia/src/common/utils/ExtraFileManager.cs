@@ -222,7 +222,7 @@ namespace calravia.common.utils
                 // skip Thumbs.db system file
                 if (Path.GetFileName(fi.FullName).ToUpper() == "THUMBS.DB")
                     continue;
-                if (Path.GetExtension(fi.FullName) == "scc")
+                if (Path.GetExtension(fi.FullName) == ".scc")
                     continue;
                 if (Path.GetFileName(fi.FullName).ToUpper() == "EXTRA.XML")
                     continue;
