@@ -114,15 +114,15 @@ namespace calravia.TiLocalDisplay
                                 ProtocolUtility.CompareVersions(ProtocolUtility.FrwVersionSP, "1",
                                 ProtocolUtility.PrecisionRequired.v);
 
-                            // Only a version strictly greater than "1" is accepted; equal and
-                            // lower are both rejected.
+                            // Only the managed major version "1" is accepted; a lower or a higher
+                            // one is rejected.
                             switch (ck)
                             {
                                 case ProtocolUtility.CheckResult.lt:
                                     throw new BTException(GenericUtility.RM.GetString("servicePackVerError"));
-                                case ProtocolUtility.CheckResult.eq:
-                                    throw new BTException(GenericUtility.RM.GetString("servicePackVerError"));
                                 case ProtocolUtility.CheckResult.gt:
+                                    throw new BTException(GenericUtility.RM.GetString("servicePackVerError"));
+                                case ProtocolUtility.CheckResult.eq:
                                     break;
                             }
 

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using System.Xml;
@@ -200,6 +201,35 @@ namespace calravia.TiLocalDisplay
         }
 
         /// <summary>
+        /// Opens the service pack on a background form, then the protocol wizard updates the
+        /// display's firmware from it; a service pack that is refused stops with its message.
+        /// </summary>
+        internal void UpdateFirmware(string servicePack)
+        {
+            try
+            {
+                GenericUtility.StartBackgroundFormWork(OpenServicePack, GenericUtility.RM.GetString("wait"), servicePack);
+            }
+            catch (BTException ex)
+            {
+                MessageBox.Show(ex.Message, GenericUtility.RM.GetString("error"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
+            using (ProtocolOperations wizard = new ProtocolOperations(this, ProtocolOperations.ProtocolOperation.UpdateFirmwareBootloader))
+            {
+                wizard.ShowDialog(this);
+            }
+        }
+
+        /// <summary>
+        /// FileManager.OpenFirmware in the shape of GenericUtility.Deleg: args holds the file.
+        /// </summary>
+        private static void OpenServicePack(object[] args, BackgroundWorker worker, DoWorkEventArgs e)
+        {
+            FileManager.OpenFirmware((string)args[0], worker, e);
+        }
+
+        /// <summary>
         /// Passo2 on the project in XMLManager.XmlDoc; the start menu comes back when it closes.
         /// </summary>
         internal void ShowPasso2()
@@ -243,6 +273,12 @@ namespace calravia.TiLocalDisplay
 
         private void uiButtonFirmware_Click(object sender, EventArgs e)
         {
+            using (OpenFileDialog dlg = new OpenFileDialog())
+            {
+                dlg.Filter = GenericUtility.RM.GetString("servicepackfiles");
+                if (dlg.ShowDialog(this) == DialogResult.OK)
+                    UpdateFirmware(dlg.FileName);
+            }
         }
 
         private void uiButtonLanguage_Click(object sender, EventArgs e)

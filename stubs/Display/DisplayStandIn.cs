@@ -43,7 +43,7 @@ namespace Display
         /// </summary>
         public DisplayStandIn(string stateFile)
         {
-            _state["PR"] = new string[] { "07", "01", "100", "01", "24", "1" };
+            _state["PR"] = new string[] { "07", "01", "100", "1", "24", "1" };
             _state["UPM"] = new string[] { "0", "1", "0", "0", "0" };
             _state["UPC"] = new string[] { "1", "1", "01", "00", "02", "02", "03", "04", "04", "06" };
             _state["UPT"] = new string[] { "Scen. 1", "Scen. 2", "Scen. 3", "Scen. 4" };

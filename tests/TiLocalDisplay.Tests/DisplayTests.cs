@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
+using calravia.common.utils;
 using calravia.TiLocalDisplay;
 using calravia.TiLocalDisplay.Generic;
 using calravia.TiLocalDisplay.Managers;
@@ -124,6 +125,27 @@ namespace TiLocalDisplay.Tests
             }
         }
 
+        /// <summary>
+        /// A service pack as its maker builds it: an outer zip holding an inner zip with Info.txt
+        /// and the firmware; a null info leaves Info.txt out.
+        /// </summary>
+        static string ServicePack(string info)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "TiLocalDisplay.ServicePack");
+            BTUtil.SafeDeleteDirectory(dir);
+            Directory.CreateDirectory(dir);
+            List<string> files = new List<string> { Path.Combine(dir, "HS4685_fw_010205.hex") };
+            File.WriteAllText(files[0], ":0400000001020304F2\n:00000001FF\n");
+            if (info != null)
+            {
+                files.Add(Path.Combine(dir, "Info.txt"));
+                File.WriteAllText(files[1], info);
+            }
+            BTUtil.Zip(Path.Combine(dir, "firmware.zip"), ConfiguratorAttributes.ConfPwd, files);
+            BTUtil.Zip(Path.Combine(dir, "servicepack.zip"), ConfiguratorAttributes.ZipFrwPassword, new List<string> { Path.Combine(dir, "firmware.zip") });
+            return Path.Combine(dir, "servicepack.zip");
+        }
+
         [Fact]
         public void ThePortSearchFindsTheDisplaysPort()
         {
@@ -205,6 +227,31 @@ namespace TiLocalDisplay.Tests
                 p2.Close();
             }
             File.Delete(images);
+        }
+
+        [Fact]
+        public void TheFirmwareIsUpdatedFromAServicePack()
+        {
+            Connect();
+            using (StartMenu start = App.StartMenu())
+            {
+                List<string> log = RunWizard(() => start.UpdateFirmware(ServicePack("[FW_VER] 010205\r\n[HW_VER] 01\r\n")), DialogResult.OK);
+                Assert.Equal("01.02.05", ProtocolUtility.FrwVersionSP);
+                Assert.Equal("HS4685_fw_010205.hex", ProtocolUtility.Firmware_Filename_BootLoader);
+                Assert.Equal(GenericUtility.RM.GetString("updateFwOk"), log.Last());
+            }
+        }
+
+        [Theory]
+        [InlineData("[FW_VER] 020000\r\n[HW_VER] 01\r\n", "servicePackVerError")]
+        [InlineData(null, "missingFrwFile")]
+        public void AServicePackThatIsRefusedStopsWithItsMessage(string info, string message)
+        {
+            using (StartMenu start = App.StartMenu())
+            {
+                Assert.Equal(GenericUtility.RM.GetString(message), App.AnswerMessageBox(() => start.UpdateFirmware(ServicePack(info))));
+                Assert.Null(Application.OpenForms.OfType<ProtocolOperations>().FirstOrDefault());
+            }
         }
 
         [Fact]

@@ -33,6 +33,7 @@ namespace calravia.TiLocalDisplay.Generic
             ShowInTaskbar = false;
             Text = GenericUtility.RM.GetString("wait");
 
+            _worker.WorkerReportsProgress = true;
             _worker.DoWork += new DoWorkEventHandler(worker_DoWork);
             _worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(worker_RunWorkerCompleted);
         }

@@ -575,6 +575,8 @@ namespace calravia.TiLocalDisplay.Generic
         {
             BackgroundForm bkForm = new BackgroundForm(dlg, message, args);
             bkForm.ShowDialog();
+            if (bkForm.Error != null)
+                throw bkForm.Error;
         }
 
         public static void GetDefaultSkin()
