@@ -20,6 +20,13 @@ namespace Display
         /// A DWE frame: SOH, DWE, STX, a 4-byte offset, RS, a 128-byte packet, ETX, checksum, EOT.
         /// </summary>
         private const int DweLength = 146;
+        /// <summary>
+        /// The answer each query gives, and the one each download fills.
+        /// </summary>
+        private static readonly Dictionary<byte, string> Queries = new Dictionary<byte, string>
+        {
+            { PR, "PR" }, { UPM, "UPM" }, { UPC, "UPC" }, { UPT, "UPT" }, { DWM, "UPM" }, { DWC, "UPC" }, { DWT, "UPT" }
+        };
         #endregion
 
         #region Private Members
@@ -59,11 +66,6 @@ namespace Display
         #endregion
 
         #region Properties
-        public string[] this[string query]
-        {
-            get { return _state[query]; }
-        }
-
         /// <summary>
         /// The EEPROM images written by DWE, each packet at its offset.
         /// </summary>
@@ -176,27 +178,15 @@ namespace Display
             switch (command)
             {
                 case PR:
-                    Send(PR, _state["PR"]);
-                    break;
                 case UPM:
-                    Send(UPM, _state["UPM"]);
-                    break;
                 case UPC:
-                    Send(UPC, _state["UPC"]);
-                    break;
                 case UPT:
-                    Send(UPT, _state["UPT"]);
+                    Send(command, _state[Queries[command]]);
                     break;
                 case DWM:
-                    _state["UPM"] = Fields(frame, etx);
-                    Send(ACK);
-                    break;
                 case DWC:
-                    _state["UPC"] = Fields(frame, etx);
-                    Send(ACK);
-                    break;
                 case DWT:
-                    _state["UPT"] = Fields(frame, etx);
+                    _state[Queries[command]] = Fields(frame, etx);
                     Send(ACK);
                     break;
                 case DWE:
