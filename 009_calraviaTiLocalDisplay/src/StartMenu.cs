@@ -230,6 +230,20 @@ namespace calravia.TiLocalDisplay
         }
 
         /// <summary>
+        /// Asks the user for a file to open; null when the dialog is cancelled.
+        /// </summary>
+        private string AskFile(string filterKey)
+        {
+            using (OpenFileDialog dlg = new OpenFileDialog())
+            {
+                dlg.Filter = GenericUtility.RM.GetString(filterKey);
+                if (dlg.ShowDialog(this) != DialogResult.OK)
+                    return null;
+                return dlg.FileName;
+            }
+        }
+
+        /// <summary>
         /// Passo2 on the project in XMLManager.XmlDoc; the start menu comes back when it closes.
         /// </summary>
         internal void ShowPasso2()
@@ -258,12 +272,9 @@ namespace calravia.TiLocalDisplay
 
         private void uiButtonOpen_Click(object sender, EventArgs e)
         {
-            using (OpenFileDialog dlg = new OpenFileDialog())
-            {
-                dlg.Filter = GenericUtility.RM.GetString("tilocalfiles");
-                if (dlg.ShowDialog(this) == DialogResult.OK)
-                    OpenProject(dlg.FileName);
-            }
+            string file = AskFile("tilocalfiles");
+            if (file != null)
+                OpenProject(file);
         }
 
         private void uiButtonUpload_Click(object sender, EventArgs e)
@@ -273,12 +284,9 @@ namespace calravia.TiLocalDisplay
 
         private void uiButtonFirmware_Click(object sender, EventArgs e)
         {
-            using (OpenFileDialog dlg = new OpenFileDialog())
-            {
-                dlg.Filter = GenericUtility.RM.GetString("servicepackfiles");
-                if (dlg.ShowDialog(this) == DialogResult.OK)
-                    UpdateFirmware(dlg.FileName);
-            }
+            string file = AskFile("servicepackfiles");
+            if (file != null)
+                UpdateFirmware(file);
         }
 
         private void uiButtonLanguage_Click(object sender, EventArgs e)
