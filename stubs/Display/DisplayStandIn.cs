@@ -96,20 +96,20 @@ namespace Display
         /// </summary>
         public void Serve(string port)
         {
-            // one stream each way: a stream that reads and writes would write back what it read
-            using (_input = new FileStream(port, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
-            using (_output = new FileStream(port, FileMode.Open, FileAccess.Write, FileShare.ReadWrite))
+            try
             {
-                try
+                // one stream each way: a stream that reads and writes would write back what it read
+                using (_input = new FileStream(port, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                using (_output = new FileStream(port, FileMode.Open, FileAccess.Write, FileShare.ReadWrite))
                 {
                     byte[] frame;
                     while ((frame = ReadFrame()) != null)
                         Answer(frame);
                 }
-                catch (IOException)
-                {
-                    // the other end of the pseudo-terminal is gone
-                }
+            }
+            catch (IOException)
+            {
+                // the other end of the pseudo-terminal is gone
             }
         }
         #endregion

@@ -74,9 +74,8 @@ namespace TiLocalDisplay.Tests
                 {
                     if (form.GetType().Name.Contains("MessageBox"))
                     {
-                        // the job asks from its worker thread: the answer goes through that thread
                         Button button = form.Controls.OfType<Button>().FirstOrDefault(b => b.DialogResult == answer || b.Text.Replace("&", "") == answer.ToString());
-                        form.BeginInvoke((MethodInvoker)delegate { if (button != null) button.PerformClick(); else form.Close(); });
+                        if (button != null) button.PerformClick(); else form.Close();
                         return;
                     }
                     ProtocolOperations wizard = form as ProtocolOperations;

@@ -584,8 +584,8 @@ namespace calravia.TiLocalDisplay.Protocol
 
                     // The question is asked before DwnConfiguration runs, after ResetData, so the
                     // answer applies to this run. Answering No leaves DoDownloadImages as
-                    // ResetData left it.
-                    if (MessageBox.Show(GenericUtility.RM.GetString("sendStyleDuringDownload"), GenericUtility.RM.GetString("confirm"), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+                    // ResetData left it. It is shown on the wizard's own thread.
+                    if ((DialogResult)Invoke(new Func<DialogResult>(() => MessageBox.Show(this, GenericUtility.RM.GetString("sendStyleDuringDownload"), GenericUtility.RM.GetString("confirm"), MessageBoxButtons.YesNo, MessageBoxIcon.Question))) == DialogResult.Yes)
                     {
                         ProtocolUtility.DoDownloadImages = true;
                     }
