@@ -191,7 +191,7 @@ namespace TiLocalDisplay.Tests
                 }
                 string downloaded = Configuration(function);
                 Passo3 p3 = Passo3Tests.Next(p2);
-                List<string> log = RunWizard(p3.DownloadProject, DialogResult.No);
+                List<string> log = RunWizard(() => Passo3Tests.Download(p3), DialogResult.No);
                 Assert.Equal(GenericUtility.RM.GetString("dwnCfgOk"), log.Last());
                 p3.Close();
                 p2.Close();
@@ -219,7 +219,7 @@ namespace TiLocalDisplay.Tests
                 XMLManager.SetTermoA("1");
                 XMLManager.SetTermoPL("1");
                 Passo3 p3 = Passo3Tests.Next(p2);
-                List<string> log = RunWizard(p3.DownloadProject, DialogResult.Yes);
+                List<string> log = RunWizard(() => Passo3Tests.Download(p3), DialogResult.Yes);
                 Assert.Equal(GenericUtility.RM.GetString("dwnCfgOk"), log.Last());
                 Assert.Equal(bytes.Concat(new byte[84]), display.Images);
                 p3.Close();

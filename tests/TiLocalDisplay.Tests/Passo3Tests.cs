@@ -1,3 +1,4 @@
+using System.Drawing;
 using System.Windows.Forms;
 using calravia.TiLocalDisplay;
 using calravia.TiLocalDisplay.Generic;
@@ -12,6 +13,19 @@ namespace TiLocalDisplay.Tests
         {
             ((Button)p2.Controls.Find("uiButtonAhead", true)[0]).PerformClick();
             return GenericUtility.p3;
+        }
+
+        /// <summary>
+        /// Clicks "Download to the display" as a user would, only when it lies inside Passo3's
+        /// client area at the form's own size.
+        /// </summary>
+        internal static void Download(Passo3 p3)
+        {
+            Button download = (Button)p3.Controls.Find("uiButtonDownload", true)[0];
+            Rectangle bounds = p3.RectangleToClient(download.RectangleToScreen(download.ClientRectangle));
+            Assert.Equal(new Size(GenericUtility.FormDimension.width, GenericUtility.FormDimension.height), p3.Size);
+            Assert.True(download.Visible && p3.ClientRectangle.Contains(bounds), bounds + " lies outside " + p3.ClientRectangle);
+            download.PerformClick();
         }
 
         [Fact]

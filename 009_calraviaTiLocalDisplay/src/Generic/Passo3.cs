@@ -38,7 +38,8 @@ namespace calravia.TiLocalDisplay.Generic
             uiButtonDownload.Size = new System.Drawing.Size(160, 30);
             uiButtonDownload.Name = "uiButtonDownload";
             uiButtonDownload.Click += new EventHandler(uiButtonDownload_Click);
-            flowLayoutPanelFile.Controls.Add(uiButtonDownload);
+            tableLayoutPanelCtrl.ColumnStyles[2].Width = 170F;
+            tableLayoutPanelCtrl.Controls.Add(uiButtonDownload, 2, 0);
             InitGrid();
             SetTexts();
             GenericUtility.ThemeParser.ApplyTheme(this);
