@@ -102,8 +102,8 @@ namespace calravia.SyvaLio
             
             XmlNodeList childNodeList = node.ChildNodes;
             int length = childNodeList.Count;
-            // The array is sized by all child nodes, comments included, so each skipped comment
-            // leaves a null at the end.
+            // The array is sized by all child nodes, comments included, and cut to the elements
+            // read once the comments are skipped.
             string[] res = new string[length];
 
             int index = 0;
@@ -119,6 +119,7 @@ namespace calravia.SyvaLio
                 res[index] = xChild[attributeName].Value;
                 index++;
             }
+            Array.Resize(ref res, index);
             return res;
         }
     }

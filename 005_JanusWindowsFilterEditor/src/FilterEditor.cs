@@ -664,8 +664,8 @@ namespace Janus.Windows.FilterEditor
 					// it is requested.
 					this.VerifyContextMenuCaptions();
 
-					// Clearing the condition before the new table is stored drops the canvas built
-					// for the old table.
+					// Clearing the condition before the new table is stored rebuilds the canvas for
+					// the old table; without a new table it is then dropped.
 					this.FilterCondition = null;
 
 					this._table = value;
@@ -684,6 +684,8 @@ namespace Janus.Windows.FilterEditor
 						else
 							RebuildCanvas();
 					}
+					else
+						RebuildCanvas();
 				}
 			}
 		}
@@ -1447,7 +1449,7 @@ namespace Janus.Windows.FilterEditor
 				}
 				int colWidth = TextRenderer.MeasureText(negationText, this.Font).Width + 14;
 
-				_parentPnl.ColumnStyles.Insert(0, new ColumnStyle(System.Windows.Forms.SizeType.Absolute, colWidth));
+				_parentPnl.ColumnStyles[0].Width = colWidth;
 			}
 
 			if (_pnl != null)

@@ -238,22 +238,27 @@ namespace calravia.common.ResManager
                 }
             }
 
-            // The language is recorded even if its satellite fails to load below, so
-            // CurrentLanguage may name a language that is not actually in use.
+            // The language is recorded before its satellite is loaded below; a failed load
+            // records the embedded manager's default language instead.
             _currentLanguage = iniLang;
             // For English with an embedded resource, the embedded strings are kept and no
             // satellite is loaded.
             if (iniLang != _defaultLanguage || string.IsNullOrEmpty(embeddedResourceName))
                 try
                 {
-                    // Any load failure is swallowed, so RM stays the embedded manager or null when
-                    // none was given.
+                    // A load failure falls back to the embedded manager; with none given, it is
+                    // thrown.
                     A = Assembly.Load(name + ".resources." + iniLang);
 
                     _currentLanguage = iniLang;
                     RM = new TxtResourceManager("strings", A);
                 }
-                catch { }
+                catch
+                {
+                    if (RM == null)
+                        throw;
+                    _currentLanguage = _defaultLanguage;
+                }
            
             return RM;
         }

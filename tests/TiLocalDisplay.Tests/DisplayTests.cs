@@ -146,6 +146,23 @@ namespace TiLocalDisplay.Tests
         }
 
         [Fact]
+        public void FramesAreReadRowByRowWhateverTheirChecksum()
+        {
+            App.Start();
+            ProtocolParser parser = new ProtocolParser(ProtocolParser.BuildCmd(ProtocolParser.ProtocolFunctions.UPC, new object[][] { new object[] { "a", "b" }, new object[] { "c" } }));
+            Assert.True(parser.IsValid(), parser.GetErrorMsg());
+            Assert.Equal(new[] { "a|b", "c" }, parser.GetParams().Select(row => string.Join("|", row)));
+
+            // a frame whose checksum has the value of EOT
+            byte[] frame = (from i in Enumerable.Range(0x20, 0xE0)
+                            from j in new[] { 0x20, 0x40 }
+                            select ProtocolParser.BuildCmd(ProtocolParser.ProtocolFunctions.UPC, new object[][] { new object[] { "" + (char)i + (char)j } }))
+                           .First(f => f[f.Length - 3] == 0x04);
+            parser = new ProtocolParser(frame);
+            Assert.True(parser.IsValid(), parser.GetErrorMsg());
+        }
+
+        [Fact]
         public void ThePortSearchFindsTheDisplaysPort()
         {
             Connect();
@@ -239,6 +256,22 @@ namespace TiLocalDisplay.Tests
                 Assert.Equal("HS4685_fw_010205.hex", ProtocolUtility.Firmware_Filename_BootLoader);
                 Assert.Equal(GenericUtility.RM.GetString("updateFwOk"), log.Last());
             }
+        }
+
+        [Fact]
+        public void ADisplayWithNoStyleVersionGetsItsStyleImagesAfterTheFirmware()
+        {
+            DisplayStandIn display = Connect("PR=07|01|100|1|/4|1");
+            string images = ProtocolUtility.GetFirmwareFilenameFromStyle(GenericUtility.Style, AppFolderManager.GetFolder(FolderTypes.PermanentFwFilesFolder));
+            byte[] bytes = Enumerable.Range(0, 128).Select(i => (byte)i).ToArray();
+            File.WriteAllBytes(images, bytes);
+            using (StartMenu start = App.StartMenu())
+            {
+                List<string> log = RunWizard(() => start.UpdateFirmware(ServicePack("[FW_VER] 010205\r\n[HW_VER] 01\r\n")), DialogResult.OK);
+                Assert.Equal(GenericUtility.RM.GetString("updateFwOk"), log.Last());
+                Assert.Equal(bytes, display.Images);
+            }
+            File.Delete(images);
         }
 
         [Theory]

@@ -167,6 +167,7 @@ namespace TiLocalDisplay.Tests
         {
             string root = TempFolder("zip");
             File.WriteAllText(Path.Combine(root, "content", "conf", "db.xml"), "<db/>");
+            File.WriteAllText(Path.Combine(root, "content", "readme.txt"), "db");
             string zip = Path.Combine(root, "content.zip");
 
             BTUtil.Zip(zip, "right-pwd", Path.Combine(root, "content"), "*.*");
@@ -176,6 +177,28 @@ namespace TiLocalDisplay.Tests
 
             BTUtil.UnzipAll(zip, "right-pwd", Path.Combine(root, "out"));
             Assert.Equal("<db/>", File.ReadAllText(Path.Combine(root, "out", "conf", "db.xml")));
+
+            // one named file alone
+            BTUtil.Unzip(zip, "right-pwd", Path.Combine(root, "one"), "db.xml", false);
+            Assert.Equal(new[] { "db.xml" }, Directory.GetFiles(Path.Combine(root, "one")).Select(Path.GetFileName));
+        }
+
+        [Fact]
+        public void IconsAndValuesComeBackFromTheUtilities()
+        {
+            // an icon kept for its caller is released and loaded anew
+            string root = TempFolder("icons");
+            string ico = Path.Combine(root, "app.ico");
+            using (FileStream file = File.Create(ico))
+                SystemIcons.Application.Save(file);
+            Icon icon = BTUtil.SafeLoadIcon("test", ico);
+            BTUtil.SafeDisposeImage("test", ico);
+            Assert.NotSame(icon, BTUtil.SafeLoadIcon("test", ico));
+            BTUtil.SafeDisposeImages("test");
+
+            Assert.Equal(10, BTUtil.FindInRange(new[] { 0, 10, 20 }, 10));
+            Assert.Equal(7, BTUtil.FindInRange(new[] { 7 }, 3));
+            Assert.Equal(BTUtil.CheckResult.eq, BTUtil.CompareVersions("1.2.3.4", "1.2.3", BTUtil.PrecisionRequired.vrb));
         }
 
         [Fact]

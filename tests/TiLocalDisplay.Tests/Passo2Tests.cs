@@ -1,4 +1,6 @@
+using System.IO;
 using System.Windows.Forms;
+using calravia.common.Grids.PropertyGrids;
 using calravia.TiLocalDisplay;
 using calravia.TiLocalDisplay.Generic;
 using VisualHint.SmartPropertyGrid;
@@ -40,6 +42,7 @@ namespace TiLocalDisplay.Tests
                 Pick(p2.Grid, 2, 3);
                 Pick(p2.Grid, 3, 0);
                 Assert.Equal(new[] { "3", "1" }, XMLManager.GetScenModule());
+                Assert.Equal(new[] { "0", "3", "1" }, XMLManager.GetPhisicalConfiguration());
                 Assert.Equal(ProjectValidity.valid, GenericUtility.CurrentProject.ProjectValidity);
                 Assert.Equal("The project is valid", Label(p2, "labelValidity"));
                 Assert.Equal("Not saved", Label(p2, "labelSaved"));
@@ -51,6 +54,29 @@ namespace TiLocalDisplay.Tests
                 Pick(p2.Grid, 14, 2);
                 Assert.Equal(new[] { "5", "Kitchen", "4" }, XMLManager.GetScenScenario(2));
                 Assert.Equal("Kitchen", p2.Grid.FindProperty(11).Property.DisplayName);
+                p2.Close();
+            }
+        }
+
+        [Fact]
+        public void StoredScenarioValuesOutsideTheListsAreMarked()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "TiLocalDisplay.Tests", "stored.tld");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            using (StartMenu start = App.StartMenu())
+            {
+                Passo2 p2 = NewProject(start, Functions.Scenari);
+                // scenario 1 numbered past "16", scenario 2 with no icon yet
+                XMLManager.SetScenScenarioNum(1, 16);
+                XMLManager.XmlDoc.SelectSingleNode("//automazione/scen2/icon").InnerText = "?";
+                p2.SaveProject(file);
+                p2.Close();
+
+                start.OpenProject(file);
+                p2 = GenericUtility.p2;
+                Assert.Equal(PropertyStatusTags.KO, p2.Grid.FindProperty(7).Property.Tag);
+                Assert.Equal(PropertyStatusTags.KO, p2.Grid.FindProperty(14).Property.Tag);
+                Assert.Equal("", p2.Grid.FindProperty(14).Property.Value.DisplayString);
                 p2.Close();
             }
         }
@@ -68,6 +94,13 @@ namespace TiLocalDisplay.Tests
                 Assert.Equal("1", XMLManager.GetTermoA());
                 Assert.Equal("2", XMLManager.GetTermoPL());
                 Assert.Equal(ProjectValidity.valid, GenericUtility.CurrentProject.ProjectValidity);
+
+                // a pump value out of range has no row of its own to mark
+                XMLManager.SetTermoPump("9");
+                Pick(p2.Grid, 2, 1);
+                Assert.Equal(ProjectValidity.noValid, GenericUtility.CurrentProject.ProjectValidity);
+                Assert.Equal(PropertyStatusTags.OK, p2.Grid.FindProperty(6).Property.Tag);
+                XMLManager.SetTermoPump("0");
 
                 // no local probe: MODb, where a slave address 0 is refused
                 Pick(p2.Grid, 5, 1);

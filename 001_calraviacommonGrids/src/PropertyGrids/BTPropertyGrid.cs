@@ -286,12 +286,11 @@ namespace calravia.common.Grids.PropertyGrids
         protected void FillValuesIcons(string imageFileName, int imageListIndex, int repet)
         {
             // Each pass loads a fresh image from the icons folder under the start-up path, so
-            // repet copies are added; a missing file throws.
+            // repet copies are added; the file is released once copied; a missing file throws.
             for (int i = 0; i < repet; i++)
             {
-                Image newImg = Image.FromFile(Application.StartupPath + @"\icons\" + imageFileName);
-
-                ImageListValues[imageListIndex].Images.Add(newImg);
+                using (Image newImg = Image.FromFile(Application.StartupPath + @"\icons\" + imageFileName))
+                    ImageListValues[imageListIndex].Images.Add(new Bitmap(newImg));
             }
         }
         
@@ -355,9 +354,11 @@ namespace calravia.common.Grids.PropertyGrids
                             visualTip.Image = _warningImage;
                         }
 
-                        // A new regular-style font is built from the current one each time the tip
-                        // is shown.
-                        visualTip.Font = new Font(visualTip.Font, FontStyle.Regular);
+                        // A regular-style font is built from the current one once; validation
+                        // messages are written in red.
+                        if (visualTip.Font.Style != FontStyle.Regular)
+                            visualTip.Font = new Font(visualTip.Font, FontStyle.Regular);
+                        ((VisualTipOfficeRenderer)vtp.Renderer).TextColor = Color.Red;
                         visualTip.Title = e.PropertyEnum.Property.DisplayName;
                         vtp.SetVisualTip(e.PropertyEnum, visualTip);
 
@@ -399,7 +400,8 @@ namespace calravia.common.Grids.PropertyGrids
                     ((VisualTipOfficeRenderer)vtp.Renderer).TextColor = textColor;
                     visualTip.Text = msg;
                     visualTip.FooterText = footerMsg;
-                    visualTip.Font = new Font(visualTip.Font, FontStyle.Regular);
+                    if (visualTip.Font.Style != FontStyle.Regular)
+                        visualTip.Font = new Font(visualTip.Font, FontStyle.Regular);
                     visualTip.Title = null;
                     vtp.SetVisualTip(pEnum, visualTip);
 

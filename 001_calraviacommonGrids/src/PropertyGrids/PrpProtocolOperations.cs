@@ -152,8 +152,9 @@ namespace calravia.common.Grids.PropertyGrids
             VisualHint.SmartPropertyGrid.PropertyEnumerator pe = AppendRootCategory(Id++, operationText);
 
             //trovo le larghezze per gestire le vari righe o quantomeno separarle con uno spazio
-            Graphics graf = CreateGraphics();
-            System.Drawing.SizeF size = graf.MeasureString(operationText, Font);
+            System.Drawing.SizeF size;
+            using (Graphics graf = CreateGraphics())
+                size = graf.MeasureString(operationText, Font);
             pe.Property.HeightMultiplier = 1;
             // Example for Width 400: text wider than 360 and under 660 gets a double row, wider
             // than 660 a triple row, otherwise a single row.

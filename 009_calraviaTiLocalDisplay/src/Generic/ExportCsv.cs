@@ -152,6 +152,8 @@ namespace calravia.TiLocalDisplay.Generic
                         }
                         break;
                 }
+                // Closed here, so that a failing last write is reported as an export error.
+                sw.Close();
             }
             catch (Exception e)
             {
@@ -163,8 +165,8 @@ namespace calravia.TiLocalDisplay.Generic
             }
             finally
             {
-                // Close is wrapped because sw can still be null or belong to an earlier export if
-                // the constructor failed; any error from it is discarded.
+                // On the error paths: close is wrapped because sw can still be null or belong to an
+                // earlier export if the constructor failed; any error from it is discarded.
                 try { sw.Close(); }
                 catch (Exception) { }
             }

@@ -405,7 +405,7 @@ namespace calravia.TiLocalDisplay.Generic
                                 break;
                             }
                         }
-
+                        streamWriter.Close();
                     }
                 }
             }
@@ -599,6 +599,7 @@ namespace calravia.TiLocalDisplay.Generic
                 try
                 {
                     RM = LanguageManager.InitLanguage(langDlg.SelectedLanguage, ConfiguratorAttributes.SoftwareFriendlyName);
+                    RM.TextID = _textID;
                     IniFileManager.SetValue("Utility", "Language", langDlg.SelectedLanguage);
 
                     if (langDlg.SelectedLanguage == "ar")

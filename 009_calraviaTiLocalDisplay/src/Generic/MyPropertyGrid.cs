@@ -126,6 +126,8 @@ namespace calravia.TiLocalDisplay.Generic
                     CommentsBackColor = Color.Wheat;
                 
             }
+            else
+                CommentsBackColor = Color.Wheat;
         }
 
         protected override void OnPropertyExpanded(PropertyExpandedEventArgs e)

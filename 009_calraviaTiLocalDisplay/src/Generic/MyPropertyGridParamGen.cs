@@ -349,9 +349,8 @@ namespace calravia.TiLocalDisplay.Generic
 
             //language
             val = XMLManager.GetLanguage().ToString();
-            // The language is turned into a string from the value returned by GetLanguage, so this
-            // matches only if that string is "?".
-            if (val == "?")
+            // The language codes 0 to 6 are the seven languages of the list.
+            if (!CheckUtility.IsInRange(0, 6, val))
             {
                 FindProperty((int)PrpGridID.language).Property.Tag = PropertyStatusTags.KO;
                 CommentsForeColor = Color.Red;

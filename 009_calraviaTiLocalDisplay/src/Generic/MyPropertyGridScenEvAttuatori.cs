@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
@@ -855,7 +856,8 @@ namespace calravia.TiLocalDisplay.Generic
 				//ActivTimeActuator				
 				try
 				{
-					SetActivTimeActuator(i, DateTime.Parse( actuator[3] ));					
+					// Stored as the grid shows it ("HH.mm"), or "HH:mm".
+					SetActivTimeActuator(i, DateTime.ParseExact( actuator[3], new string[] { "HH.mm", "HH:mm" }, CultureInfo.InvariantCulture, DateTimeStyles.None));					
 				}
 				catch
 				{
@@ -865,7 +867,9 @@ namespace calravia.TiLocalDisplay.Generic
 					XMLManager.SetScenAActuatorTime(i+1, "00:00");
 				}
 				//LengthActuator					
-				int whichItem = Int32.Parse(actuator[4]);
+				// A length not set yet ("?") is shown empty, as is an unknown code.
+				int whichItem;
+				Int32.TryParse(actuator[4], out whichItem);
 				switch(whichItem)
 				{
 					case 1:{temp = actuator[4] + " " + m;break;}
@@ -876,6 +880,7 @@ namespace calravia.TiLocalDisplay.Generic
 					case 6:{temp = "15 " + m;break;}
 					case 7:{temp = "30 " + s;break;}
 					case 8:{temp = "0.5 " + s;break;}
+					default:{temp = string.Empty;break;}
 				}
 				SetLengthActuator(i, temp );
 				//EnableActuator
@@ -883,6 +888,7 @@ namespace calravia.TiLocalDisplay.Generic
 				{
 					case "0": temp = GenericUtility.RM.GetString("no"); break;
 					case "1": temp = GenericUtility.RM.GetString("yes"); break;
+					default: temp = string.Empty; break;
 				}
 				SetEnableActuator(i, temp );
 				//ConditionActuator
@@ -891,6 +897,7 @@ namespace calravia.TiLocalDisplay.Generic
 					case "0": temp = GenericUtility.RM.GetString("disabled"); break;
 					case "1": temp = GenericUtility.RM.GetString("enabled"); break;
 					case "2": temp = GenericUtility.RM.GetString("np"); break;
+					default: temp = string.Empty; break;
 				}				
 				SetConditionActuator(i, temp );
 				//A Condition Actuator
@@ -904,6 +911,7 @@ namespace calravia.TiLocalDisplay.Generic
 				{
 					case "0": temp = GenericUtility.RM.GetString("off");break;
 					case "1": temp = GenericUtility.RM.GetString("on");break;
+					default: temp = string.Empty; break;
 				}
 				SetStateConditionActuator(i, temp );
 			}//for
@@ -1239,14 +1247,17 @@ namespace calravia.TiLocalDisplay.Generic
 			{
 				int actNum = Int32.Parse(s.Substring(s.Length - 1).Trim());
 				// This refuses to enable an actuator beyond the next free slot and reverts it,
-				// which keeps the enabled actuators contiguous from 1.
+				// which keeps the enabled actuators contiguous from 1. The revert comes back here
+				// and may change the count, so the count is put back after it.
 				if(actNum > _actuatorNumber + 1)
 				{
 					if(isEnabled)
 					{
+						int actuatorNumber = _actuatorNumber;
 						_actuatorNumber++;
 						if(isEnabled)
 							EnableProperty(e.PropertyEnum, false);
+						_actuatorNumber = actuatorNumber;
 						return;
 					}
 				}

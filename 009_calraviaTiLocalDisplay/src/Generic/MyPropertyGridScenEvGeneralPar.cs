@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Windows.Forms;
 using VisualHint.SmartPropertyGrid;
 using System.Drawing;
@@ -129,12 +130,12 @@ namespace calravia.TiLocalDisplay.Generic
                     PF = GenericUtility.RM.GetString("phonicpoint", XMLManager.GetScenPPF());
                     break;
             }
-            // An alarm time that cannot be parsed is replaced by midnight in the grid and also
-            // written back to the XML. This way the stored value and the displayed value agree
-            // after loading.
+            // The alarm time is stored as the grid shows it ("HH.mm"), or "HH:mm". One that cannot
+            // be parsed is replaced by midnight in the grid and also written back to the XML. This
+            // way the stored value and the displayed value agree after loading.
             try
             {
-                AlarmTime = DateTime.Parse(XMLManager.GetScenPAlarmtime());
+                AlarmTime = DateTime.ParseExact(XMLManager.GetScenPAlarmtime(), new string[] { "HH.mm", "HH:mm" }, CultureInfo.InvariantCulture, DateTimeStyles.None);
             }
             catch 
             {

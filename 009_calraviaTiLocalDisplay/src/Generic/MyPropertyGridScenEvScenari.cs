@@ -2,6 +2,7 @@ using calravia.common.Grids;
 using VisualHint.SmartPropertyGrid;
 using System.Windows.Forms;
 using System;
+using System.Globalization;
 using System.Drawing;
 
 namespace calravia.TiLocalDisplay.Generic
@@ -347,19 +348,19 @@ namespace calravia.TiLocalDisplay.Generic
 			string[] s = XMLManager.GetScenSModule();
 			Amb = GenericUtility.RM.GetString("environment", s[0]);
 			PL = GenericUtility.RM.GetString("lightpoint", s[1]);
-			// appoString is kept between the switches and across scenarios. An unknown code such
-			// as "?" leaves the previous text in place instead of clearing it.
+			// An unknown code such as "?" is shown empty.
 			string appoString="";
 			for (int i=0; i<=5; i++)
 			{
 				s = XMLManager.GetScenSScenario(i+1);
 				SetNumScenario(i,s[0]);
 				SetNameScenario(i,s[1]);
-				// If the stored time cannot be parsed, both the grid and the store fall back to
-				// 00:00, so the stored data is rewritten during loading.
+				// The time is stored as the grid shows it ("HH.mm"), or "HH:mm". If it cannot be
+				// parsed, both the grid and the store fall back to 00:00, so the stored data is
+				// rewritten during loading.
 				try
 				{
-					SetActivTimeScenario(i,DateTime.Parse(s[2]));
+					SetActivTimeScenario(i,DateTime.ParseExact(s[2], new string[] { "HH.mm", "HH:mm" }, CultureInfo.InvariantCulture, DateTimeStyles.None));
 				}
 				catch
 				{
@@ -376,6 +377,9 @@ namespace calravia.TiLocalDisplay.Generic
 					case "1":
 						appoString = GenericUtility.RM.GetString("yes");
 						break;
+					default:
+						appoString = string.Empty;
+						break;
 				}
 				SetEnableScenario(i,appoString);
 				//CONDITION
@@ -390,6 +394,9 @@ namespace calravia.TiLocalDisplay.Generic
 					case "2":
 						appoString = GenericUtility.RM.GetString("np");
 						break;
+					default:
+						appoString = string.Empty;
+						break;
 				}
 				SetConditionScenario(i,appoString);
 				SetAConditionScenario(i,GenericUtility.RM.GetString("environment", s[5]));
@@ -401,6 +408,9 @@ namespace calravia.TiLocalDisplay.Generic
 						break;
 					case "1":
 						appoString = GenericUtility.RM.GetString("on");
+						break;
+					default:
+						appoString = string.Empty;
 						break;
 				}
 				SetStateConditionScenario(i,appoString);
@@ -613,9 +623,9 @@ namespace calravia.TiLocalDisplay.Generic
 					{
 							//SCENARIO NUMBER
 						case 3:
-							// Scenario numbers are offered as "1".."16", but the list index is
-							// stored as it is, so picking "1" stores 0.
-							XMLManager.SetScenSScenarioNum(scenIndex,((PropInPlaceList)this.InPlaceControl).SelectedIndex);
+							// Scenario numbers are offered as "1".."16" and stored as shown, so
+							// list index 0 is stored as 1.
+							XMLManager.SetScenSScenarioNum(scenIndex,((PropInPlaceList)this.InPlaceControl).SelectedIndex+1);
 							break;
 							//SCENARIO NAME
 						case 4:

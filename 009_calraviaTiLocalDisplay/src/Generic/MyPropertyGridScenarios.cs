@@ -289,9 +289,8 @@ namespace calravia.TiLocalDisplay.Generic
 				// in that order.
 				scenModuleValues = XMLManager.GetScenScenario(i+1);
 				// Icons are stored as twice the list index, so halving and adding one gives the
-				// one-based key: a stored "6" gives "4". A non-numeric stored icon such as "?"
-				// makes int.Parse throw here.
-				string iconName = GenericUtility.RM.GetString("iconInd", ((int.Parse(scenModuleValues[2])/2) + 1).ToString());
+				// one-based key: a stored "6" gives "4". An icon not set yet ("?") is shown empty.
+				string iconName = scenModuleValues[2] == "?" ? string.Empty : GenericUtility.RM.GetString("iconInd", ((int.Parse(scenModuleValues[2])/2) + 1).ToString());
 				SetNumScenario(i, scenModuleValues[0]);
 				SetNameScenario(i, scenModuleValues[1]);
 				SetIconScenario(i, iconName);
@@ -552,8 +551,8 @@ namespace calravia.TiLocalDisplay.Generic
 			for(int i = 1; i <= 4; i++)
 			{
 				scenModuleValues = XMLManager.GetScenScenario(i);
-				// Stored scenario numbers are accepted from 0 to 16.
-				if(!CheckUtility.IsInRange(0, 16, scenModuleValues[0]))
+				// Stored scenario numbers are accepted from 0 to 15, the list's "1" to "16".
+				if(!CheckUtility.IsInRange(0, 15, scenModuleValues[0]))
 				{
 					FindProperty((i*5)+2).Property.Tag = PropertyStatusTags.KO;
 					allOk = false;

@@ -301,10 +301,8 @@ namespace calravia.TiLocalDisplay.Generic
             {
                 if (!CheckUtility.IsInRange(0, 4, val))
                 {
-                    // Populate creates no row 6: the wrong value makes the grid not valid without a mark.
-                    if (FindProperty(6).Property != null)
-                        FindProperty(6).Property.Tag =
-                            PropertyStatusTags.KO;
+                    // Populate creates no pump row (id 6 is the parameters category): the wrong
+                    // value makes the grid not valid without a mark.
                     result = false;
                 }
             }

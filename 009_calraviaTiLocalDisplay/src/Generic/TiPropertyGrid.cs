@@ -188,9 +188,10 @@ namespace calravia.TiLocalDisplay.Generic
                             {
                                 visualTip.Image = _warningImage;
                             }
-                            // A new Font is built each time so the tip text is never bold,
+                            // A regular Font is built once so the tip text is never bold,
                             // whatever font it had before.
-                            visualTip.Font = new System.Drawing.Font(visualTip.Font, FontStyle.Regular);
+                            if (visualTip.Font.Style != FontStyle.Regular)
+                                visualTip.Font = new System.Drawing.Font(visualTip.Font, FontStyle.Regular);
                             visualTip.Title = e.PropertyEnum.Property.DisplayName;
                             // Attach the control property to the SVT
                             vtp.SetVisualTip(e.PropertyEnum, visualTip);

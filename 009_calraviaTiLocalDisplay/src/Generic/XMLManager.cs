@@ -180,7 +180,7 @@ namespace calravia.TiLocalDisplay.Generic
         switch (workingFunction)
         {
           case Functions.Scenari: // AUTOMAZIONE
-            tmp = "scenari/module";
+            tmp = "automazione/module";
             break;
           case Functions.DiffusioneSonora: // DIFFUSIONE SONORA
             tmp = "diffusionesonora/amplifier";

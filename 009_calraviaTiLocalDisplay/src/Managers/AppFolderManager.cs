@@ -26,6 +26,8 @@ namespace calravia.TiLocalDisplay.Managers
             if (!inited)
             {
                 _swNameWithVersion = swNameWithVersion;
+                // A first Init that failed part way may have filled it already.
+                foldersDB.Clear();
 
                 MyDocumentsFolder_BT =
                     Path.Combine(

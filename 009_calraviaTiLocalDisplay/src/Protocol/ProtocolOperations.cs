@@ -115,8 +115,8 @@ namespace calravia.TiLocalDisplay.Protocol
         /// <summary>
         /// Order matters: InitializeComponent creates the controls the later calls use, and
         /// InitWizardControls starts the port search right away. InitCaptions runs after it, so it
-        /// hides the memory address fields again and sets Cancel to closeFormEndCancel over the
-        /// abort mode the search step set.
+        /// hides the memory address fields again and captions Cancel in the abort mode the search
+        /// step set.
         /// </summary>
         public ProtocolOperations(Form parentForm, ProtocolOperation operation)
         {
@@ -192,9 +192,9 @@ namespace calravia.TiLocalDisplay.Protocol
             {
                 Text += " *** NOCHECK ***";
             }
-            // Overrides the abort mode that the search step set in the constructor, so Cancel
-            // reads "cancel" while the search is running.
-            SetCancelButtonMode(CancelButtonMode.closeFormEndCancel, true);
+            // Keeps the abort mode that the search step set in the constructor, so Cancel aborts
+            // the running search instead of closing the form under it.
+            SetCancelButtonMode(_currrentCancelButtonMode, true);
         }
 
         /// <summary>
@@ -474,8 +474,8 @@ namespace calravia.TiLocalDisplay.Protocol
                     
                     progressBar1.Visible = false;
                     labelChrono.Text = string.Empty;
-                    // Result is always set by the catch or success paths of the three jobs. Any
-                    // exception other than BTException leaves it unset.
+                    // Result is set by the catch or success paths of the three jobs, or by
+                    // RunWorkerCompleted for any other exception.
                     OperationResult benchmark = (OperationResult)_doWorkEventArgs.Result;
                     switch (benchmark.OperationRes)
                     {
@@ -765,7 +765,10 @@ namespace calravia.TiLocalDisplay.Protocol
         private void backgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             // Completion only moves the wizard forward. The outcome is read later from
-            // _doWorkEventArgs.Result in InitWizardControls.
+            // _doWorkEventArgs.Result in InitWizardControls; a job that ended on an exception
+            // other than BTException set none, and is reported as an internal error.
+            if (e.Error != null)
+                _doWorkEventArgs.Result = new OperationResult(OperationResult.OpResult.Error, GenericUtility.RM.GetString("internalError"));
             switch (_bkgWkOperation)
             {
                 case BackgroundWorkerOperation.UpdateFW:

@@ -117,11 +117,7 @@ namespace calravia.TiLocalDisplay.Protocol
         public static byte[] cnfId_ScenAtt_PL3 = new byte[] { 0x00, 0x32, 0x00, 0x32, 0x00, 0x31, 0x00, 0x33 };
         public static byte[] cnfId_ScenAtt_TAtt_Abil_Cond_Durata3 = new byte[] { 0x00, 0x32, 0x00, 0x33, 0x00, 0x30, 0x00, 0x32 };
         public static byte[] cnfId_ScenAtt_A4 = new byte[] { 0x00, 0x32, 0x00, 0x32, 0x00, 0x31, 0x00, 0x38 };
-        /// <summary>
-        /// Carries the same ID bytes as cnfId_ScenAtt_PL1, so the two values cannot be told apart
-        /// on the wire.
-        /// </summary>
-        public static byte[] cnfId_ScenAtt_PL4 = new byte[] { 0x00, 0x32, 0x00, 0x32, 0x00, 0x30, 0x00, 0x31 };
+        public static byte[] cnfId_ScenAtt_PL4 = new byte[] { 0x00, 0x32, 0x00, 0x32, 0x00, 0x31, 0x00, 0x39 };
         public static byte[] cnfId_ScenAtt_TAtt_Abil_Cond_Durata4 = new byte[] { 0x00, 0x32, 0x00, 0x33, 0x00, 0x30, 0x00, 0x33 };
         public static byte[] cnfId_ScenAtt_A5 = new byte[] { 0x00, 0x32, 0x00, 0x32, 0x00, 0x32, 0x00, 0x34 };
         public static byte[] cnfId_ScenAtt_PL5 = new byte[] { 0x00, 0x32, 0x00, 0x32, 0x00, 0x32, 0x00, 0x35 };
@@ -669,6 +665,7 @@ namespace calravia.TiLocalDisplay.Protocol
                 {
                     // An RS that directly follows a US adds no empty field.
                     if(buf.Count > 0) ((ArrayList)parametersRow[rowIndex-1]).Add(ArrayListToString(buf));
+                    buf.Clear();
                     rowIndex += 1;
                     parametersRow.Add(new ArrayList());
                 }
@@ -698,7 +695,8 @@ namespace calravia.TiLocalDisplay.Protocol
             PrintArray(_params);
             // calc and compare checksum
             byte[] sum = GetCheckSum(buffer, idx + 2);
-            var byteTokenToCompare = new byte[IndexOfControlChar(buffer, ProtocolControlChar.EOT) - (idx + 2)];
+            // The checksum is the one unit after ETX; it may itself hold the EOT value.
+            var byteTokenToCompare = new byte[sum.Length];
             Array.Copy(buffer,idx+2,byteTokenToCompare,0,byteTokenToCompare.Length);
 
             if(BTUtil.CompareByteArrays(byteTokenToCompare,sum) == false)

@@ -653,8 +653,9 @@ namespace calravia.TiLocalDisplay.Protocol
             ArrayList packets = new ArrayList();
             byte[] thePacket;
 
-            byte[] fixedSizeFirmware =
-                BTUtil.ReadFully(new FileStream(firmwareFile, FileMode.Open), 0);
+            byte[] fixedSizeFirmware;
+            using (FileStream firmwareStream = new FileStream(firmwareFile, FileMode.Open))
+                fixedSizeFirmware = BTUtil.ReadFully(firmwareStream, 0);
 
             int tmp;
             int numPackets = (int)System.Math.DivRem(fixedSizeFirmware.Length, packetLen, out tmp);
@@ -1051,9 +1052,9 @@ namespace calravia.TiLocalDisplay.Protocol
                 #endregion
                 UpdateFirmware(updateMode, commManager, worker, e);
                 // After the PIC update, a skin version below 1 also rewrites the EEPROM images,
-                // forcing the brand's default skin file. This step needs a successful
-                // authentication, because authResult is null otherwise.
-                if (authResult != null && int.Parse(authResult.SkinVersion) < int.Parse("1"))
+                // forcing the brand's default skin file; a "/" skin version counts as 0. This step
+                // needs a successful authentication, because authResult is null otherwise.
+                if (authResult != null && (authResult.SkinVersion == "/" ? 0 : int.Parse(authResult.SkinVersion)) < int.Parse("1"))
                 {
                     updateMode = (int)UpdateMode.EepromUpdate;
                     UpdateFirmware(true, updateMode, commManager, worker, e);

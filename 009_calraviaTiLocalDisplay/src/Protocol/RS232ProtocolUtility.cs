@@ -124,6 +124,7 @@ namespace calravia.TiLocalDisplay.Protocol
             catch (Exception ex)
             {
                 LogManager.LogException(ex, "[ProtocolUtility][UpdFirmware]");
+                _commDrv.ClosePort();
                 // A BTException is rethrown unchanged; any other exception is wrapped as an
                 // internal error.
                 if (ex is BTException)
@@ -131,6 +132,8 @@ namespace calravia.TiLocalDisplay.Protocol
                 else
                     throw new BTException(GenericUtility.RM.GetString("internalError"), ex);
             }
+            // No port in the range is the device: the last one tried is not left open.
+            _commDrv.ClosePort();
             return -1;
         }
 
@@ -151,15 +154,17 @@ namespace calravia.TiLocalDisplay.Protocol
                     );
 				worker.ReportProgress(-1, new OperationState(OperationState.OpType.StartRotatingBar));
 				_commDrv.Write(testCommand, worker, e);
+                byte[] reply;
                 try
                 {
-                    _commDrv.Read(worker, e);
+                    reply = _commDrv.Read(worker, e);
                 }
                 catch (BTException)
                 {
                     return false;
                 }
-                return true;
+                // Only a reply that holds the expected acknowledgement shows the device.
+                return reply != null && Encoding.ASCII.GetString(reply).Contains(ackString);
             }
             catch (Exception comEx)
             {

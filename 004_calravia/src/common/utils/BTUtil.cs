@@ -474,7 +474,7 @@ namespace calravia.common.utils
 
         public static void Unzip(string zipFileFullPath, string zipPassword, string destinationFolder, string destinationFilename, bool useFolderName)
         {
-            Unzip(zipFileFullPath, zipPassword, destinationFolder, string.Empty, useFolderName, false);
+            Unzip(zipFileFullPath, zipPassword, destinationFolder, destinationFilename, useFolderName, false);
         }
 
         /// <summary>
@@ -1087,7 +1087,7 @@ namespace calravia.common.utils
 
             if (guiResources.ContainsKey(key))
             {
-                Image image = guiResources[key] as Image;
+                IDisposable image = guiResources[key] as IDisposable;
                 image.Dispose();
                 guiResources.Remove(key);
             }
@@ -1148,15 +1148,15 @@ namespace calravia.common.utils
             if (!File.Exists(fileName)) return null;
             using (Image source = Image.FromFile(fileName))
             {
-                using (Stream imageData = new MemoryStream())
-                {
-                    // The image is re-encoded as PNG into memory so the returned image does not
-                    // depend on the file, which is closed when this method returns. Returns null
-                    // when the file does not exist.
-                    source.Save(imageData, System.Drawing.Imaging.ImageFormat.Png);
-                    Image retImage = Image.FromStream(imageData);
-                    return retImage;
-                }
+                // The image is re-encoded as PNG into memory so the returned image does not
+                // depend on the file, which is closed when this method returns; the memory stream
+                // stays open with the returned image, which reads from it. Returns null when the
+                // file does not exist.
+                Stream imageData = new MemoryStream();
+                source.Save(imageData, System.Drawing.Imaging.ImageFormat.Png);
+                imageData.Position = 0;
+                Image retImage = Image.FromStream(imageData);
+                return retImage;
             }
         }
 
@@ -1189,11 +1189,11 @@ namespace calravia.common.utils
         public static Image ByteArrayToImg(byte[] myByteArray)
         {
             Image retImage;
-            using (MemoryStream ms = new MemoryStream(myByteArray, 0, myByteArray.Length))
-            {
-                ms.Write(myByteArray, 0, myByteArray.Length);
-                retImage = Image.FromStream(ms, true);
-            }
+            // The stream stays open with the returned image, which reads from it.
+            MemoryStream ms = new MemoryStream(myByteArray, 0, myByteArray.Length);
+            ms.Write(myByteArray, 0, myByteArray.Length);
+            ms.Position = 0;
+            retImage = Image.FromStream(ms, true);
 
             return retImage;
         }
@@ -1421,19 +1421,18 @@ namespace calravia.common.utils
         {
             int absValues = int.MaxValue;
             int index = 0;
-            // Each pass compares the two neighbours of position i (i-1 and i+1), never
-            // admittedValues[i] itself. With fewer than three values the loop does not run and 0
-            // is returned.
-            for (int i = 1; i < admittedValues.Length - 1; i++)
+            // Each pass compares position i with the next one (the last with itself). With no
+            // values the loop does not run and 0 is returned.
+            for (int i = 0; i < admittedValues.Length; i++)
             {
                 int absDiffChosen = int.MaxValue;
                 int absDiffOther = int.MaxValue;
-                int otherValue = admittedValues[i + 1];
-                int chosenValue = admittedValues[i - 1];
+                int otherValue = admittedValues[Math.Min(i + 1, admittedValues.Length - 1)];
+                int chosenValue = admittedValues[i];
                 absDiffChosen = Math.Abs(value - chosenValue);
                 absDiffOther = Math.Abs(value - otherValue);
-                // Ties go to the later neighbour. Example {0,10,20,30} with value 12: i=1 picks 20
-                // (diff 8), i=2 picks 10 (diff 2), result 10.
+                // Ties go to the later value. Example {0,10,20,30} with value 12: i=0 picks 10
+                // (diff 2), later passes find none nearer, result 10.
                 if (absDiffChosen < absDiffOther)
                 {
                     if (absDiffChosen < absValues)
@@ -1859,7 +1858,7 @@ namespace calravia.common.utils
                 // Compares all parts but the last, which is 2 of 3 after padding. A "*" on either
                 // side skips that part, so "1.*.3" equals "1.5.3".
                 case PrecisionRequired.vr:
-                    for (int i = 0; i < s1.Length - 1; i++)
+                    for (int i = 0; i < s1.Length - 1 && i < s2.Length; i++)
                     {
                         if (s1[i].ToUpper() != "*" && s2[i].ToUpper() != "*")
                         {
@@ -1875,9 +1874,9 @@ namespace calravia.common.utils
                     }
                     return CheckResult.eq;
 
-                // Covers vrb: every part of op1 is compared.
+                // Covers vrb: every part that both versions have is compared.
                 default:
-                    for (int i = 0; i < s1.Length; i++)
+                    for (int i = 0; i < s1.Length && i < s2.Length; i++)
                     {
                         if (s1[i].ToUpper() != "*" && s2[i].ToUpper() != "*")
                         {
