@@ -163,8 +163,9 @@ namespace calravia.TiLocalDisplay.Protocol
                 {
                     return false;
                 }
-                // Only a reply that holds the expected acknowledgement shows the device.
-                return reply != null && Encoding.ASCII.GetString(reply).Contains(ackString);
+                // Read as the frame's two-byte units, only a reply that holds the expected
+                // acknowledgement shows the device.
+                return reply != null && Encoding.BigEndianUnicode.GetString(reply).Contains(ackString);
             }
             catch (Exception comEx)
             {
