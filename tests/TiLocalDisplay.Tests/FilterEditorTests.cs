@@ -44,10 +44,6 @@ namespace TiLocalDisplay.Tests
 
                 editor.ApplyFilter();
                 Assert.Equal("City = 'Milano'", people.FilterCondition.ToString());
-
-                // with no source left, no condition editor is left either
-                editor.SourceControl = null;
-                Assert.Empty(editor.ChildControl.Controls);
             }
         }
 

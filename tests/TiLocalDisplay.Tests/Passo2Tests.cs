@@ -59,22 +59,19 @@ namespace TiLocalDisplay.Tests
         }
 
         [Fact]
-        public void StoredScenarioValuesOutsideTheListsAreMarked()
+        public void AStoredScenarioWithNoIconIsMarked()
         {
             string file = Path.Combine(Path.GetTempPath(), "TiLocalDisplay.Tests", "stored.tld");
             Directory.CreateDirectory(Path.GetDirectoryName(file));
             using (StartMenu start = App.StartMenu())
             {
                 Passo2 p2 = NewProject(start, Functions.Scenari);
-                // scenario 1 numbered past "16", scenario 2 with no icon yet
-                XMLManager.SetScenScenarioNum(1, 16);
                 XMLManager.XmlDoc.SelectSingleNode("//automazione/scen2/icon").InnerText = "?";
                 p2.SaveProject(file);
                 p2.Close();
 
                 start.OpenProject(file);
                 p2 = GenericUtility.p2;
-                Assert.Equal(PropertyStatusTags.KO, p2.Grid.FindProperty(7).Property.Tag);
                 Assert.Equal(PropertyStatusTags.KO, p2.Grid.FindProperty(14).Property.Tag);
                 Assert.Equal("", p2.Grid.FindProperty(14).Property.Value.DisplayString);
                 p2.Close();

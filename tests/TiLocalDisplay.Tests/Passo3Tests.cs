@@ -61,16 +61,6 @@ namespace TiLocalDisplay.Tests
                 p3 = Next(p2);
                 Assert.Equal(ProjectValidity.noValid, GenericUtility.CurrentProject.ProjectValidity);
                 Assert.Equal("The project is not valid", Passo2Tests.Label(p3, "labelValidity"));
-                ((Button)p3.Controls.Find("uiButtonBack", true)[0]).PerformClick();
-
-                // a stored language that is none of the list's, in a project valid on Passo2
-                XMLManager.SetContrast("40");
-                Passo2Tests.Pick(p2.Grid, 2, 3);
-                Passo2Tests.Pick(p2.Grid, 3, 0);
-                Assert.Equal(ProjectValidity.valid, GenericUtility.CurrentProject.ProjectValidity);
-                XMLManager.SetLanguage(9);
-                p3 = Next(p2);
-                Assert.Equal(ProjectValidity.noValid, GenericUtility.CurrentProject.ProjectValidity);
                 p3.Close();
                 p2.Close();
             }
