@@ -1,5 +1,5 @@
-
-
+using System;
+using System.Globalization;
 
 namespace calravia.TiLocalDisplay.Generic
 {
@@ -64,6 +64,14 @@ namespace calravia.TiLocalDisplay.Generic
             {
                 return false;
             }
+        }
+        /************************************************************************
+         * reads a stored time, written as the grids show it ("HH.mm") or "HH:mm"
+         * throws FormatException on any other text
+         ************************************************************************/
+        public static DateTime ParseTime(string time)
+        {
+            return DateTime.ParseExact(time, new string[] { "HH.mm", "HH:mm" }, CultureInfo.InvariantCulture, DateTimeStyles.None);
         }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
@@ -856,8 +855,7 @@ namespace calravia.TiLocalDisplay.Generic
 				//ActivTimeActuator				
 				try
 				{
-					// Stored as the grid shows it ("HH.mm"), or "HH:mm".
-					SetActivTimeActuator(i, DateTime.ParseExact( actuator[3], new string[] { "HH.mm", "HH:mm" }, CultureInfo.InvariantCulture, DateTimeStyles.None));					
+					SetActivTimeActuator(i, CheckUtility.ParseTime( actuator[3] ));					
 				}
 				catch
 				{

@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.Windows.Forms;
 using VisualHint.SmartPropertyGrid;
 using System.Drawing;
@@ -130,12 +129,12 @@ namespace calravia.TiLocalDisplay.Generic
                     PF = GenericUtility.RM.GetString("phonicpoint", XMLManager.GetScenPPF());
                     break;
             }
-            // The alarm time is stored as the grid shows it ("HH.mm"), or "HH:mm". One that cannot
-            // be parsed is replaced by midnight in the grid and also written back to the XML. This
-            // way the stored value and the displayed value agree after loading.
+            // An alarm time that cannot be parsed is replaced by midnight in the grid and also
+            // written back to the XML. This way the stored value and the displayed value agree
+            // after loading.
             try
             {
-                AlarmTime = DateTime.ParseExact(XMLManager.GetScenPAlarmtime(), new string[] { "HH.mm", "HH:mm" }, CultureInfo.InvariantCulture, DateTimeStyles.None);
+                AlarmTime = CheckUtility.ParseTime(XMLManager.GetScenPAlarmtime());
             }
             catch 
             {

@@ -2,7 +2,6 @@ using calravia.common.Grids;
 using VisualHint.SmartPropertyGrid;
 using System.Windows.Forms;
 using System;
-using System.Globalization;
 using System.Drawing;
 
 namespace calravia.TiLocalDisplay.Generic
@@ -355,12 +354,11 @@ namespace calravia.TiLocalDisplay.Generic
 				s = XMLManager.GetScenSScenario(i+1);
 				SetNumScenario(i,s[0]);
 				SetNameScenario(i,s[1]);
-				// The time is stored as the grid shows it ("HH.mm"), or "HH:mm". If it cannot be
-				// parsed, both the grid and the store fall back to 00:00, so the stored data is
-				// rewritten during loading.
+				// If the stored time cannot be parsed, both the grid and the store fall back to
+				// 00:00, so the stored data is rewritten during loading.
 				try
 				{
-					SetActivTimeScenario(i,DateTime.ParseExact(s[2], new string[] { "HH.mm", "HH:mm" }, CultureInfo.InvariantCulture, DateTimeStyles.None));
+					SetActivTimeScenario(i,CheckUtility.ParseTime(s[2]));
 				}
 				catch
 				{
