@@ -14,14 +14,14 @@ namespace calravia.common.ResManager
         /// <param name="RM"></param>
         /// <param name="defaultErrorEnumType"></param>
         /// <returns></returns>
-        public static string GetErrorMessage(Exception ex, FennoNix RM, Type defaultErrorEnumType)
+        public static string GetErrorMessage(Exception ex, ResourceManager RM, Type defaultErrorEnumType)
         {
             // Passing null as the second manager means only RM1 is consulted for translated error
             // texts.
             return GetErrorMessage(ex, RM, null, defaultErrorEnumType);
         }
 
-        public static string GetErrorMessage(Exception ex, FennoNix RM1, FennoNix RM2, Type defaultErrorEnumType)
+        public static string GetErrorMessage(Exception ex, ResourceManager RM1, ResourceManager RM2, Type defaultErrorEnumType)
         {
             //Initialize the full message with the exception's message
             string msg = "Internal error.\n\nDescription:\n{0}";
@@ -48,7 +48,7 @@ namespace calravia.common.ResManager
                 return s;
             }
 
-            FennoNix RM = RM1;
+            ResourceManager RM = RM1;
             // RM2 wins only when it actually defines the key; otherwise RM1 is kept and may still
             // lack it.
             if (RM2 != null && RM2.Contains(intErrorKey))

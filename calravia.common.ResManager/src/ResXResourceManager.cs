@@ -9,7 +9,7 @@ namespace calravia.common.ResManager
     /// <summary>
     /// Provides string objects into a specified culture, reading them from resources placed in dlls
     /// </summary>
-    public class ResXResourceManager : FennoNix
+    public class ResXResourceManager : ResourceManager
     {
         public ResXResourceManager(string baseName, Assembly assembly)
             : base(baseName, assembly)

@@ -7,7 +7,7 @@ namespace calravia.common.ResManager
     /// <summary>
     /// Provides string objects into a specified culture, reading them from text files placed in dlls
     /// </summary>
-    public class TxtResourceManager : FennoNix
+    public class TxtResourceManager : ResourceManager
     {
         public override string GetString(string val)
         {

@@ -20,7 +20,7 @@ namespace ErrorsExample
     {
         static void Main()
         {
-            FennoNix rm = new ResXResourceManager("ErrorsExample.Errors", typeof(Program).Assembly);
+            ResourceManager rm = new ResXResourceManager("ErrorsExample.Errors", typeof(Program).Assembly);
 
             Show("BTException without an enum, text found", new BTException(1, new string[] { "conf.xml" }), rm);
             Show("BTException without an enum, no text", new BTException(3), rm);
@@ -29,7 +29,7 @@ namespace ErrorsExample
             Show("another exception", new InvalidOperationException("Port closed"), rm);
         }
 
-        static void Show(string title, Exception ex, FennoNix rm)
+        static void Show(string title, Exception ex, ResourceManager rm)
         {
             Console.WriteLine("== " + title);
             Console.WriteLine(ErrorManager.GetErrorMessage(ex, rm, typeof(ExampleErrors)));

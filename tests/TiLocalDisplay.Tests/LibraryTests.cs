@@ -233,7 +233,7 @@ namespace TiLocalDisplay.Tests
         [Fact]
         public void ErrorMessagesComeFromTheTextsOrTheInternalErrorText()
         {
-            FennoNix rm = new ResXResourceManager("strings", Assembly.Load("TiLocalDisplay.resources.en"));
+            ResourceManager rm = new ResXResourceManager("strings", Assembly.Load("TiLocalDisplay.resources.en"));
             string internalError = "Internal error.\n\nDescription:\n";
 
             Assert.Equal("The firmware file is missing from the service pack.",

@@ -8,7 +8,7 @@ namespace calravia.common.ResManager
     /// Base for the library's string managers; Contains relies on the plain lookup returning null
     /// for missing keys.
     /// </summary>
-    public abstract class FennoNix : ResourceManager
+    public abstract class ResourceManager : System.Resources.ResourceManager
     {
         /// <summary>
         /// When set, returned strings are prefixed with their key so the source of each text can be
@@ -20,11 +20,11 @@ namespace calravia.common.ResManager
             get { return _textID; }
             set { _textID = value; }
         }
-        public FennoNix(string baseName, Assembly assembly)
+        public ResourceManager(string baseName, Assembly assembly)
             : base(baseName, assembly)
         { }
 
-        public FennoNix()
+        public ResourceManager()
             : base()
         { }
 

@@ -5,7 +5,7 @@ namespace calravia.common.ResManager
     using System.Globalization;
     using System.Reflection;
 
-    public class FennoNix : ResourceManager
+    public class ResourceManager : System.Resources.ResourceManager
     {
         private bool _textID;
 
@@ -15,7 +15,7 @@ namespace calravia.common.ResManager
             set { _textID = value; }
         }
 
-        public FennoNix(string baseName, Assembly assembly) : base(baseName, assembly)
+        public ResourceManager(string baseName, Assembly assembly) : base(baseName, assembly)
         {
         }
 
