@@ -14,17 +14,14 @@ namespace calravia.common.ResManager
         /// through UnavailableLanguage.
         /// </summary>
         private static bool _ar = true;
-        private static bool _zn_TW = true;
-        private static bool _zn_CN = true;
+        private static bool _zh_TW = true;
+        private static bool _zh_CN = true;
         private static bool _it = true;
         private static bool _fr = true;
         private static bool _en = true;
         private static bool _de = true;
         private static bool _es = true;
 
-        /// <summary>
-        /// The zn_ names map to the zh_CN and zh_TW members of Languages.
-        /// </summary>
         private static bool _nl = true;
         private static bool _pt = true;
         private static bool _ru = true;
@@ -60,10 +57,10 @@ namespace calravia.common.ResManager
             switch (lang)
             {
                 case Languages.zh_CN:
-                    _zn_CN = false;
+                    _zh_CN = false;
                     break;
                 case Languages.zh_TW:
-                    _zn_TW = false;
+                    _zh_TW = false;
                     break;
                 case Languages.it:
                     _it = false;
@@ -106,11 +103,11 @@ namespace calravia.common.ResManager
             switch (lang)
             {
                 case Languages.zh_TW:
-                    if (_zn_TW)
+                    if (_zh_TW)
                         return true;
                     break;
                 case Languages.zh_CN:
-                    if (_zn_CN)
+                    if (_zh_CN)
                         return true;
                     break;
                 case Languages.it:
