@@ -158,32 +158,32 @@ namespace calravia.common.ResManager
         /// <returns></returns>
         public static TxtResourceManager InitLanguage(string iniLang, Assembly runningAssembly)
         {
-            Assembly A;
+            Assembly assembly;
             TxtResourceManager RM = null;
             
             // The satellite name is built from the executing file name, for example App.exe with
             // "it" loads "App.resources.it".
-            A = Assembly.Load(System.IO.Path.GetFileNameWithoutExtension(runningAssembly.Location) + ".resources." + iniLang);
+            assembly = Assembly.Load(System.IO.Path.GetFileNameWithoutExtension(runningAssembly.Location) + ".resources." + iniLang);
 
             // The current language is set only after Assembly.Load succeeds; a failed load throws
             // and leaves it unchanged.
             _currentLanguage = iniLang;
-            RM = new TxtResourceManager("strings", A);
+            RM = new TxtResourceManager("strings", assembly);
 
             return RM;
         }
 
         public static TxtResourceManager InitLanguage(string iniLang, string dllPrefix)
         {
-            Assembly A;
+            Assembly assembly;
             TxtResourceManager RM = null;
 
             // Unlike the overload above, the prefix is supplied directly rather than derived from
             // an assembly location.
-            A = Assembly.Load(dllPrefix + ".resources." + iniLang);
+            assembly = Assembly.Load(dllPrefix + ".resources." + iniLang);
 
             _currentLanguage = iniLang;
-            RM = new TxtResourceManager("strings", A);
+            RM = new TxtResourceManager("strings", assembly);
 
             return RM;
         }
@@ -209,7 +209,7 @@ namespace calravia.common.ResManager
             if (string.IsNullOrEmpty(iniLang))
                 throw new ArgumentException("ini lang can't be null", "iniLang"); 
 
-            Assembly A;
+            Assembly assembly;
             TxtResourceManager RM = null;
 
             // The embedded manager is the fallback when no satellite for iniLang can be loaded.
@@ -224,7 +224,7 @@ namespace calravia.common.ResManager
             {
                 try
                 {
-                    A = Assembly.Load(name + ".resources." + s);
+                    assembly = Assembly.Load(name + ".resources." + s);
                 }
                 catch (FileNotFoundException)
                 {
@@ -245,10 +245,10 @@ namespace calravia.common.ResManager
                 {
                     // A load failure falls back to the embedded manager; with none given, it is
                     // thrown.
-                    A = Assembly.Load(name + ".resources." + iniLang);
+                    assembly = Assembly.Load(name + ".resources." + iniLang);
 
                     _currentLanguage = iniLang;
-                    RM = new TxtResourceManager("strings", A);
+                    RM = new TxtResourceManager("strings", assembly);
                 }
                 catch
                 {

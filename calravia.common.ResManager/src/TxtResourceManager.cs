@@ -60,8 +60,8 @@ namespace calravia.common.ResManager
 
         }
 
-        public TxtResourceManager(string str, Assembly A)
-            : base(str, A)
+        public TxtResourceManager(string baseName, Assembly assembly)
+            : base(baseName, assembly)
         {
         }
 
