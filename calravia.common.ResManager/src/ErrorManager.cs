@@ -27,7 +27,7 @@ namespace calravia.common.ResManager
             string msg = "Internal error.\n\nDescription:\n{0}";
             string intErrorKey = "err.internalError";
 
-            string inner = string.Format("Message:\n{0}\n\nStackTrace:\n{1}", ex.Message, (ex.StackTrace));
+            string inner = string.Format("Message:\n{0}\n\nStackTrace:\n{1}", ex.Message, ex.StackTrace);
 
             string format = "Error code: {0}\nMessage:\n{1}\n\nStackTrace:\n{2}";
 
