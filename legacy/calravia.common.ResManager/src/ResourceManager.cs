@@ -25,7 +25,7 @@ namespace calravia.common.ResManager
 
             if (s == null) return String.Format("*NOSTRING: {0}", name);
             // Text that is empty or holds only "{0}" counts as missing, so a placeholder-only
-            // entry shows as "NOSTRING: key"; a truly absent key (line 30) gets a leading asterisk
+            // entry shows as "NOSTRING: key"; a truly absent key (above) gets a leading asterisk
             // instead.
             if (s == String.Empty || s.Replace("{0}", String.Empty) == String.Empty) return String.Format("NOSTRING: {0}", name);
 
