@@ -29,13 +29,13 @@ namespace calravia.common.AlreNo
         /// availableLanguages is handed to Manager as a single string. Its format is whatever
         /// SetAvailableLanguages parses. currentLanguage must be a culture code in enum-name form.
         /// </summary>
-        public LanguageChooser(string currentLanguage, string availableLanguages, calravia.SyvaLio.BTThemeParser ThemeParser)
+        public LanguageChooser(string currentLanguage, string availableLanguages, calravia.SyvaLio.BTThemeParser themeParser)
         {
 
             InitializeComponent();
 
             _manager = new Manager();
-            _manager.ThemeParser = ThemeParser;
+            _manager.ThemeParser = themeParser;
             _currentLanguage = currentLanguage;
             _manager.SetAvailableLanguages(availableLanguages);
             // The thread UI culture has to be switched before SetText, so the Lang resource
