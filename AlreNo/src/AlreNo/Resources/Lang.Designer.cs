@@ -18,9 +18,9 @@ namespace AlreNo.Resources {
             get {
                 if (object.ReferenceEquals(_resourceManager, null)) {
                     ResXResourceManager temp = new ResXResourceManager("AlreNo.Resources.Lang", typeof(Lang).Assembly);
-                    _resourceManager  = temp;
+                    _resourceManager = temp;
                 }
-                return _resourceManager ;
+                return _resourceManager;
             }
         }
         
