@@ -123,21 +123,21 @@ namespace calravia.common.AlreNo
         /// </summary>
         private void FormActivated(object sender, EventArgs e)
         {
-            var languages = Enum.GetNames(typeof(Languages));
-            foreach (var l in languages)
+            var languageNames = Enum.GetNames(typeof(Languages));
+            foreach (var languageName in languageNames)
             {
-                var lan = (Languages)Enum.Parse(typeof(Languages), l);
-                if (_manager.IsAvailableLanguage(lan))
+                var language = (Languages)Enum.Parse(typeof(Languages), languageName);
+                if (_manager.IsAvailableLanguage(language))
                 {
-                    ((RadioButton)_radioButtonHT[lan]).Enabled = true;
+                    ((RadioButton)_radioButtonHT[language]).Enabled = true;
                     // The comparison is with the enum member name, so currentLanguage must use the
                     // same spelling, for example "zh_CN" and not "zh-CN". If the current language
                     // is not among the available ones, no button is checked and SelectedLanguage
                     // stays null until the user picks one.
-                    if (_currentLanguage == l)
+                    if (_currentLanguage == languageName)
                     {
-                        ((RadioButton)_radioButtonHT[lan]).Checked = true;
-                        SelectedLanguage = l;
+                        ((RadioButton)_radioButtonHT[language]).Checked = true;
+                        SelectedLanguage = languageName;
                     }
                 }
             }
