@@ -176,11 +176,11 @@ namespace calravia.common.Grids.PropertyGrids
         /// The argument must be a boxed int, or the cast throws; it also replaces TrackbarScale for
         /// later calls.
         /// </summary>
-        protected void OnPropertyChanged(PropertyChangedEventArgs e, Object arg)
+        protected void OnPropertyChanged(PropertyChangedEventArgs e, Object trackbarScale)
         {
             base.OnPropertyChanged(e);
 
-            _trackbarScale = (int)arg;
+            _trackbarScale = (int)trackbarScale;
 
             // Rounding runs only for trackbar properties with a scale other than 1; e.g. with a
             // scale of 5, BTUtil.RoundValue rounds the displayed text before it is written back as
@@ -246,20 +246,20 @@ namespace calravia.common.Grids.PropertyGrids
 
                 // A tag may be a BTPropertyTag, a status name string or a boxed
                 // PropertyStatusTags; any other type throws on the unboxing cast.
-                object propertyEnamerator = e.PropertyEnum.Property.Tag;
-                if (propertyEnamerator is BTPropertyTag)
+                object tag = e.PropertyEnum.Property.Tag;
+                if (tag is BTPropertyTag)
                 {
-                    prpStatus = (propertyEnamerator as BTPropertyTag).PrpStatus;
-                    message = (propertyEnamerator as BTPropertyTag).Message;
+                    prpStatus = (tag as BTPropertyTag).PrpStatus;
+                    message = (tag as BTPropertyTag).Message;
                 }
-                else if (propertyEnamerator is string)
+                else if (tag is string)
                 {
                     // Throws if the string is not one of the status names.
-                    prpStatus = (PropertyStatusTags)Enum.Parse(typeof(PropertyStatusTags), propertyEnamerator.ToString());
+                    prpStatus = (PropertyStatusTags)Enum.Parse(typeof(PropertyStatusTags), tag.ToString());
                 }
                 else
                 {
-                    prpStatus = (PropertyStatusTags)propertyEnamerator;
+                    prpStatus = (PropertyStatusTags)tag;
                 }
                 
                 switch (prpStatus)
