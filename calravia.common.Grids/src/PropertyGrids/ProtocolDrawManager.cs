@@ -1,7 +1,7 @@
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using VisualHint.SmartPropertyGrid;
-using WinData = System.Windows.Forms;
+using WinForms = System.Windows.Forms;
 
 
 namespace calravia.common.Grids.PropertyGrids
@@ -19,13 +19,13 @@ namespace calravia.common.Grids.PropertyGrids
 			{
 				// WordBreak lets long texts wrap into the taller rows that HeightMultiplier gives
 				// them.
-				WinData.TextFormatFlags format = 
-					WinData.TextFormatFlags.Left 
-					| WinData.TextFormatFlags.WordBreak 
-					| WinData.TextFormatFlags.EndEllipsis 
-					| WinData.TextFormatFlags.GlyphOverhangPadding 
-					| WinData.TextFormatFlags.NoPrefix 
-					| WinData.TextFormatFlags.VerticalCenter;
+				WinForms.TextFormatFlags format = 
+					WinForms.TextFormatFlags.Left 
+					| WinForms.TextFormatFlags.WordBreak 
+					| WinForms.TextFormatFlags.EndEllipsis 
+					| WinForms.TextFormatFlags.GlyphOverhangPadding 
+					| WinForms.TextFormatFlags.NoPrefix 
+					| WinForms.TextFormatFlags.VerticalCenter;
 
 				// A new bold Font is built only while the flag is true; otherwise the grid font is
 				// reused.
