@@ -17,14 +17,12 @@ namespace calravia.common.Grids
 
             if (currentNodeStatus.ItemHasError(id, out message))
             {
-                btPrpTag = new BTPropertyTag(PropertyStatusTags.KO, message);
-                return btPrpTag;
+                return new BTPropertyTag(PropertyStatusTags.KO, message);
             }
 
             if (currentNodeStatus.ItemHasWarning(id, out message))
             {
-                btPrpTag = new BTPropertyTag(PropertyStatusTags.WA, message);
-                return btPrpTag;
+                return new BTPropertyTag(PropertyStatusTags.WA, message);
             }
 
             return btPrpTag;

@@ -60,8 +60,7 @@ namespace calravia.common.Grids.PropertyGrids
                     // other row.
                     if (this.Grid.GridContainsFocus || enumSelf.Property.InPlaceCtrlInAction != null)
                     {
-                        System.Drawing.Color selbckcolor = this.Grid.SelectedBackColor;
-                        back = new SolidBrush(selbckcolor);
+                        back = new SolidBrush(this.Grid.SelectedBackColor);
                     }
 
                     else

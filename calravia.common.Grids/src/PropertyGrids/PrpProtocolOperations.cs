@@ -135,7 +135,7 @@ namespace calravia.common.Grids.PropertyGrids
         {
             try
             {
-                VisualHint.SmartPropertyGrid.PropertyEnumerator pe = AddOperationAction(prpGridMessageType,
+                AddOperationAction(prpGridMessageType,
                  operationText);
             }
             catch (Exception ex)
