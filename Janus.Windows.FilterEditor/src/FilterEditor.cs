@@ -14,13 +14,13 @@ using Janus.Windows.EditControls;
 namespace Janus.Windows.FilterEditor
 {
 	[Designer(typeof(FilterEditorDesigner))]
-	public class FilterEditor : UIPager, JNSF, ISupportVisualStyles
+	public class FilterEditor : UIPager, IFilterEditor, ISupportVisualStyles
 	{
 		#region . . . Private members
 
 		private System.ComponentModel.IContainer components;
 
-		private JNSI _pnl;
+		private ConditionContainer _pnl;
 		private TransparentTableLayoutPanel _parentPnl;
 		private UIButton btnNegation;
 		private Janus.Windows.Common.JanusColorScheme ColorScheme;
@@ -138,46 +138,46 @@ namespace Janus.Windows.FilterEditor
 
 		#endregion
 
-		#region JNSF Members
-		int JNSF.RowHeight
+		#region IFilterEditor Members
+		int IFilterEditor.RowHeight
 		{
 			get { return RowHeight; }
 		}
 
-		VisualStyleManager JNSF.VisualStyleManager
+		VisualStyleManager IFilterEditor.VisualStyleManager
 		{
 			get { return VisualStyleManager; }
 		}
 
-		BuiltInTextList JNSF.BuiltInTextList
+		BuiltInTextList IFilterEditor.BuiltInTextList
 		{
 			get { return this.BuiltInTextList; }
 		}
 
-		FilterEditor JNSF.FilterEditor
+		FilterEditor IFilterEditor.FilterEditor
 		{
 			get { return this; }
 		}
 
-		IJanusCondition JNSF.FilterCondition
+		IJanusCondition IFilterEditor.FilterCondition
 		{
 			get { return _filterCondition; }
 		}
 
-		void JNSF.OnChildConditionAdded(IJanusCondition condition)
+		void IFilterEditor.OnChildConditionAdded(IJanusCondition condition)
 		{
 		}
 
-		void JNSF.OnChildConditionRemoved(JNSI fContainer)
+		void IFilterEditor.OnChildConditionRemoved(ConditionContainer container)
 		{
 			// Removing the root container clears the condition, which rebuilds an empty canvas.
-			if (_pnl == fContainer)
+			if (_pnl == container)
 				FilterCondition = null;
 
-			((JNSF)this).OnConditionChanged();
+			((IFilterEditor)this).OnConditionChanged();
 		}
 
-		void JNSF.OnConditionChanged()
+		void IFilterEditor.OnConditionChanged()
 		{
 			// The filter is applied before the event is raised, so under AutoApply handlers see
 			// the table already filtered.
@@ -186,7 +186,7 @@ namespace Janus.Windows.FilterEditor
 			OnFilterConditionChanged(EventArgs.Empty);
 		}
 
-		void JNSF.InvalidateConditions()
+		void IFilterEditor.InvalidateConditions()
 		{
 			if (_autoApply) ApplyFilter();
 
@@ -776,7 +776,7 @@ namespace Janus.Windows.FilterEditor
 			{ 
 				// Only the reference is compared, so assigning the same instance does not rebuild.
 				// This setter neither applies the filter nor raises FilterConditionChanged; those
-				// come from the JNSF callbacks and the negation button.
+				// come from the IFilterEditor callbacks and the negation button.
 				if (_filterCondition != value)
 				{
 					_filterCondition = value;
@@ -997,7 +997,7 @@ namespace Janus.Windows.FilterEditor
 
 		internal void _pnl_MinSizeChanged(object sender, EventArgs e)
 		{
-			JNSI pnl = sender as JNSI;
+			ConditionContainer pnl = sender as ConditionContainer;
 			if (pnl != null) 
 			{
 				int marginWidth;
@@ -1006,7 +1006,7 @@ namespace Janus.Windows.FilterEditor
 				int clWidth = pnl.MinimumSize.Width;
 
 				// The control's MinSize is the inner minimum plus 16 on each axis. Example: an
-				// inner minimum of 300x60 gives 316x76. A sender that is not a JNSI resets it to
+				// inner minimum of 300x60 gives 316x76. A sender that is not a ConditionContainer resets it to
 				// 0x0.
 				marginWidth = clWidth + 16;
 				marginHeigth = pnl.MinimumSize.Height + 16;
@@ -1377,7 +1377,7 @@ namespace Janus.Windows.FilterEditor
 					leftMargin = 5;
 				}
 
-				_pnl = new JNSI(this, _filterCondition, 0);
+				_pnl = new ConditionContainer(this, _filterCondition, 0);
 
 				_pnl.MinSizeChanged += new EventHandler(_pnl_MinSizeChanged);
 				_pnl.Margin = new Padding(leftMargin, 8, 8, 0);
