@@ -857,7 +857,7 @@ namespace Janus.Windows.FilterEditor
 				if (_availableConditionOperators != value)
 				{
 					_availableConditionOperators = value;
-					if (_pnl != null) _pnl.RefreshConditinOperators();
+					if (_pnl != null) _pnl.RefreshConditionOperators();
 				}
 			}
 		}
