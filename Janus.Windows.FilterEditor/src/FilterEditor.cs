@@ -1412,7 +1412,7 @@ namespace Janus.Windows.FilterEditor
 					// This reads the FilterCondition property, not the field, so the table is
 					// handed the result of Clone(). Later edits in the editor reach the table only
 					// when ApplyFilter runs again.
-					this._table.FilterCondition = (IFilterCondition)((JanusConditionBase)FilterCondition);
+					this._table.FilterCondition = (JanusConditionBase)FilterCondition;
 				}
 				else
 				{
