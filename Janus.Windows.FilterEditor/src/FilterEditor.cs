@@ -487,9 +487,9 @@ namespace Janus.Windows.FilterEditor
 			// Any exception while querying visual style information counts as disabled.
 			try
 			{
-				bool b = System.Windows.Forms.VisualStyles.VisualStyleInformation.IsEnabledByUser && System.Windows.Forms.VisualStyles.VisualStyleInformation.IsSupportedByOS;
+				bool enabled = System.Windows.Forms.VisualStyles.VisualStyleInformation.IsEnabledByUser && System.Windows.Forms.VisualStyles.VisualStyleInformation.IsSupportedByOS;
 
-				if (b)
+				if (enabled)
 				{
 					switch (System.Windows.Forms.VisualStyles.VisualStyleInformation.ColorScheme)
 					{
@@ -501,7 +501,7 @@ namespace Janus.Windows.FilterEditor
 
 					return false;
 				}
-				return b;
+				return enabled;
 			}
 			catch
 			{
