@@ -248,7 +248,7 @@ namespace Janus.Windows.FilterEditor
 				if (_sortFieldList != value)
 				{
 					_sortFieldList = value;
-					this.VerifyContextMenuCaptions();
+					this.ResetFieldListContextMenu();
 				}
 			}
 		}
@@ -633,7 +633,7 @@ namespace Janus.Windows.FilterEditor
 				if (_showChildTables != value)
 				{
 					_showChildTables = value;
-					this.VerifyContextMenuCaptions();
+					this.ResetFieldListContextMenu();
 				}
 			}
 		}
@@ -662,7 +662,7 @@ namespace Janus.Windows.FilterEditor
 
 					// Drops the cached field list so it is built from the new table the next time
 					// it is requested.
-					this.VerifyContextMenuCaptions();
+					this.ResetFieldListContextMenu();
 
 					// Clearing the condition before the new table is stored rebuilds the canvas for
 					// the old table; without a new table it is then dropped.
@@ -738,10 +738,10 @@ namespace Janus.Windows.FilterEditor
 
 		private void _table_ColumnsChanged(object sender, EventArgs e)
 		{
-			this.VerifyContextMenuCaptions();
+			this.ResetFieldListContextMenu();
 		}
 
-		private void VerifyContextMenuCaptions()
+		private void ResetFieldListContextMenu()
 		{
 			if (this._fieldListContextMenu != null)
 			{
