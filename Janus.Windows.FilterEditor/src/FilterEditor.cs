@@ -33,7 +33,7 @@ namespace Janus.Windows.FilterEditor
 		private Janus.Windows.UI.CommandBars.UIContextMenu _addConditionContextMenu;
 		private Janus.Windows.UI.CommandBars.UIContextMenu _fieldListContextMenu;
 
-		private bool _showLogicalOperatorList = false;
+		private bool _filterConditionOperators = false;
 		private ISupportFilterEditor _sourceControl;
 		private IJanusTable _table;
 
@@ -573,16 +573,16 @@ namespace Janus.Windows.FilterEditor
 		[Browsable(false), EditorBrowsable(EditorBrowsableState.Never), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		public bool FilterConditionOperators
 		{
-			get { return _showLogicalOperatorList; }
+			get { return _filterConditionOperators; }
 			set
 			{
-				if (_showLogicalOperatorList != value)
+				if (_filterConditionOperators != value)
 				{
-					_showLogicalOperatorList = value;
+					_filterConditionOperators = value;
 					// Obsolete mapping: true gives the Default operator set, false gives All.
 					// Configure already sets the backing field to true, so assigning true first
 					// does nothing.
-					if (_showLogicalOperatorList)
+					if (_filterConditionOperators)
 					{
 						AvailableConditionOperators = AvailableConditionOperators.Default;
 					}
@@ -1071,7 +1071,7 @@ namespace Janus.Windows.FilterEditor
 
             #region FilterCondition
 
-            this._showLogicalOperatorList = true;
+            this._filterConditionOperators = true;
             _availableLogicalOperators = AvailableLogicalOperators.And | AvailableLogicalOperators.AndNot | AvailableLogicalOperators.Or | AvailableLogicalOperators.OrNot;
             _availableConditionOperators = AvailableConditionOperators.Default;
 
