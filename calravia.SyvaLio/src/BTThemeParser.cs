@@ -333,7 +333,7 @@ namespace calravia.SyvaLio
                     ApplyThemeToUiRebar(ctrl as Janus.Windows.UI.CommandBars.UIRebar, node);
                     break;
                 case "mainOffice2007Form":
-                    ApplyThemeToMainOffice2007Form(ctrl as Control, node);
+                    ApplyThemeToMainOffice2007Form(ctrl, node);
                     break;
             }
             
@@ -374,23 +374,22 @@ namespace calravia.SyvaLio
             }
         }
 
-        private void ApplyThemeToUiTab(Janus.Windows.UI.Tab.UITab t, XmlNode node)
+        private void ApplyThemeToUiTab(Janus.Windows.UI.Tab.UITab tab, XmlNode node)
         {
-            if (t is Janus.Windows.UI.Tab.UITab)
+            if (tab is Janus.Windows.UI.Tab.UITab)
             {
-                Janus.Windows.UI.Tab.UITab ui = t as Janus.Windows.UI.Tab.UITab;
                 //visualStyle,office2007ColorScheme,office2007CustomColor
                 int visualStyle;
                 if (PropertyToBeChanged(node, "visualStyle", out visualStyle))
                 {
                     // The int is passed unconverted. Reflection SetValue accepts it only if the
                     // target property's type takes an Int32 value.
-                    ChangePropertyWithReflection(ui, "VisualStyle", visualStyle);
+                    ChangePropertyWithReflection(tab, "VisualStyle", visualStyle);
                 }
                 int office2007ColorScheme;
                 if (PropertyToBeChanged(node, "office2007ColorScheme", out office2007ColorScheme))
                 {
-                    ChangePropertyWithReflection(ui, "Office2007ColorScheme", office2007ColorScheme);
+                    ChangePropertyWithReflection(tab, "Office2007ColorScheme", office2007ColorScheme);
                 }
                 // Runs whether or not the scheme element was found. A missing or unparsable
                 // office2007ColorScheme leaves the value at 0, so the custom colour is applied
@@ -400,17 +399,16 @@ namespace calravia.SyvaLio
                     string customScheme;
                     if (PropertyToBeChanged(node, "office2007CustomColor", out customScheme))
                     {
-                        ChangePropertyWithReflection(ui, "Office2007CustomColor", this.getColorFromString(customScheme));
+                        ChangePropertyWithReflection(tab, "Office2007CustomColor", this.getColorFromString(customScheme));
                     }
                 }
             }
         }
 
-        private void ApplyThemeToUiCommandBar(Janus.Windows.UI.CommandBars.UICommandBar cb, XmlNode node)
+        private void ApplyThemeToUiCommandBar(Janus.Windows.UI.CommandBars.UICommandBar commandBar, XmlNode node)
         {
-            if (cb is Janus.Windows.UI.CommandBars.UICommandBar)
+            if (commandBar is Janus.Windows.UI.CommandBars.UICommandBar)
             {
-                Janus.Windows.UI.CommandBars.UICommandBar commandBar = cb as Janus.Windows.UI.CommandBars.UICommandBar;
                 //visualStyle,office2007ColorScheme,office2007CustomColor,foreColor
                 int visualStyle;
                 if (PropertyToBeChanged(node, "visualStyle", out visualStyle))
@@ -438,34 +436,33 @@ namespace calravia.SyvaLio
             }
         }
 
-        private void ApplyThemeToUiRebar(Janus.Windows.UI.CommandBars.UIRebar cb, XmlNode node)
+        private void ApplyThemeToUiRebar(Janus.Windows.UI.CommandBars.UIRebar rebar, XmlNode node)
         {
-            if (cb is Janus.Windows.UI.CommandBars.UIRebar)
+            if (rebar is Janus.Windows.UI.CommandBars.UIRebar)
             {
-                Janus.Windows.UI.CommandBars.UIRebar commandBar = cb as Janus.Windows.UI.CommandBars.UIRebar;
                 //visualStyle,office2007ColorScheme,office2007CustomColor,foreColor
                 int visualStyle;
                 if (PropertyToBeChanged(node, "visualStyle", out visualStyle))
                 {
-                    ChangePropertyWithReflection(commandBar, "VisualStyle", visualStyle);
+                    ChangePropertyWithReflection(rebar, "VisualStyle", visualStyle);
                 }
                 int office2007ColorScheme;
                 if (PropertyToBeChanged(node, "office2007ColorScheme", out office2007ColorScheme))
                 {
-                    ChangePropertyWithReflection(commandBar, "Office2007ColorScheme", office2007ColorScheme);
+                    ChangePropertyWithReflection(rebar, "Office2007ColorScheme", office2007ColorScheme);
                 }
                 if (office2007ColorScheme == 4)
                 {
                     string customScheme;
                     if (PropertyToBeChanged(node, "office2007CustomColor", out customScheme))
                     {
-                        ChangePropertyWithReflection(commandBar, "Office2007CustomColor", this.getColorFromString(customScheme));
+                        ChangePropertyWithReflection(rebar, "Office2007CustomColor", this.getColorFromString(customScheme));
                     }
                 }
                 string foreColor;
                 if (PropertyToBeChanged(node, "foreColor", out foreColor))
                 {
-                    ChangePropertyWithReflection(commandBar, "ForeColor", this.getColorFromString(foreColor));
+                    ChangePropertyWithReflection(rebar, "ForeColor", this.getColorFromString(foreColor));
                 }
             }
         }
@@ -888,7 +885,7 @@ if (this.PropertyToBeChanged(node, "BackColor", out BackColor))
     this.ChangePropertyWithReflection(pg, "BackColor", this.getColorFromString(BackColor));
 }
 
-((Control)pg).Refresh();
+pg.Refresh();
         }
 
         /// <summary>
