@@ -47,8 +47,7 @@ namespace calravia.SyvaLio
         }
         public string GetProperty(string nodeName)
         {
-            string prop = _xmlDocument.SelectSingleNode(nodeName).InnerText;
-            return prop;
+            return _xmlDocument.SelectSingleNode(nodeName).InnerText;
         }
         public bool GetBoolProperty(string nodeName)
         {

@@ -172,9 +172,7 @@ namespace calravia.SyvaLio
 
         public override string ToString()
         {
-            String str = String.Format("BTThemeParser Id={0}", _id);
-
-            return str;
+            return String.Format("BTThemeParser Id={0}", _id);
         }
 
         public static BTThemeParser Instance { 
