@@ -106,7 +106,7 @@ namespace calravia.SyvaLio
             string[] res = new string[length];
 
             int index = 0;
-            XmlAttributeCollection xChild;
+            XmlAttributeCollection attributes;
             foreach (XmlNode child in childNodeList )
             {
                 if (child.NodeType == XmlNodeType.Comment)
@@ -114,8 +114,8 @@ namespace calravia.SyvaLio
                     // Skip comment lines
                     continue;
                 }
-                xChild = child.Attributes;
-                res[index] = xChild[attributeName].Value;
+                attributes = child.Attributes;
+                res[index] = attributes[attributeName].Value;
                 index++;
             }
             Array.Resize(ref res, index);

@@ -347,26 +347,26 @@ namespace calravia.SyvaLio
         {
             if (c is Office2007Form)
             {
-                Office2007Form oFC = c as Office2007Form;
-                int visualStyle;
-                if (PropertyToBeChanged(node, "color", out visualStyle))
+                Office2007Form form = c as Office2007Form;
+                int colorScheme;
+                if (PropertyToBeChanged(node, "color", out colorScheme))
                 {
                     Office2007Renderer renderer = GlobalManager.Renderer as Office2007Renderer;
                     if (renderer == null) return;
-                    Office2007ColorTable colorTable = new Office2007ColorTable((eOffice2007ColorScheme)visualStyle);
+                    Office2007ColorTable colorTable = new Office2007ColorTable((eOffice2007ColorScheme)colorScheme);
                     renderer.ColorTable.Form = colorTable.Form;
                     RibbonPredefinedColorSchemes.ApplyOffice2007ColorTable(c);
                 }
                 string backColor;
                 if (PropertyToBeChanged(node, "backColor", out backColor))
                 {
-                    ChangePropertyWithReflection(oFC, "BackColor", this.getColorFromString(backColor));
+                    ChangePropertyWithReflection(form, "BackColor", this.getColorFromString(backColor));
                 }
                 string icon;
                 if (PropertyToBeChanged(node, "icon", out icon))
                 {
                     Icon ic = BTUtil.SafeLoadIcon(_callerId, _resourcesDirectory + "\\" + icon);
-                    ChangePropertyWithReflection(oFC, "Icon", ic);
+                    ChangePropertyWithReflection(form, "Icon", ic);
                 }
      
             }
@@ -1034,33 +1034,33 @@ pg.Refresh();
 
             if (cGB is UIGroupBox)
             {
-                UIGroupBox uB = cGB as UIGroupBox;
+                UIGroupBox groupBox = cGB as UIGroupBox;
                 string backColor;
                 if (PropertyToBeChanged(node,"backColor",out backColor))
                 {
-                    ChangePropertyWithReflection(uB, "BackColor", this.getColorFromString(backColor));
+                    ChangePropertyWithReflection(groupBox, "BackColor", this.getColorFromString(backColor));
                 }
             }
 
             if (cGB is UIGroupBox)
             {
-                UIGroupBox uB = cGB as UIGroupBox;
+                UIGroupBox groupBox = cGB as UIGroupBox;
                 int colorScheme;
                 if (PropertyToBeChanged(node, "styleScheme", out colorScheme))
                 {
-                    ChangePropertyWithReflection(uB, "Office2007ColorScheme", (Janus.Windows.UI.Office2007ColorScheme)colorScheme);
+                    ChangePropertyWithReflection(groupBox, "Office2007ColorScheme", (Janus.Windows.UI.Office2007ColorScheme)colorScheme);
                 }
 
                 string customScheme;
                 if (PropertyToBeChanged(node, "customScheme", out customScheme))
                 {
-                    ChangePropertyWithReflection(uB, "Office2007CustomColor", this.getColorFromString(customScheme));
+                    ChangePropertyWithReflection(groupBox, "Office2007CustomColor", this.getColorFromString(customScheme));
                 }
 
                 string backColor;
                 if (PropertyToBeChanged(node, "backColor", out backColor))
                 {
-                    ChangePropertyWithReflection(uB, "BackColor", this.getColorFromString(backColor));
+                    ChangePropertyWithReflection(groupBox, "BackColor", this.getColorFromString(backColor));
                 }
             }
         }
@@ -1087,36 +1087,36 @@ pg.Refresh();
             String image;
             String backgroundImage;
             String backColor;
-            String colorFrecceMenu;
+            String itemBackColor;
             ToolStripItemCollection items = ms.Items;
-            ToolStripMenuItem DropDownInfo = items["infoToolStripMenuItem"] as ToolStripMenuItem;
-            ToolStripItemCollection infoI = DropDownInfo.DropDownItems;
+            ToolStripMenuItem infoMenuItem = items["infoToolStripMenuItem"] as ToolStripMenuItem;
+            ToolStripItemCollection infoItems = infoMenuItem.DropDownItems;
 
             //Color changes in the first level of toolstrip items (starting from menuStrip)
             string foreColor;
-            foreach (ToolStripMenuItem miI in items)
+            foreach (ToolStripMenuItem menuItem in items)
             {
                 //Change foreColor property of the children of menuStrip named 'items'
                 //(ToolStripItem items)
                 if (PropertyToBeChanged(node, "foreColor", out foreColor))
                 {
-                    ChangePropertyWithReflection(miI, "ForeColor", this.getColorFromString(foreColor));
+                    ChangePropertyWithReflection(menuItem, "ForeColor", this.getColorFromString(foreColor));
                 }
             }
             
             //Colore dello sfondo delle voci del menu
-            if (PropertyToBeChanged(node, "backGroundItem", out colorFrecceMenu))
+            if (PropertyToBeChanged(node, "backGroundItem", out itemBackColor))
             {
                 // Only drop-down entries that are ToolStripMenuItem receive the item background.
                 // Separators and other item types are skipped.
-                foreach (ToolStripMenuItem dItems in items)
+                foreach (ToolStripMenuItem menuItem in items)
                 {
-                    ToolStripItemCollection LE = dItems.DropDownItems;
-                    foreach (ToolStripItem item in LE)
+                    ToolStripItemCollection dropDownItems = menuItem.DropDownItems;
+                    foreach (ToolStripItem item in dropDownItems)
                     {
                         if (item is ToolStripMenuItem)
                         {
-                            this.ChangePropertyWithReflection(item, "BackColor", this.getColorFromString(colorFrecceMenu));
+                            this.ChangePropertyWithReflection(item, "BackColor", this.getColorFromString(itemBackColor));
                         }
                     }
 
@@ -1132,8 +1132,8 @@ pg.Refresh();
                     try
                     {
                         Image img = BTUtil.SafeLoadImage(_callerId, _resourcesDirectory + "\\" + image);
-                        //infoI["btHomePageToolStripMenuItem"] == HomePage button of MenuStrip
-                        ChangePropertyWithReflection(infoI["btHomePageToolStripMenuItem"], "Image", img);
+                        //infoItems["btHomePageToolStripMenuItem"] == HomePage button of MenuStrip
+                        ChangePropertyWithReflection(infoItems["btHomePageToolStripMenuItem"], "Image", img);
                     }
                     catch (Exception)
                     {
@@ -1183,11 +1183,11 @@ pg.Refresh();
             ToolStripItemCollection items = ts.Items;
 
             string foreColor;
-            foreach (ToolStripItem tsI in items)
+            foreach (ToolStripItem item in items)
             {
                 if (PropertyToBeChanged(node, "foreColor", out foreColor))
                 {
-                    ChangePropertyWithReflection(tsI, "ForeColor", this.getColorFromString(foreColor));
+                    ChangePropertyWithReflection(item, "ForeColor", this.getColorFromString(foreColor));
                 }
             }
 
@@ -1483,8 +1483,8 @@ pg.Refresh();
                 // that single exception type.
                 try
                 {
-                    int tmp = int.Parse(tokenized[i]);
-                    if (tmp < 0 || tmp > 0xFF)
+                    int component = int.Parse(tokenized[i]);
+                    if (component < 0 || component > 0xFF)
                     {
                         throw (new BTException("Error: unable to load color"));
                     }
@@ -1630,14 +1630,14 @@ pg.Refresh();
 
         private void ApplyThemeToFormAdorner(Janus.Windows.Ribbon.OfficeFormAdorner officeFormAdorner, XmlNode node)
         {
-            int visualStyle;
-            if (PropertyToBeChanged(node, "office2007ColorScheme", out visualStyle))
+            int colorScheme;
+            if (PropertyToBeChanged(node, "office2007ColorScheme", out colorScheme))
             {
-                ChangePropertyWithReflection(officeFormAdorner, "Office2007ColorScheme", visualStyle);
+                ChangePropertyWithReflection(officeFormAdorner, "Office2007ColorScheme", colorScheme);
             }
-            // visualStyle holds the parsed office2007ColorScheme, or 0 when it is missing or
+            // colorScheme holds the parsed office2007ColorScheme, or 0 when it is missing or
             // unparsable, so the custom colour is applied only for an explicit 4.
-            if (visualStyle == 4)
+            if (colorScheme == 4)
             {
                 String custom;
                 if (PropertyToBeChanged(node, "office2007CustomColor", out custom))
