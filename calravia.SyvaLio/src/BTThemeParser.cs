@@ -303,14 +303,12 @@ namespace calravia.SyvaLio
                     //se il controllo è di tipo picturebox
                     if (ctrl is PictureBox)
                     {
-                        PictureBox pbCentralLogo = ctrl as PictureBox;
-                        ApplyThemeToCentralLogo(pbCentralLogo, node);
+                        ApplyThemeToCentralLogo(ctrl, node);
                     }
                     else//se il controllo è di tipo reflectionimage
                         if (ctrl is ReflectionImage)
                         {
-                            ReflectionImage pcCentralLogo = ctrl as ReflectionImage;
-                            ApplyThemeToCentralLogo(pcCentralLogo, node);
+                            ApplyThemeToCentralLogo(ctrl, node);
                         }
                     break;
                 case "listBox":
