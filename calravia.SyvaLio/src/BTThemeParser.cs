@@ -345,7 +345,6 @@ namespace calravia.SyvaLio
         {
             if (c is Office2007Form)
             {
-                Office2007Form form = c as Office2007Form;
                 int colorScheme;
                 if (PropertyToBeChanged(node, "color", out colorScheme))
                 {
@@ -358,13 +357,13 @@ namespace calravia.SyvaLio
                 string backColor;
                 if (PropertyToBeChanged(node, "backColor", out backColor))
                 {
-                    ChangePropertyWithReflection(form, "BackColor", this.getColorFromString(backColor));
+                    ChangePropertyWithReflection(c, "BackColor", this.getColorFromString(backColor));
                 }
                 string icon;
                 if (PropertyToBeChanged(node, "icon", out icon))
                 {
                     Icon ic = BTUtil.SafeLoadIcon(_callerId, _resourcesDirectory + "\\" + icon);
-                    ChangePropertyWithReflection(form, "Icon", ic);
+                    ChangePropertyWithReflection(c, "Icon", ic);
                 }
      
             }
@@ -1026,13 +1025,12 @@ pg.Refresh();
         /// and custom colour. Unlike the button handler, customScheme is applied whatever
         /// styleScheme holds.
         /// </summary>
-        private void ApplyThemeToGroupBox(Control cGB, XmlNode node)
+        private void ApplyThemeToGroupBox(Control groupBox, XmlNode node)
         {
             if(node==null)return;
 
-            if (cGB is UIGroupBox)
+            if (groupBox is UIGroupBox)
             {
-                UIGroupBox groupBox = cGB as UIGroupBox;
                 string backColor;
                 if (PropertyToBeChanged(node,"backColor",out backColor))
                 {
@@ -1040,9 +1038,8 @@ pg.Refresh();
                 }
             }
 
-            if (cGB is UIGroupBox)
+            if (groupBox is UIGroupBox)
             {
-                UIGroupBox groupBox = cGB as UIGroupBox;
                 int colorScheme;
                 if (PropertyToBeChanged(node, "styleScheme", out colorScheme))
                 {
