@@ -922,17 +922,16 @@ pg.Refresh();
             }
         }
 
-        private void ApplyThemeToButton(Control cB, XmlNode node)
+        private void ApplyThemeToButton(Control button, XmlNode node)
         {
-            //If cB type equals UIButton
-            if (cB is UIButton)
+            //If button type equals UIButton
+            if (button is UIButton)
             {
-                UIButton uB = cB as UIButton;
                 
                 int colorScheme;
                 if (PropertyToBeChanged(node, "styleScheme", out colorScheme))
                 {
-                    ChangePropertyWithReflection(uB, "Office2007ColorScheme", (Janus.Windows.UI.Office2007ColorScheme)colorScheme);
+                    ChangePropertyWithReflection(button, "Office2007ColorScheme", (Janus.Windows.UI.Office2007ColorScheme)colorScheme);
                 }
 
                 // colorScheme is 0 when styleScheme is missing or not an int, so customScheme is
@@ -942,7 +941,7 @@ pg.Refresh();
                     string customScheme;
                     if (PropertyToBeChanged(node, "customScheme", out customScheme))
                     {
-                        ChangePropertyWithReflection(uB, "Office2007CustomColor", this.getColorFromString(customScheme));
+                        ChangePropertyWithReflection(button, "Office2007CustomColor", this.getColorFromString(customScheme));
                     }
                 }
 
@@ -959,7 +958,7 @@ pg.Refresh();
                             try
                             {
                                 Icon ic = BTUtil.SafeLoadIcon(_callerId, _resourcesDirectory + "\\" + icon);
-                                ChangePropertyWithReflection(uB, "Icon", ic);
+                                ChangePropertyWithReflection(button, "Icon", ic);
                             }
                             catch (Exception)
                             {
@@ -979,7 +978,7 @@ pg.Refresh();
                             try
                             {
                                 Icon ic = BTUtil.SafeLoadIcon(_callerId, _resourcesDirectory + "\\" + icon);
-                                ChangePropertyWithReflection(uB, "Icon", ic);
+                                ChangePropertyWithReflection(button, "Icon", ic);
                             }
                             catch (Exception)
                             {
