@@ -1316,13 +1316,13 @@ pg.Refresh();
         /// nothing, so one theme entry can target many control types. A value of the wrong type, or
         /// a null obj, throws.
         /// </summary>
-        private void ChangePropertyWithReflection(object obj, String PropertyName, Object Value)
+        private void ChangePropertyWithReflection(object obj, String propertyName, Object value)
         {
             Type objType = obj.GetType();
-            PropertyInfo pInfo = objType.GetProperty(PropertyName);
+            PropertyInfo pInfo = objType.GetProperty(propertyName);
             if (pInfo != null)
             {
-                pInfo.SetValue(obj, Value, null);
+                pInfo.SetValue(obj, value, null);
             }
         }
 
@@ -1457,11 +1457,11 @@ pg.Refresh();
         /// count, a non-numeric token or an out-of-range token throws BTException. A null argument
         /// throws from Split before the checks run.
         /// </summary>
-        private Color getColorFromString(string _color)
+        private Color getColorFromString(string colorText)
         {
             Color color = Color.White;
             // Split the color string
-            string[] tokenized = _color.Split(';');
+            string[] tokenized = colorText.Split(';');
 
             // Check if the string is correct
             if (tokenized.Length != 3 && tokenized.Length != 4)
