@@ -124,7 +124,7 @@ namespace calravia.common.utils
 
         public static void TestRaiseException()
         {            
-            throw new BTException(10004, new string[] { "c:\\temp", "aab", "ccc" },typeof(ErrorCodes));
+            throw new BTException((int)ErrorCodes.destinationDirNotFound, new string[] { "c:\\temp", "aab", "ccc" },typeof(ErrorCodes));
         }
 
         #region [ Zip Support ]
@@ -233,7 +233,7 @@ namespace calravia.common.utils
                         {
                             if (entry.Mandatory)
                             {
-                                throw new BTException(10007, entry.InputFileAbsolutePath);
+                                throw new BTException((int)ErrorCodes.fileNotFound, entry.InputFileAbsolutePath);
                             }
                             continue;
                         }
@@ -264,7 +264,7 @@ namespace calravia.common.utils
                 if (e is BTException)
                     throw;
                 else
-                    throw new BTException(10003, e.StackTrace);
+                    throw new BTException((int)ErrorCodes.unableToZipFile, e.StackTrace);
             }
         }
 
@@ -357,7 +357,7 @@ namespace calravia.common.utils
             catch (Exception)
             {
                 // Every failure, including BTException, becomes error 10003 with an empty message.
-                throw new BTException(10003, string.Empty);
+                throw new BTException((int)ErrorCodes.unableToZipFile, string.Empty);
             }
         }
 
@@ -500,7 +500,7 @@ namespace calravia.common.utils
                 // A missing archive is reported as error 10007.
                 if (!File.Exists(zipFileFullPath))
                 {
-                    throw new BTException(10007, string.Empty);
+                    throw new BTException((int)ErrorCodes.fileNotFound, string.Empty);
                 }
 
                 if (!Directory.Exists(destinationFolder))
@@ -521,7 +521,7 @@ namespace calravia.common.utils
                         zEntry = zInStream.GetNextEntry(true, out isPasswordWrong);
                         if (isPasswordWrong)
                         {
-                            throw new BTException(10002, "Invalid password");
+                            throw new BTException((int)ErrorCodes.unableToExtractFile, "Invalid password");
                         }
                         if (zEntry == null)
                         {
@@ -565,7 +565,7 @@ namespace calravia.common.utils
                         // it cannot leave that folder.
                         if (useFolderName && !IsPathInsideFolder(destinationFolder, outputPath))
                         {
-                            throw new BTException(10002, string.Empty);
+                            throw new BTException((int)ErrorCodes.unableToExtractFile, string.Empty);
                         }
 
                         if (zEntry.IsDirectory)
@@ -613,7 +613,7 @@ namespace calravia.common.utils
                             {
                                 // Failure to delete or create the output file is reported as error
                                 // 10006.
-                                throw new BTException(10006, string.Empty);
+                                throw new BTException((int)ErrorCodes.unableToCreateFile, string.Empty);
                             }
 
                             using (fs)
@@ -636,7 +636,7 @@ namespace calravia.common.utils
                                         // file is never longer than that size.
                                         if (zipStreamPosition > size)
                                         {
-                                            throw new BTException(10005, string.Empty);
+                                            throw new BTException((int)ErrorCodes.unableToWriteToStream, string.Empty);
                                         }
                                         try
                                         {
@@ -645,7 +645,7 @@ namespace calravia.common.utils
                                         }
                                         catch (Exception)
                                         {
-                                            throw new BTException(10005, string.Empty);
+                                            throw new BTException((int)ErrorCodes.unableToWriteToStream, string.Empty);
                                         }
                                     }
                                 } while (bytesRead > 0);
@@ -667,7 +667,7 @@ namespace calravia.common.utils
                 if (e is BTException)
                     throw;
                 else
-                    throw new BTException(10002, string.Empty);
+                    throw new BTException((int)ErrorCodes.unableToExtractFile, string.Empty);
             }
         }
 
@@ -725,7 +725,7 @@ namespace calravia.common.utils
             }
             catch (Exception)
             {
-                throw new BTException(10008);
+                throw new BTException((int)ErrorCodes.unableToCopyFolder);
             }
         }
 
@@ -782,7 +782,7 @@ namespace calravia.common.utils
             }
             catch (Exception)
             {
-                throw new BTException(10009, string.Empty);
+                throw new BTException((int)ErrorCodes.cantCreateDir, string.Empty);
             }
         }
 
@@ -831,7 +831,7 @@ namespace calravia.common.utils
             {
                 // Any failure is reported as error 10001. Locked files skipped by SafeDeleteFile
                 // raise nothing.
-                throw new BTException(10001, string.Empty);
+                throw new BTException((int)ErrorCodes.cantDeleteDir, string.Empty);
             }
         }
 
@@ -1504,7 +1504,7 @@ namespace calravia.common.utils
                     string stringRegisteredPath = registeredPath as string;
 
                     if (stringRegisteredPath == null)
-                        throw new BTException(10010, new string[] { assemblyToFindName }, typeof(ErrorCodes));
+                        throw new BTException((int)ErrorCodes.componentNotFound, new string[] { assemblyToFindName }, typeof(ErrorCodes));
 
                     string assemblyRealPath = null;
 

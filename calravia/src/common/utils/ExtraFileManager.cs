@@ -71,12 +71,12 @@ namespace calravia.common.utils
                 // element missing, 1112 any other failure.
                 if (!isExtraDir)
                 {
-                    throw new Exceptions.BTException(1113, "");
+                    throw new Exceptions.BTException((int)ErrorCodes.extraStructNotValid_NoDir, "");
                 }
                 string extraXmlFileName = Path.Combine(Path.Combine(extraUnzippedFolderFullPath, dirNr.ToString()), "extra.xml");
                 if (!File.Exists(extraXmlFileName))
                 {
-                    throw new Exceptions.BTException(1114, "");
+                    throw new Exceptions.BTException((int)ErrorCodes.extraStructNotValid_NoDescriptor, "");
                 }
                 XmlDocument xmlExtraDesc = new XmlDocument();
                 // With no resolver the descriptor cannot pull in external DTDs or entities.
@@ -106,14 +106,14 @@ namespace calravia.common.utils
                 }
                 catch (System.Exception ex1)
                 {
-                    throw new Exceptions.BTException(1115, "");
+                    throw new Exceptions.BTException((int)ErrorCodes.extraStructNotValid_DescriptorNotValid, "");
                 }
             }
             catch (System.Exception ex)
             {
                 // Codes already set above pass through; only other exceptions become 1112.
                 if (ex is Exceptions.BTException) throw;
-                throw new Exceptions.BTException(1112, "");
+                throw new Exceptions.BTException((int)ErrorCodes.internalErrorDuringExtrafileAnalysis, "");
             }
             finally
             {
@@ -187,7 +187,7 @@ namespace calravia.common.utils
             catch (System.Exception ex)
             {
                 if (ex is Exceptions.BTException) throw;
-                throw new Exceptions.BTException(1112, "");
+                throw new Exceptions.BTException((int)ErrorCodes.internalErrorDuringExtrafileAnalysis, "");
             }
             finally
             {
