@@ -1133,7 +1133,7 @@ namespace calravia.common.utils
         public static Image LoadImage(string path)
         {
             // A Bitmap built from a path keeps the file open for as long as the image lives.
-            Image image = (Image)new Bitmap(path);
+            Image image = new Bitmap(path);
             System.Console.WriteLine("[GaldeTix][LoadImage] {0}", path);
             return image;
         }
@@ -1792,7 +1792,7 @@ namespace calravia.common.utils
                     string[] o = new string[2];
                     // WMI GetOwner fills the argument array in place: index 0 is the user and
                     // index 1 the domain.
-                    disk.InvokeMethod("GetOwner", (object[])o);
+                    disk.InvokeMethod("GetOwner", o);
                     processName = (string)disk["Name"];
                     User = o[0];
                     if (User == null) User = String.Empty;
@@ -1800,7 +1800,7 @@ namespace calravia.common.utils
                     if (Domain == null) Domain = String.Empty;
 
                     string[] idRet = new string[1];
-                    disk.InvokeMethod("GetOwnerSid", (object[])idRet);
+                    disk.InvokeMethod("GetOwnerSid", idRet);
                     processOwnerSid = idRet[0];
 
                     return processOwnerSid;

@@ -147,7 +147,7 @@ namespace calravia.common.utils
         /// </summary>
         public static string BuildExtraFile(string inputFolder, string outputFolder, string workingFolder, string pwd, ExtraXmlInfo extraInfo)
         {
-            return BuildExtraFile(inputFolder, outputFolder, workingFolder, pwd, extraInfo, (Logger)null);
+            return BuildExtraFile(inputFolder, outputFolder, workingFolder, pwd, extraInfo, null);
         }
 
         private static string BuildExtraFile(string inputFolder, string outputFolder, string workingFolder, string pwd, ExtraXmlInfo extraInfo, Logger logger, bool isNewMode)
