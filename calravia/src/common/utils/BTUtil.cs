@@ -536,11 +536,11 @@ namespace calravia.common.utils
                         {
                             zipEntryTagName = zipEntryTagName.Substring(1, zipEntryTagName.Length - 1);
                         }
-                        string extractFilename = "";
+                        string outputFolder = "";
                         string entryFileName = zipEntryTagName;
 
                         string outputPath = Path.Combine(destinationFolder, zipEntryTagName);
-                        extractFilename = Path.GetDirectoryName(outputPath);
+                        outputFolder = Path.GetDirectoryName(outputPath);
                         entryFileName = Path.GetFileName(outputPath);
 
                         // Raised for every entry before the single-file filter, so listeners also
@@ -581,10 +581,10 @@ namespace calravia.common.utils
                         {
                             if (useFolderName)
                             {
-                                if (extractFilename != string.Empty && !Directory.Exists(extractFilename))
+                                if (outputFolder != string.Empty && !Directory.Exists(outputFolder))
                                 {
-                                    Directory.CreateDirectory(extractFilename);
-                                    System.Console.WriteLine("[BTUtil][Unzip] create dir = {0}", extractFilename);
+                                    Directory.CreateDirectory(outputFolder);
+                                    System.Console.WriteLine("[BTUtil][Unzip] create dir = {0}", outputFolder);
                                 }
                             }
                            
@@ -691,7 +691,7 @@ namespace calravia.common.utils
 
         #region [ File System Support ]
 
-        private static void CopyMoveFolder(DirectoryInfo d, string dest, bool source, bool moveIfEmpty)
+        private static void CopyMoveFolder(DirectoryInfo d, string dest, bool deleteSource, bool moveIfEmpty)
         {
             FileInfo[] fis = d.GetFiles();
             // Folders are created only when they hold files (both callers pass moveIfEmpty false),
@@ -702,19 +702,19 @@ namespace calravia.common.utils
             foreach (FileInfo fi in fis)
             {
                 fi.CopyTo(dest + "\\" + fi.Name, true);
-                if (source)
+                if (deleteSource)
                     fi.Delete();
             }
 
             DirectoryInfo[] dis = d.GetDirectories();
             foreach (DirectoryInfo di in dis)
             {
-                CopyMoveFolder(di, dest + "\\" + di.Name, source, moveIfEmpty);
+                CopyMoveFolder(di, dest + "\\" + di.Name, deleteSource, moveIfEmpty);
             }
 
             // Runs after the recursion so children are already moved out; the non-recursive Delete
             // requires the folder to be empty.
-            if (source) d.Delete();
+            if (deleteSource) d.Delete();
         }
 
         public static void CopyFolder(string source, string dest)
@@ -1419,8 +1419,8 @@ namespace calravia.common.utils
         /// <param name="value"></param>
         public static int FindInRange(int[] admittedValues, int value)
         {
-            int absValues = int.MaxValue;
-            int index = 0;
+            int nearestDiff = int.MaxValue;
+            int nearestValue = 0;
             // Each pass compares position i with the next one (the last with itself). With no
             // values the loop does not run and 0 is returned.
             for (int i = 0; i < admittedValues.Length; i++)
@@ -1435,23 +1435,23 @@ namespace calravia.common.utils
                 // (diff 2), later passes find none nearer, result 10.
                 if (absDiffChosen < absDiffOther)
                 {
-                    if (absDiffChosen < absValues)
+                    if (absDiffChosen < nearestDiff)
                     {
-                        absValues = absDiffChosen;
-                        index = chosenValue;
+                        nearestDiff = absDiffChosen;
+                        nearestValue = chosenValue;
                     }
                 }
                 else
                 {
-                    if (absDiffOther < absValues)
+                    if (absDiffOther < nearestDiff)
                     {
-                        absValues = absDiffOther;
-                        index = otherValue;
+                        nearestDiff = absDiffOther;
+                        nearestValue = otherValue;
                     }
                 }
             }
             // Holds an admitted value, not an array position.
-            return index;
+            return nearestValue;
         }
 
         public static Assembly ResolveAssembly(object sender, ResolveEventArgs args, List<string> dependentModulesLocation)
@@ -1787,20 +1787,20 @@ namespace calravia.common.utils
                 // Domain.
                 if (searcher.Get().Count == 0) return processOwnerSid;
                 // If it proceeds a process with that PID was found
-                foreach (System.Management.ManagementObject disk in searcher.Get())
+                foreach (System.Management.ManagementObject process in searcher.Get())
                 {
-                    string[] o = new string[2];
+                    string[] owner = new string[2];
                     // WMI GetOwner fills the argument array in place: index 0 is the user and
                     // index 1 the domain.
-                    disk.InvokeMethod("GetOwner", o);
-                    processName = (string)disk["Name"];
-                    User = o[0];
+                    process.InvokeMethod("GetOwner", owner);
+                    processName = (string)process["Name"];
+                    User = owner[0];
                     if (User == null) User = String.Empty;
-                    Domain = o[1];
+                    Domain = owner[1];
                     if (Domain == null) Domain = String.Empty;
 
                     string[] idRet = new string[1];
-                    disk.InvokeMethod("GetOwnerSid", idRet);
+                    process.InvokeMethod("GetOwnerSid", idRet);
                     processOwnerSid = idRet[0];
 
                     return processOwnerSid;
