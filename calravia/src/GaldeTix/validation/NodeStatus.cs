@@ -160,13 +160,13 @@ namespace calravia.GaldeTix.validation
         public bool ItemHasWarning(int id, out string msg)
         {
             msg = string.Empty;
-            var err = (from item in this._status
-                       where item is Warning && item.SourceKey == id.ToString()
-                       select item as Warning).ToList();
+            var warnings = (from item in this._status
+                            where item is Warning && item.SourceKey == id.ToString()
+                            select item as Warning).ToList();
 
-            if (err.Count > 0)
+            if (warnings.Count > 0)
             {
-                msg = err[0].Msg;
+                msg = warnings[0].Msg;
                 return true;
             }
             else return false;

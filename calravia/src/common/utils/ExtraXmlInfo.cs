@@ -69,13 +69,13 @@ namespace calravia.common.utils
                 // "1.2.3" leaves Ver_B "3". Null or empty leaves all three unchanged.
                 if (!string.IsNullOrEmpty(_ver))
                 {
-                    string[] array = _ver.Split('.');
-                    if (array.Length > 0)
-                        _verV = array[0];
-                    if (array.Length > 1)
-                        _verR = array[1];
-                    if (array.Length > 2)
-                        _verB = array[2];
+                    string[] verParts = _ver.Split('.');
+                    if (verParts.Length > 0)
+                        _verV = verParts[0];
+                    if (verParts.Length > 1)
+                        _verR = verParts[1];
+                    if (verParts.Length > 2)
+                        _verB = verParts[2];
                 }
             }
         }
