@@ -91,28 +91,23 @@ namespace calravia.GaldeTix.validation
         }
         public void AddErrorInternal(string key, string msg)
         {
-            ItemStatus s = new ErrorInternal(key, msg);
-            AddStatus(s);
+            AddStatus(new ErrorInternal(key, msg));
         }
         public void AddErrorDependent(string key, string msg)
         {
-            ItemStatus s = new ErrorDependent(key, msg);
-            AddStatus(s);
+            AddStatus(new ErrorDependent(key, msg));
         }
         public void AddWarningInternal(string key, string msg)
         {
-            ItemStatus s = new WarningInternal(key, msg);
-            AddStatus(s);
+            AddStatus(new WarningInternal(key, msg));
         }
         public void AddWarningDependent(string key, string msg)
         {
-            ItemStatus s = new WarningDependent(key, msg);
-            AddStatus(s);
+            AddStatus(new WarningDependent(key, msg));
         }
         public void AddInfo(string key, string msg)
         {
-            ItemStatus s = new Info(key, msg);
-            AddStatus(s);
+            AddStatus(new Info(key, msg));
         }
 
         public void ResetAll()

@@ -151,8 +151,6 @@ namespace calravia.common.utils
         /// <returns></returns>
         public static bool IsZipPwdCorrect(string fileName, string pwd, string fileToCheck)
         {
-            bool retValue = true;
-
             // Unique tmp folder generation
             string uniqueNumber = new Random().Next().ToString();
             // Extracts into a randomly numbered folder under the current directory, which the
@@ -180,7 +178,7 @@ namespace calravia.common.utils
                 SafeDeleteDirectory(path);
             }
 
-            return retValue;
+            return true;
         }
 
         /// <summary>
@@ -1155,8 +1153,7 @@ namespace calravia.common.utils
                 Stream imageData = new MemoryStream();
                 source.Save(imageData, System.Drawing.Imaging.ImageFormat.Png);
                 imageData.Position = 0;
-                Image retImage = Image.FromStream(imageData);
-                return retImage;
+                return Image.FromStream(imageData);
             }
         }
 
@@ -1188,14 +1185,11 @@ namespace calravia.common.utils
         /// <returns></returns>
         public static Image ByteArrayToImg(byte[] myByteArray)
         {
-            Image retImage;
             // The stream stays open with the returned image, which reads from it.
             MemoryStream ms = new MemoryStream(myByteArray, 0, myByteArray.Length);
             ms.Write(myByteArray, 0, myByteArray.Length);
             ms.Position = 0;
-            retImage = Image.FromStream(ms, true);
-
-            return retImage;
+            return Image.FromStream(ms, true);
         }
         #endregion [ End language Support ]
 

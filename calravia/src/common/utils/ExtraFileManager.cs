@@ -152,14 +152,13 @@ namespace calravia.common.utils
 
         private static string BuildExtraFile(string inputFolder, string outputFolder, string workingFolder, string pwd, ExtraXmlInfo extraInfo, Logger logger, bool isNewMode)
         {
-            var extraXmlInfo = extraInfo;
             try
             {
                 // Everything under workingFolder is deleted first, so it must hold nothing else.
                 BTUtil.SafeDeleteDirectory(workingFolder);
                 // Package content sits under a folder named by Dir, the layout GetExtraXmlInfo
                 // expects when reading it back.
-                var extraDi = Directory.CreateDirectory(Path.Combine(workingFolder, extraXmlInfo.Dir));
+                var extraDi = Directory.CreateDirectory(Path.Combine(workingFolder, extraInfo.Dir));
                 string extraFolderFullPath = extraDi.FullName;
                 BTUtil.CopyFolder(inputFolder, extraFolderFullPath);
                 ExtraFileManager.numFile = 0;
@@ -194,7 +193,7 @@ namespace calravia.common.utils
                 // Only the Dir subfolder is removed; workingFolder itself remains.
                 try
                 {
-                    BTUtil.SafeDeleteDirectory(Path.Combine(workingFolder, extraXmlInfo.Dir));
+                    BTUtil.SafeDeleteDirectory(Path.Combine(workingFolder, extraInfo.Dir));
                 }
                 catch (System.Exception ex)
                 {

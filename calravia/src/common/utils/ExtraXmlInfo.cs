@@ -116,10 +116,9 @@ namespace calravia.common.utils
         /// </summary>
         public string ToXml()
         {
-            string xmlExtraInfo = string.Format(ExtraXmlInfoTpl,
-                                                this.Id, this.Dir, this.Name, this.Type, DimSum, this.Ver, this.SwName,
-                                                this.SwVer);
-            return xmlExtraInfo;
+            return string.Format(ExtraXmlInfoTpl,
+                                 this.Id, this.Dir, this.Name, this.Type, DimSum, this.Ver, this.SwName,
+                                 this.SwVer);
         }
     }
 }
