@@ -286,18 +286,18 @@ namespace calravia.common.utils
                     // subfolders. It gets no directory entry because it is the archive root.
                     directoryList = (string[])ReDimPreserve(directoryList, directoryList.Length + 1);
                     directoryList[directoryList.Length - 1] = sourceFolder;
-                    ZipEntry directoryEntry;
+                    ZipEntry zipEntry;
                     string zipDirName;
                     foreach (string directoryName in directoryList)
                     {
-                        directoryEntry = null;
+                        zipEntry = null;
                         // Each subfolder gets an entry "a/b/" before its files, so subfolders
                         // without files still appear in the archive.
                         if (!directoryName.Equals(sourceFolder))
                         {
                             zipDirName = GetZipDirName(directoryName, sourceFolder);
-                            directoryEntry = new ZipEntry(zipDirName + "/");
-                            zOutstream.PutNextEntry(directoryEntry);
+                            zipEntry = new ZipEntry(zipDirName + "/");
+                            zOutstream.PutNextEntry(zipEntry);
                         }
 
                         if (Directory.GetFiles(directoryName).Length == 0)
@@ -340,9 +340,9 @@ namespace calravia.common.utils
                                 {
                                     entryFilename = Path.GetFileName(file);
                                 }
-                                directoryEntry = new ZipEntry(entryFilename);
+                                zipEntry = new ZipEntry(entryFilename);
 
-                                zOutstream.PutNextEntry(directoryEntry);
+                                zOutstream.PutNextEntry(zipEntry);
 
                                 zOutstream.Write(buffer, 0, buffer.Length);
                                 zOutstream.Flush();
