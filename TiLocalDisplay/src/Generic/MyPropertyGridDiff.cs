@@ -426,7 +426,7 @@ namespace calravia.TiLocalDisplay.Generic
                     break;
             }
 
-            // A property that was in error causes a rebuild, which resets every tag to CORRECT;
+            // A property that was in error causes a rebuild, which resets every tag to OK;
             // DoCrossCheck below then re-marks whatever is still wrong, so it must run after
             // Populate.
             if (cambFocus)
@@ -447,7 +447,7 @@ namespace calravia.TiLocalDisplay.Generic
         }
 
         /// <summary>
-        /// Checks the stored values, not the displayed ones. Failing properties are tagged ERR and
+        /// Checks the stored values, not the displayed ones. Failing properties are tagged KO and
         /// the result is kept in _gridValidity.
         /// </summary>
         public override bool DoCrossCheck()

@@ -320,7 +320,7 @@ namespace calravia.TiLocalDisplay.Generic
 
 
         /// <summary>
-        /// Validates the stored values, tags each invalid row as Error1 and turns the comments red;
+        /// Validates the stored values, tags each invalid row as KO and turns the comments red;
         /// returns true and sets _gridValidity only when every check passes.
         /// </summary>
         public override bool DoCrossCheck()

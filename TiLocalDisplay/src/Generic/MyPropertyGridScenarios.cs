@@ -453,8 +453,8 @@ namespace calravia.TiLocalDisplay.Generic
 					break;
 			}
 
-			// Read before the change is stored. A property already flagged notOk forces a rebuild
-			// below, because DoCrossCheck only ever sets notOk and never clears it.
+			// Read before the change is stored. A property already flagged KO forces a rebuild
+			// below, because DoCrossCheck only ever sets KO and never clears it.
 			if (((PropertyStatusTags)e.PropertyEnum.Property.Tag) == PropertyStatusTags.KO)
 			{
 				refreshGrid = true;
@@ -505,7 +505,7 @@ namespace calravia.TiLocalDisplay.Generic
 					GenericUtility.p2.SetAutoScenarioIcon(elementIndex, ((PropInPlaceList)InPlaceControl).SelectedIndex);
 					break;
 			}
-			// Rebuilding drops the earlier notOk marks, and the DoCrossCheck call that follows
+			// Rebuilding drops the earlier KO marks, and the DoCrossCheck call that follows
 			// flags whatever is still wrong.
 			if (refreshGrid)
 			{
@@ -531,7 +531,7 @@ namespace calravia.TiLocalDisplay.Generic
 		/// <returns></returns>
 		public override bool DoCrossCheck()
 		{
-			// Checks the values stored in XML, not the grid fields. It only ever sets notOk and
+			// Checks the values stored in XML, not the grid fields. It only ever sets KO and
 			// red colours; clearing them is left to Populate.
 			string[] scenModuleValues;
 			bool allOk = true;

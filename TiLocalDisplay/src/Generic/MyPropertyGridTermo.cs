@@ -166,7 +166,7 @@ namespace calravia.TiLocalDisplay.Generic
                     break;
                 case 8: // SLAVE LOCAL ADDRESS
                     // Offers 0..8. With no local probe (MODb) the check requires at least 1, so
-                    // choosing 0 marks the row incongruent.
+                    // choosing 0 marks the row KO.
                     valArray = new string[9];
                     for (int j = 0; j <= 8; j++)
                         valArray[j] = j.ToString();
@@ -195,7 +195,7 @@ namespace calravia.TiLocalDisplay.Generic
             if ((PropertyStatusTags) e.PropertyEnum.Property.Tag ==
                 PropertyStatusTags.KO)
             {
-                // The tag is incongruent, needs to reset it up to empty and re check grid
+                // The tag is KO, needs to reset it up to OK and re check grid
                 f5 = true;
             }
 
@@ -230,7 +230,7 @@ namespace calravia.TiLocalDisplay.Generic
             }
 
 
-            // Repopulating resets every tag to Empty; DoCrossCheck then re-marks whatever is still
+            // Repopulating resets every tag to OK; DoCrossCheck then re-marks whatever is still
             // out of range.
             if (f5)
             {
