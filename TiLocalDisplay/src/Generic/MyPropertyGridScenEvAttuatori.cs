@@ -1000,14 +1000,14 @@ namespace calravia.TiLocalDisplay.Generic
 			string m = GenericUtility.RM.GetString("min");
 			string s = GenericUtility.RM.GetString("sec");
 			
-			int temp = e.PropertyEnum.Property.Id;			
+			int id = e.PropertyEnum.Property.Id;			
 			// Only the last decimal digit of the property Id is read here. Within actuator i, Ids
 			// run from i*20+1 (the category) to i*20+11 (the condition state), so "PL Actuator"
 			// (i*20+4) and "PL Condition Actuator" (i*20+10) can both end in 4 or 0 depending on
 			// whether i is odd or even. Example: actuator 1 has PL at 24 and PL condition at 30,
 			// while actuator 2 has PL at 44 and PL condition at 50.
-			int testVar = Int32.Parse(temp.ToString().Substring(temp.ToString().Length - 1, 1));
-			switch (testVar)
+			int lastDigit = Int32.Parse(id.ToString().Substring(id.ToString().Length - 1, 1));
+			switch (lastDigit)
 			{
 				case 3: //A Actuator
 				case 9: //A Condition Actuator
@@ -1078,26 +1078,26 @@ namespace calravia.TiLocalDisplay.Generic
 			base.OnPropertyChanged (e);
 			string oldString = _tempValue;
 			string displayString = e.PropertyEnum.Property.Value.DisplayString;
-			int temp = e.PropertyEnum.Property.Id;
-			PropertyEnumerator expCollTemp;
+			int id = e.PropertyEnum.Property.Id;
+			PropertyEnumerator children;
 
 			
-			int actId = 0; //the id value to be used in the XMLManager statements
+			int tens = 0; //the tens digit of the id
 			// This maps the Id to its offset within the actuator block (2 to 11). Offsets 10 and
 			// 11 land where the tens digit is odd. Example: Id 30 gives tens 3, so the offset
 			// becomes 0+10=10. Id 51 gives tens 5, so the offset becomes 1+10=11. Id 24 gives tens
 			// 2, so the offset stays 4.
-			int testVar = Int32.Parse(temp.ToString().Substring(temp.ToString().Length - 1, 1));
-				if(temp.ToString().Length > 1)
-					actId = Int32.Parse(temp.ToString().Substring(temp.ToString().Length - 2, 1));
+			int offset = Int32.Parse(id.ToString().Substring(id.ToString().Length - 1, 1));
+				if(id.ToString().Length > 1)
+					tens = Int32.Parse(id.ToString().Substring(id.ToString().Length - 2, 1));
 
-				if(actId != 0 && actId % 2 != 0)
-					testVar += 10;
+				if(tens != 0 && tens % 2 != 0)
+					offset += 10;
 				// This removes the offset to recover the actuator number from 1 to 6. Example: Id
 				// 30 with offset 10 gives (30-10)/20 = 1. Id 87 with offset 7 gives (87-7)/20 = 4.
-				int actuator = (temp - testVar) / 20;
+				int actuator = (id - offset) / 20;
 
-			switch (testVar)
+			switch (offset)
 			{											
 				case 3: //A Actuator
 				// The list index is 0-based, and the project file stores zones starting at 1,
@@ -1162,7 +1162,7 @@ namespace calravia.TiLocalDisplay.Generic
 				// point and state. Indexes 1 and 2 collapse the node and disable them. The stored
 				// codes are 1, 0 and 2, which do not match the list order.
 				case 8: //ConditionActuator
-				expCollTemp = e.PropertyEnum.Children;
+				children = e.PropertyEnum.Children;
 				if(((PropInPlaceList)InPlaceControl).SelectedIndex == 0)
 				{
 					ExpandProperty(e.PropertyEnum, true);
@@ -1171,8 +1171,8 @@ namespace calravia.TiLocalDisplay.Generic
 					// Populate. If children are added there, this loop misses them.
 					for(int i = 0; i < 3; i++)
 					{
-						EnableProperty(expCollTemp, true);
-						expCollTemp.MoveNext();
+						EnableProperty(children, true);
+						children.MoveNext();
 					}
 				}
 				else if(((PropInPlaceList)InPlaceControl).SelectedIndex == 1)
@@ -1181,8 +1181,8 @@ namespace calravia.TiLocalDisplay.Generic
 					XMLManager.SetScenAActuatorCondition(actuator, 0);
 					for(int i = 0; i < 3; i++)
 					{
-						EnableProperty(expCollTemp, false);
-						expCollTemp.MoveNext();
+						EnableProperty(children, false);
+						children.MoveNext();
 					}
 				}
 				else
@@ -1191,8 +1191,8 @@ namespace calravia.TiLocalDisplay.Generic
 					ExpandProperty(e.PropertyEnum, false);
 					for(int i = 0; i < 3; i++)
 					{
-						EnableProperty(expCollTemp, false);
-						expCollTemp.MoveNext();
+						EnableProperty(children, false);
+						children.MoveNext();
 					}
 				}			
 				break;
@@ -1220,30 +1220,30 @@ namespace calravia.TiLocalDisplay.Generic
 			base.OnPropertyEnabled(e);
 
 			bool isEnabled = e.PropertyEnum.Property.Enabled;
-			string s;
+			string tag;
 			if(e.PropertyEnum.Property.Tag != null)
-				s = e.PropertyEnum.Property.Tag.ToString();
+				tag = e.PropertyEnum.Property.Tag.ToString();
 			else
-				s = "NoActuatorCat";
+				tag = "NoActuatorCat";
 
-			int temp = e.PropertyEnum.Property.Id;
-			int testVar = Int32.Parse(temp.ToString().Substring(temp.ToString().Length - 1, 1));
-			int actId = 0; //the id value to be used in the XMLManager statements
-			if(temp.ToString().Length > 1)
-				actId = Int32.Parse(temp.ToString().Substring(temp.ToString().Length - 2, 1));
-			if(actId != 0 && actId % 2 != 0)
-				testVar += 10;
+			int id = e.PropertyEnum.Property.Id;
+			int offset = Int32.Parse(id.ToString().Substring(id.ToString().Length - 1, 1));
+			int tens = 0; //the tens digit of the id
+			if(id.ToString().Length > 1)
+				tens = Int32.Parse(id.ToString().Substring(id.ToString().Length - 2, 1));
+			if(tens != 0 && tens % 2 != 0)
+				offset += 10;
  
 			// This is the Id of the actuator's own subcategory (i*20+1), so children can follow
 			// whether their actuator is currently enabled. Example: Id 109 has offset 9, so
 			// 109-9+1 gives 101.
-			int catID = temp - testVar + 1;
+			int catID = id - offset + 1;
 			_isCurrentActuatorEnabled = FindProperty(catID).Property.Enabled;
 
 			//actCheck
-			if(s.Substring(0, s.Length - 1).Trim() == "ActuatorCat")
+			if(tag.Substring(0, tag.Length - 1).Trim() == "ActuatorCat")
 			{
-				int actNum = Int32.Parse(s.Substring(s.Length - 1).Trim());
+				int actNum = Int32.Parse(tag.Substring(tag.Length - 1).Trim());
 				// This refuses to enable an actuator beyond the next free slot and reverts it,
 				// which keeps the enabled actuators contiguous from 1. The revert comes back here
 				// and may change the count, so the count is put back after it.
