@@ -496,8 +496,8 @@ namespace calravia.TiLocalDisplay.Generic
 			int id = e.PropertyEnum.Property.Id;
 			// Property ids encode position: scenario i (1..6) owns ids i*10+1 to i*10+9, and the
 			// last digit picks the field (2 enable, 3 number, 4 name, 5 time, 6 condition, 7 room,
-			// 8 light point, 9 state). For id 47, scenNum is 7, the room condition of scenario 4.
-			int scenNum = int.Parse(id.ToString().Substring(id.ToString().Length-1, 1));
+			// 8 light point, 9 state). For id 47, field is 7, the room condition of scenario 4.
+			int field = int.Parse(id.ToString().Substring(id.ToString().Length-1, 1));
 			switch (id)
 			{
 				case 2:
@@ -528,7 +528,7 @@ namespace calravia.TiLocalDisplay.Generic
 													 };
 					break;
 				default:
-					switch (scenNum)
+					switch (field)
 					{
 						case 3:
 							string[] appo = new string[16];
@@ -600,10 +600,10 @@ namespace calravia.TiLocalDisplay.Generic
 			string prevTempValue = _tempValue;
 			string str = e.PropertyEnum.Property.Value.DisplayString;
 			int id = e.PropertyEnum.Property.Id;
-			int scenNum = int.Parse(id.ToString().Substring(id.ToString().Length-1, 1));
+			int field = int.Parse(id.ToString().Substring(id.ToString().Length-1, 1));
 			// Removing the last digit gives the scenario number. For id 36, (36-6)/10 is 3, and
 			// that is passed straight to XMLManager as the scenario number.
-			int scenIndex = (id-scenNum)/10;
+			int scenIndex = (id-field)/10;
 			switch (id)
 			{
 					//AMBIENT GLOBAL
@@ -617,7 +617,7 @@ namespace calravia.TiLocalDisplay.Generic
 					XMLManager.SetScenSModulePL(((PropInPlaceList)this.InPlaceControl).SelectedIndex+1);
 					break;
 				default:
-					switch (scenNum)
+					switch (field)
 					{
 							//SCENARIO NUMBER
 						case 3:
@@ -744,8 +744,8 @@ namespace calravia.TiLocalDisplay.Generic
 			else
 				tag = "NoScenarioCat";
 			int id = e.PropertyEnum.Property.Id;
-			int scenIndex = int.Parse(id.ToString().Substring(id.ToString().Length-1, 1));
-			int firstPropIndex = id-scenIndex+1;
+			int field = int.Parse(id.ToString().Substring(id.ToString().Length-1, 1));
+			int firstPropIndex = id-field+1;
 			// Child properties follow the enabled state of their scenario category, found at id
 			// i*10+1.
 			_isCurrentScenarioEnabled = FindProperty(firstPropIndex).Property.Enabled;
