@@ -241,16 +241,16 @@ namespace calravia.TiLocalDisplay.Generic
                 // before.
                 _id = i * 5 + 1;
 
-                PropertyEnumerator Cat0 = AppendSubCategory(_rootEnum, _id++, GenericUtility.RM.GetString("source", i.ToString()));
-                Cat0.Property.ImageIndex = 3;
+                PropertyEnumerator sourceCat = AppendSubCategory(_rootEnum, _id++, GenericUtility.RM.GetString("source", i.ToString()));
+                sourceCat.Property.ImageIndex = 3;
 
                 // Nome Sorgente: id i*5+2, the type property lands on i*5+3.
-                cat = AppendProperty(Cat0, _id++, GenericUtility.RM.GetString("sourcename"), this, "NameSource" + i, "");
+                cat = AppendProperty(sourceCat, _id++, GenericUtility.RM.GetString("sourcename"), this, "NameSource" + i, "");
                 cat.Property.Feel = GetRegisteredFeel("edit");
                 cat.Property.Tag = PropertyStatusTags.OK;
 
                 // Tipo Sorgente
-                cat = AppendProperty(Cat0, _id++, GenericUtility.RM.GetString("sourcetype"), this, "TypeSource" + i, "");
+                cat = AppendProperty(sourceCat, _id++, GenericUtility.RM.GetString("sourcetype"), this, "TypeSource" + i, "");
                 cat.Property.Value.ImageSize = new Size(16, 16);
                 cat.Property.Feel = GetRegisteredFeel("list");
                 // status is : correct (=0) or bad (=1)

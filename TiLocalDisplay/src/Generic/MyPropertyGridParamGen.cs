@@ -326,7 +326,7 @@ namespace calravia.TiLocalDisplay.Generic
         public override bool DoCrossCheck()
         {
             String val;
-            bool b = true;
+            bool valid = true;
 
             //contrast
             val = ((XMLManager.GetContrast() * 0.1) - 2).ToString();
@@ -334,7 +334,7 @@ namespace calravia.TiLocalDisplay.Generic
             {
                 FindProperty((int)PrpGridID.contrast).Property.Tag = PropertyStatusTags.KO;
                 CommentsForeColor = Color.Red;
-                b = false;
+                valid = false;
             }
 
             //retro type
@@ -344,7 +344,7 @@ namespace calravia.TiLocalDisplay.Generic
             {
                 FindProperty((int)PrpGridID.brightness).Property.Tag = PropertyStatusTags.KO;
                 CommentsForeColor = Color.Red;
-                b = false;
+                valid = false;
             }
 
             //language
@@ -354,7 +354,7 @@ namespace calravia.TiLocalDisplay.Generic
             {
                 FindProperty((int)PrpGridID.language).Property.Tag = PropertyStatusTags.KO;
                 CommentsForeColor = Color.Red;
-                b = false;
+                valid = false;
             }
 
             //sys time
@@ -363,7 +363,7 @@ namespace calravia.TiLocalDisplay.Generic
             {
                 FindProperty((int)PrpGridID.clock).Property.Tag = PropertyStatusTags.KO;
                 CommentsForeColor = Color.Red;
-                b = false;
+                valid = false;
             }
 
             //screen saver
@@ -372,12 +372,12 @@ namespace calravia.TiLocalDisplay.Generic
             {
                 FindProperty((int)PrpGridID.screenSaver).Property.Tag = PropertyStatusTags.KO;
                 CommentsForeColor = Color.Red;
-                b = false;
+                valid = false;
             }
 
-            _gridValidity = b;
+            _gridValidity = valid;
 
-            return b;
+            return valid;
         }
 
         /// <summary>

@@ -163,9 +163,9 @@ namespace calravia.TiLocalDisplay.Generic
             this._rootEnum = AppendRootCategory(1, GenericUtility.RM.GetString("generalparameters"));
             this._rootEnum.Property.ImageIndex = 2;
 
-            PropertyEnumerator tmp = AppendProperty(this._rootEnum, 2, GenericUtility.RM.GetString("masterclock"), this, "Master", string.Empty);
-            tmp.Property.Value.ImageSize = new Size(16, 16);
-            tmp.Property.Value.ImageList = this._imgList2;
+            PropertyEnumerator prop = AppendProperty(this._rootEnum, 2, GenericUtility.RM.GetString("masterclock"), this, "Master", string.Empty);
+            prop.Property.Value.ImageSize = new Size(16, 16);
+            prop.Property.Value.ImageList = this._imgList2;
             this.propEnumAlarmEn = AppendProperty(this._rootEnum, 9, GenericUtility.RM.GetString("enableawake"), this, "AlarmEnabled", string.Empty);
             this.propEnumAlarmEn.Property.Value.ImageSize = new Size(16, 16);
             this.propEnumAlarmEn.Property.Value.ImageList = this._imgList2;
@@ -196,10 +196,10 @@ namespace calravia.TiLocalDisplay.Generic
             {
                 this.EnableProperty(this.propEnumA, false);
             }
-            tmp = AppendProperty(this._rootEnum, 5, GenericUtility.RM.GetString("configuratorpf"), this, "PF", GenericUtility.RM.GetString("configPF"));
+            prop = AppendProperty(this._rootEnum, 5, GenericUtility.RM.GetString("configuratorpf"), this, "PF", GenericUtility.RM.GetString("configPF"));
             if (this._ToneType == 0)
             {
-                this.EnableProperty(tmp, false);
+                this.EnableProperty(prop, false);
             }
         }
 

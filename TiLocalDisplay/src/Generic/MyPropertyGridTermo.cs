@@ -191,12 +191,12 @@ namespace calravia.TiLocalDisplay.Generic
             // because the combo offers digits alone.
             string val = e.PropertyEnum.Property.Value.DisplayString;
             int id = e.PropertyEnum.Property.Id;
-            var f5 = false;
+            var refreshGrid = false;
             if ((PropertyStatusTags) e.PropertyEnum.Property.Tag ==
                 PropertyStatusTags.KO)
             {
                 // The tag is KO, needs to reset it up to OK and re check grid
-                f5 = true;
+                refreshGrid = true;
             }
 
             switch (id)
@@ -232,7 +232,7 @@ namespace calravia.TiLocalDisplay.Generic
 
             // Repopulating resets every tag to OK; DoCrossCheck then re-marks whatever is still
             // out of range.
-            if (f5)
+            if (refreshGrid)
             {
                 // Reset all comments up to empty
                 CommentsForeColor = Color.Black;
