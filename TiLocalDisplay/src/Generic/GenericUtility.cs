@@ -505,15 +505,15 @@ namespace calravia.TiLocalDisplay.Generic
         {
             switch (cf)
             {
-                case 0:
+                case (int)Functions.Scenari:
                     return RM.GetString("automation", "scenari").ToUpper();
                 case 1:
                     return RM.GetString("advancedscenario", "Scenari evoluti").ToUpper();
-                case 3:
+                case (int)Functions.TermoregolazioneMODa:
                     return RM.GetString("thermoregulation", "Termoregolazione").ToUpper();
                 case 6:
                     return RM.GetString("antiintrusion", "Antiintrusione").ToUpper();
-                case 8:
+                case (int)Functions.DiffusioneSonora:
                     return RM.GetString("audiodiffusion", "Diffusione sonora").ToUpper();
                 default:
                     return "";

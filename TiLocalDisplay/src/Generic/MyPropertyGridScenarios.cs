@@ -339,7 +339,7 @@ namespace calravia.TiLocalDisplay.Generic
 				pe.Property.Feel = GetRegisteredFeel("list");
 				pe.Property.Tag = PropertyStatusTags.OK;
 
-				pe = AppendProperty(subCategory, _id++, GenericUtility.RM.GetString("scenarioname", new string[0]), this, "NameScenario"+i.ToString(), ConfiguratorAttributes.BrandID=="02"?GenericUtility.RM.GetString("descCommand2", new string[0]):GenericUtility.RM.GetString("descCommand", new string[0]));
+				pe = AppendProperty(subCategory, _id++, GenericUtility.RM.GetString("scenarioname", new string[0]), this, "NameScenario"+i.ToString(), ConfiguratorAttributes.BrandID==GenericUtility.LGBrand?GenericUtility.RM.GetString("descCommand2", new string[0]):GenericUtility.RM.GetString("descCommand", new string[0]));
 				pe.Property.Feel = GetRegisteredFeel("maskededit");
 				// The eight-character mask matches the 1 to 8 length check in OnPropertyChanged.
 				pe.Property.Value.Look = new PropertyMaskedEditLook("CCCCCCCC", ' ');
