@@ -38,7 +38,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_aActuator[0] = (string)value;
+				_aActuator[0] = value;
 			}
 		}
 
@@ -50,7 +50,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_aActuator[1] = (string)value;
+				_aActuator[1] = value;
 			}
 		}
 
@@ -62,7 +62,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_aActuator[2] = (string)value;
+				_aActuator[2] = value;
 			}
 		}
 
@@ -74,7 +74,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_aActuator[3] = (string)value;
+				_aActuator[3] = value;
 			}
 		}
 
@@ -86,7 +86,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_aActuator[4] = (string)value;
+				_aActuator[4] = value;
 			}
 		}
 
@@ -98,7 +98,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_aActuator[5] = (string)value;
+				_aActuator[5] = value;
 			}
 		}
 		#endregion
@@ -117,7 +117,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_plActuator[0] = (string)value;
+				_plActuator[0] = value;
 			}
 		}
 
@@ -129,7 +129,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_plActuator[1] = (string)value;
+				_plActuator[1] = value;
 			}
 		}
 
@@ -141,7 +141,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_plActuator[2] = (string)value;
+				_plActuator[2] = value;
 			}
 		}
 
@@ -153,7 +153,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_plActuator[3] = (string)value;
+				_plActuator[3] = value;
 			}
 		}
 
@@ -165,7 +165,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_plActuator[4] = (string)value;
+				_plActuator[4] = value;
 			}
 		}
 
@@ -177,7 +177,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_plActuator[5] = (string)value;
+				_plActuator[5] = value;
 			}
 		}
 		#endregion
@@ -197,7 +197,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_nameActuator[0] = (string)value;
+				_nameActuator[0] = value;
 			}
 		}
 
@@ -209,7 +209,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_nameActuator[1] = (string)value;
+				_nameActuator[1] = value;
 			}
 		}
 
@@ -221,7 +221,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_nameActuator[2] = (string)value;
+				_nameActuator[2] = value;
 			}
 		}
 
@@ -233,7 +233,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_nameActuator[3] = (string)value;
+				_nameActuator[3] = value;
 			}
 		}
 
@@ -245,7 +245,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_nameActuator[4] = (string)value;
+				_nameActuator[4] = value;
 			}
 		}
 
@@ -257,7 +257,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_nameActuator[5] = (string)value;
+				_nameActuator[5] = value;
 			}
 		}
 
@@ -279,7 +279,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_activTimeActuator[0] = (DateTime)value;
+				_activTimeActuator[0] = value;
 			}
 		}
 
@@ -292,7 +292,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_activTimeActuator[1] = (DateTime)value;
+				_activTimeActuator[1] = value;
 			}
 		}
 
@@ -305,7 +305,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_activTimeActuator[2] = (DateTime)value;
+				_activTimeActuator[2] = value;
 			}
 		}
 
@@ -318,7 +318,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_activTimeActuator[3] = (DateTime)value;
+				_activTimeActuator[3] = value;
 			}
 		}
 
@@ -331,7 +331,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_activTimeActuator[4] = (DateTime)value;
+				_activTimeActuator[4] = value;
 			}
 		}
 
@@ -344,7 +344,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_activTimeActuator[5] = (DateTime)value;
+				_activTimeActuator[5] = value;
 			}
 		}
 		#endregion
@@ -364,7 +364,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_lengthActuator[0] = (string)value;
+				_lengthActuator[0] = value;
 			}
 		}
 
@@ -376,7 +376,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_lengthActuator[1] = (string)value;
+				_lengthActuator[1] = value;
 			}
 		}
 
@@ -388,7 +388,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_lengthActuator[2] = (string)value;
+				_lengthActuator[2] = value;
 			}
 		}
 
@@ -400,7 +400,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_lengthActuator[3] = (string)value;
+				_lengthActuator[3] = value;
 			}
 		}
 
@@ -412,7 +412,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_lengthActuator[4] = (string)value;
+				_lengthActuator[4] = value;
 			}
 		}
 
@@ -424,7 +424,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_lengthActuator[5] = (string)value;
+				_lengthActuator[5] = value;
 			}
 		}
 		#endregion
@@ -444,7 +444,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_enableActuator[0] = (string)value;
+				_enableActuator[0] = value;
 			}
 		}
 
@@ -456,7 +456,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_enableActuator[1] = (string)value;
+				_enableActuator[1] = value;
 			}
 		}
 
@@ -468,7 +468,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_enableActuator[2] = (string)value;
+				_enableActuator[2] = value;
 			}
 		}
 
@@ -480,7 +480,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_enableActuator[3] = (string)value;
+				_enableActuator[3] = value;
 			}
 		}
 
@@ -492,7 +492,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_enableActuator[4] = (string)value;
+				_enableActuator[4] = value;
 			}
 		}
 
@@ -504,7 +504,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_enableActuator[5] = (string)value;
+				_enableActuator[5] = value;
 			}
 		}
 		#endregion
@@ -524,7 +524,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_conditionActuator[0] = (string)value;
+				_conditionActuator[0] = value;
 			}
 		}
 
@@ -536,7 +536,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_conditionActuator[1] = (string)value;
+				_conditionActuator[1] = value;
 			}
 		}
 
@@ -548,7 +548,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_conditionActuator[2] = (string)value;
+				_conditionActuator[2] = value;
 			}
 		}
 
@@ -560,7 +560,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_conditionActuator[3] = (string)value;
+				_conditionActuator[3] = value;
 			}
 		}
 
@@ -572,7 +572,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_conditionActuator[4] = (string)value;
+				_conditionActuator[4] = value;
 			}
 		}
 
@@ -584,7 +584,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_conditionActuator[5] = (string)value;
+				_conditionActuator[5] = value;
 			}
 		}
 		#endregion
@@ -604,7 +604,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_aConditionActuator[0] = (string)value;
+				_aConditionActuator[0] = value;
 			}
 		}
 
@@ -616,7 +616,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_aConditionActuator[1] = (string)value;
+				_aConditionActuator[1] = value;
 			}
 		}
 
@@ -628,7 +628,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_aConditionActuator[2] = (string)value;
+				_aConditionActuator[2] = value;
 			}
 		}
 
@@ -640,7 +640,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_aConditionActuator[3] = (string)value;
+				_aConditionActuator[3] = value;
 			}
 		}
 
@@ -652,7 +652,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_aConditionActuator[4] = (string)value;
+				_aConditionActuator[4] = value;
 			}
 		}
 
@@ -664,7 +664,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_aConditionActuator[5] = (string)value;
+				_aConditionActuator[5] = value;
 			}
 		}
 		#endregion
@@ -684,7 +684,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_plConditionActuator[0] = (string)value;
+				_plConditionActuator[0] = value;
 			}
 		}
 
@@ -696,7 +696,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_plConditionActuator[1] = (string)value;
+				_plConditionActuator[1] = value;
 			}
 		}
 
@@ -708,7 +708,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_plConditionActuator[2] = (string)value;
+				_plConditionActuator[2] = value;
 			}
 		}
 
@@ -720,7 +720,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_plConditionActuator[3] = (string)value;
+				_plConditionActuator[3] = value;
 			}
 		}
 
@@ -732,7 +732,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_plConditionActuator[4] = (string)value;
+				_plConditionActuator[4] = value;
 			}
 		}
 
@@ -744,7 +744,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_plConditionActuator[5] = (string)value;
+				_plConditionActuator[5] = value;
 			}
 		}
 		#endregion
@@ -764,7 +764,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_stateConditionActuator[0] = (string)value;
+				_stateConditionActuator[0] = value;
 			}
 		}
 
@@ -776,7 +776,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_stateConditionActuator[1] = (string)value;
+				_stateConditionActuator[1] = value;
 			}
 		}
 
@@ -788,7 +788,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_stateConditionActuator[2] = (string)value;
+				_stateConditionActuator[2] = value;
 			}
 		}
 
@@ -800,7 +800,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_stateConditionActuator[3] = (string)value;
+				_stateConditionActuator[3] = value;
 			}
 		}
 
@@ -812,7 +812,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_stateConditionActuator[4] = (string)value;
+				_stateConditionActuator[4] = value;
 			}
 		}
 
@@ -824,7 +824,7 @@ namespace calravia.TiLocalDisplay.Generic
 			}
 			set
 			{
-				_stateConditionActuator[5] = (string)value;
+				_stateConditionActuator[5] = value;
 			}
 		}
 		#endregion
@@ -1414,9 +1414,9 @@ namespace calravia.TiLocalDisplay.Generic
 
 			#region final checks
 			// The comment area turns red when the selected property is the one that is invalid.
-			if(((PropertyEnumerator)SelectedPropertyEnumerator).Property.Value != null)
+			if(SelectedPropertyEnumerator.Property.Value != null)
 			{
-				if(((PropertyEnumerator)SelectedPropertyEnumerator).Property.Value.BackColor == Color.Red)
+				if(SelectedPropertyEnumerator.Property.Value.BackColor == Color.Red)
 					CommentsBackColor = Color.Red;
 			}
 			_gridValidity = valid;

@@ -564,7 +564,7 @@ namespace calravia.TiLocalDisplay.Generic
 					allOk = false;
 				}
 			}
-			if(((PropertyEnumerator)SelectedPropertyEnumerator).Property.Value != null && ((PropertyEnumerator)SelectedPropertyEnumerator).Property.Value.BackColor == Color.Red)
+			if(SelectedPropertyEnumerator.Property.Value != null && SelectedPropertyEnumerator.Property.Value.BackColor == Color.Red)
 			{
 				CommentsBackColor = Color.Red;
 			}

@@ -340,8 +340,8 @@ namespace calravia.TiLocalDisplay.Generic
             }
 
             // Carries a red value highlight over to the comment area background.
-            if (((PropertyEnumerator) SelectedPropertyEnumerator).Property.Value != null)
-                if (((PropertyEnumerator) SelectedPropertyEnumerator).Property.Value.BackColor ==
+            if (SelectedPropertyEnumerator.Property.Value != null)
+                if (SelectedPropertyEnumerator.Property.Value.BackColor ==
                     Color.Red)
                     CommentsBackColor = Color.Red;
 
