@@ -346,12 +346,10 @@ namespace calravia.TiLocalDisplay.Generic
 
         public static string FormatFileName(string fileName)
         {
-            string fileNameFormatted = 
+            return
                 RM.GetString("project", "Progetto") +
                 @":  " + Path.GetDirectoryName(fileName).Substring(0, 3) +
                 @"...\" + System.IO.Path.GetFileName(fileName);
-
-            return fileNameFormatted;
         }
         #region Load/Save file
 
@@ -427,8 +425,7 @@ namespace calravia.TiLocalDisplay.Generic
             ZipOutputStream zOut = null;
             try
             {
-                string fileName = file;
-                zOut = new ZipOutputStream(File.Create(fileName));
+                zOut = new ZipOutputStream(File.Create(file));
 
                 zOut.Password = "ZIP_PASSWORD_PLACEHOLDER";
 
@@ -443,7 +440,7 @@ namespace calravia.TiLocalDisplay.Generic
                     zOut.Write(buffer, 0, buffer.Length);
                 }
                 CurrentProject.projectState = ProjectState.saved;
-                CurrentProject.Name = fileName;
+                CurrentProject.Name = file;
 
 
             }

@@ -16,8 +16,7 @@ namespace calravia.TiLocalDisplay.Generic
             {
                 // A failed lookup or a cast to Bitmap that does not fit both land in the catch, so
                 // callers must check for null.
-                object o = base.GetObject(name);
-                return (Bitmap)o;
+                return (Bitmap)base.GetObject(name);
             }
             catch
             {

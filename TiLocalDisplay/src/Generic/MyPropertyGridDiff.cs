@@ -369,8 +369,7 @@ namespace calravia.TiLocalDisplay.Generic
                     {
                         // Subtracts the "A" entry at index 0. Example: index 4 stores "3".
                         int val = ((PropInPlaceList)InPlaceControl).SelectedIndex - 1;
-                        string parout = val.ToString();
-                        XMLManager.SetDiffAmplifierA(parout);
+                        XMLManager.SetDiffAmplifierA(val.ToString());
                     }
                     break;
                 case 2:

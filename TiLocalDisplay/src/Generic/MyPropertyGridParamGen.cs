@@ -274,8 +274,7 @@ namespace calravia.TiLocalDisplay.Generic
                     _updateHourTimer.Enabled = false;
                     // List values are saved by position in the in-place list, not by their
                     // displayed text.
-                    int index = ((PropInPlaceList)InPlaceControl).SelectedIndex;
-                    XMLManager.SetDateTime(index.ToString());
+                    XMLManager.SetDateTime(((PropInPlaceList)InPlaceControl).SelectedIndex.ToString());
                     break;
                 case (int)PrpGridID.contrast:
                     // Inverse of the read mapping: 2 gives (2 + 2) / 0.1 = 40. A non-numeric

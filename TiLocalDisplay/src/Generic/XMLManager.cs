@@ -176,8 +176,7 @@ namespace calravia.TiLocalDisplay.Generic
       {
         // Each function picks a subtree under //data. Its address fields are read from that
         // subtree.
-        Functions workingFunction = pMode;
-        switch (workingFunction)
+        switch (pMode)
         {
           case Functions.Scenari: // AUTOMAZIONE
             tmp = "automazione/module";
@@ -944,8 +943,7 @@ namespace calravia.TiLocalDisplay.Generic
       try
       {
         XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//scenarievoluti//option");
-        string tstr = diagnosisNode.SelectSingleNode("n").InnerText;
-        return tstr;
+        return diagnosisNode.SelectSingleNode("n").InnerText;
       }
       catch (Exception e)
       {
@@ -971,8 +969,7 @@ namespace calravia.TiLocalDisplay.Generic
       try
       {
         XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//scenarievoluti//option");
-        string tstr = diagnosisNode.SelectSingleNode("s").InnerText;
-        return tstr;
+        return diagnosisNode.SelectSingleNode("s").InnerText;
       }
       catch (Exception e)
       {
@@ -998,8 +995,7 @@ namespace calravia.TiLocalDisplay.Generic
       try
       {
         XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//scenarievoluti//option");
-        string tstr = diagnosisNode.SelectSingleNode("alarmtime").InnerText;
-        return tstr;
+        return diagnosisNode.SelectSingleNode("alarmtime").InnerText;
       }
       catch (Exception e)
       {
@@ -1061,8 +1057,7 @@ namespace calravia.TiLocalDisplay.Generic
         // The probe address is kept as text in both directions. No numeric check is made on read
         // or on write.
         XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//termoregolazione//probe");
-        string tstr = diagnosisNode.SelectSingleNode("a").InnerText;
-        return tstr;
+        return diagnosisNode.SelectSingleNode("a").InnerText;
       }
       catch (Exception e)
       {
@@ -1088,8 +1083,7 @@ namespace calravia.TiLocalDisplay.Generic
       try
       {
         XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//termoregolazione//probe");
-        string tstr = diagnosisNode.SelectSingleNode("pl").InnerText;
-        return tstr;
+        return diagnosisNode.SelectSingleNode("pl").InnerText;
       }
       catch (Exception e)
       {
@@ -1115,8 +1109,7 @@ namespace calravia.TiLocalDisplay.Generic
       try
       {
         XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//termoregolazione");
-        string tstr = diagnosisNode.SelectSingleNode("fancoil").InnerText;
-        return tstr;
+        return diagnosisNode.SelectSingleNode("fancoil").InnerText;
       }
       catch (Exception e)
       {
@@ -1132,8 +1125,7 @@ namespace calravia.TiLocalDisplay.Generic
         // The mapping is reversed compared with the other flags: true is stored as "0" and false
         // as "1". GetTermoFancoil returns the raw text, so a caller comparing it with "1" must
         // take this into account.
-        string tstr = val == true ? "0" : "1";
-        diagnosisNode.SelectSingleNode("fancoil").InnerText = tstr;
+        diagnosisNode.SelectSingleNode("fancoil").InnerText = val == true ? "0" : "1";
       }
       catch (Exception e)
       {
@@ -1147,8 +1139,7 @@ namespace calravia.TiLocalDisplay.Generic
       try
       {
         XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//termoregolazione");
-        string tstr = diagnosisNode.SelectSingleNode("pump").InnerText;
-        return tstr;
+        return diagnosisNode.SelectSingleNode("pump").InnerText;
       }
       catch (Exception e)
       {
@@ -1174,8 +1165,7 @@ namespace calravia.TiLocalDisplay.Generic
       try
       {
         XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//termoregolazione");
-        string tstr = diagnosisNode.SelectSingleNode("mod").InnerText;
-        return tstr;
+        return diagnosisNode.SelectSingleNode("mod").InnerText;
       }
       catch (Exception e)
       {
@@ -1201,9 +1191,8 @@ namespace calravia.TiLocalDisplay.Generic
       try
       {
         XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//termoregolazione");
-        string tstr = diagnosisNode.SelectSingleNode("sla").InnerText;
         // sla is the only heating value parsed to int. A non-numeric value raises the read error.
-        return int.Parse(tstr);
+        return int.Parse(diagnosisNode.SelectSingleNode("sla").InnerText);
       }
       catch (Exception e)
       {
@@ -1229,8 +1218,7 @@ namespace calravia.TiLocalDisplay.Generic
       try
       {
         XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//termoregolazione");
-        string tstr = diagnosisNode.SelectSingleNode("del").InnerText;
-        return tstr;
+        return diagnosisNode.SelectSingleNode("del").InnerText;
       }
       catch (Exception e)
       {
