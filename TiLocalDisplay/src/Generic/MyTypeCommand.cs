@@ -41,7 +41,7 @@ namespace calravia.TiLocalDisplay.Generic
 			uiRadioButton2.TabIndex = 5;
 			// Captions come from the resource manager, so they follow the chosen language.
 			uiRadioButton2.Text = GenericUtility.RM.GetString("actuator");	
-			uiRadioButton2.Click += new System.EventHandler(uiButton2_Click);
+			uiRadioButton2.Click += new System.EventHandler(uiRadioButton2_Click);
 
 			uiRadioButton1.BackColor = System.Drawing.Color.LightGray;
 			uiRadioButton1.Font = new System.Drawing.Font("Tahoma", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
@@ -53,7 +53,7 @@ namespace calravia.TiLocalDisplay.Generic
 			// sends a code.
 			uiRadioButton1.Checked = true;
 			uiRadioButton1.Text = GenericUtility.RM.GetString("scenarios");
-			uiRadioButton1.Click += new System.EventHandler(uiButton1_Click);
+			uiRadioButton1.Click += new System.EventHandler(uiRadioButton1_Click);
 
             label1.BackColor = System.Drawing.Color.LightGray;
             label1.Font = new System.Drawing.Font("Tahoma", 12F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
@@ -66,13 +66,13 @@ namespace calravia.TiLocalDisplay.Generic
 
         }
 
-        private void uiButton1_Click(object sender, EventArgs e)
+        private void uiRadioButton1_Click(object sender, EventArgs e)
         {
             // The scenarios button sends "0" and the actuators button sends "1" to p2.
             GenericUtility.p2.SelectCommand("0");
         }
 
-        private void uiButton2_Click(object sender, EventArgs e)
+        private void uiRadioButton2_Click(object sender, EventArgs e)
         {
             GenericUtility.p2.SelectCommand("1");
         }
