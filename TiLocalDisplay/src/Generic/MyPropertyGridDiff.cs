@@ -350,12 +350,12 @@ namespace calravia.TiLocalDisplay.Generic
                     break;
             }
 
-            bool cambFocus = false;
+            bool refreshGrid = false;
             // The tag is cast to int, so it must hold a PropertyStatusTags value here; a string
             // tag would throw.
             if(e.PropertyEnum.Property.Tag!=null)
                 if((int)e.PropertyEnum.Property.Tag==(int)PropertyStatusTags.KO)
-                    cambFocus=true;
+                    refreshGrid=true;
 
             switch (id)
             {
@@ -428,7 +428,7 @@ namespace calravia.TiLocalDisplay.Generic
             // A property that was in error causes a rebuild, which resets every tag to OK;
             // DoCrossCheck below then re-marks whatever is still wrong, so it must run after
             // Populate.
-            if (cambFocus)
+            if (refreshGrid)
             {
                 CommentsForeColor = Color.Black;
                 Populate();
