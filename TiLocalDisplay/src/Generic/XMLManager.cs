@@ -122,8 +122,8 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//software");
-        return diagnosisNode.SelectSingleNode("ver").InnerText;
+        XmlNode node = XmlDoc.SelectSingleNode("//software");
+        return node.SelectSingleNode("ver").InnerText;
       }
       catch (Exception e)
       {
@@ -136,8 +136,8 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//software");
-        diagnosisNode.SelectSingleNode("ver").InnerText = strVer;
+        XmlNode node = XmlDoc.SelectSingleNode("//software");
+        node.SelectSingleNode("ver").InnerText = strVer;
       }
       catch (Exception e)
       {
@@ -193,11 +193,11 @@ namespace calravia.TiLocalDisplay.Generic
             break;
         }
 
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data");
+        XmlNode node = XmlDoc.SelectSingleNode("//data");
         // If no case matched, tmp stays empty and the query becomes "/a". That query finds nothing
         // under //data, so the call ends in the read error.
-        aaPl[1] = diagnosisNode.SelectSingleNode(tmp + "/" + nam).InnerText;
-        aaPl[2] = diagnosisNode.SelectSingleNode(tmp + "/" + plam).InnerText;
+        aaPl[1] = node.SelectSingleNode(tmp + "/" + nam).InnerText;
+        aaPl[2] = node.SelectSingleNode(tmp + "/" + plam).InnerText;
       }
       catch (Exception e)
       {
@@ -226,9 +226,9 @@ namespace calravia.TiLocalDisplay.Generic
       string[] aaPl = new string[2];
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//automazione//module");
-        aaPl[0] = diagnosisNode.SelectSingleNode("a").InnerText;
-        aaPl[1] = diagnosisNode.SelectSingleNode("pl").InnerText;
+        XmlNode node = XmlDoc.SelectSingleNode("//data//automazione//module");
+        aaPl[0] = node.SelectSingleNode("a").InnerText;
+        aaPl[1] = node.SelectSingleNode("pl").InnerText;
       }
       catch (Exception e)
       {
@@ -277,10 +277,10 @@ namespace calravia.TiLocalDisplay.Generic
       {
         // n is appended straight to the element name: n = 3 selects "scen3". Callers must use the
         // numbering the file itself uses.
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//automazione//scen" + n);
-        aaPl[0] = diagnosisNode.SelectSingleNode("num").InnerText;
-        aaPl[1] = diagnosisNode.SelectSingleNode("name").InnerText;
-        aaPl[2] = diagnosisNode.SelectSingleNode("icon").InnerText;
+        XmlNode node = XmlDoc.SelectSingleNode("//data//automazione//scen" + n);
+        aaPl[0] = node.SelectSingleNode("num").InnerText;
+        aaPl[1] = node.SelectSingleNode("name").InnerText;
+        aaPl[2] = node.SelectSingleNode("icon").InnerText;
       }
       catch (Exception e)
       {
@@ -294,8 +294,8 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//automazione//scen" + n);
-        diagnosisNode.SelectSingleNode("num").InnerText = Convert.ToString(num);
+        XmlNode node = XmlDoc.SelectSingleNode("//data//automazione//scen" + n);
+        node.SelectSingleNode("num").InnerText = Convert.ToString(num);
       }
       catch (Exception e)
       {
@@ -308,8 +308,8 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//automazione//scen" + n);
-        diagnosisNode.SelectSingleNode("name").InnerText = name;
+        XmlNode node = XmlDoc.SelectSingleNode("//data//automazione//scen" + n);
+        node.SelectSingleNode("name").InnerText = name;
       }
       catch (Exception e)
       {
@@ -322,8 +322,8 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//automazione//scen" + n);
-        diagnosisNode.SelectSingleNode("icon").InnerText = Convert.ToString(icon);
+        XmlNode node = XmlDoc.SelectSingleNode("//data//automazione//scen" + n);
+        node.SelectSingleNode("icon").InnerText = Convert.ToString(icon);
       }
       catch (Exception e)
       {
@@ -376,9 +376,9 @@ namespace calravia.TiLocalDisplay.Generic
       string[] aaPl = new string[2];
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//scenarievoluti//module");
-        aaPl[0] = diagnosisNode.SelectSingleNode("a").InnerText;
-        aaPl[1] = diagnosisNode.SelectSingleNode("pl").InnerText;
+        XmlNode node = XmlDoc.SelectSingleNode("//data//scenarievoluti//module");
+        aaPl[0] = node.SelectSingleNode("a").InnerText;
+        aaPl[1] = node.SelectSingleNode("pl").InnerText;
       }
       catch (Exception e)
       {
@@ -458,26 +458,26 @@ namespace calravia.TiLocalDisplay.Generic
       string[] aaPl = new string[8];
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//scenarievoluti//scen" + n);
+        XmlNode node = XmlDoc.SelectSingleNode("//data//scenarievoluti//scen" + n);
         try
         {
           // The stored number is shown one higher: a stored "0" is returned as "1". If the text is
           // not an integer, the raw text is returned unchanged instead of failing.
-          aaPl[0] = (int.Parse(diagnosisNode.SelectSingleNode("num").InnerText) + 1).ToString();
+          aaPl[0] = (int.Parse(node.SelectSingleNode("num").InnerText) + 1).ToString();
         }
         catch
         {
-          aaPl[0] = diagnosisNode.SelectSingleNode("num").InnerText.ToString();
+          aaPl[0] = node.SelectSingleNode("num").InnerText.ToString();
         }
-        aaPl[1] = diagnosisNode.SelectSingleNode("name").InnerText;
-        aaPl[2] = diagnosisNode.SelectSingleNode("time").InnerText;
-        aaPl[3] = diagnosisNode.SelectSingleNode("enabled").InnerText;
+        aaPl[1] = node.SelectSingleNode("name").InnerText;
+        aaPl[2] = node.SelectSingleNode("time").InnerText;
+        aaPl[3] = node.SelectSingleNode("enabled").InnerText;
         // The "active" flag is an attribute of <condition>, while a, pl and status are child
         // elements of it.
-        aaPl[4] = diagnosisNode.SelectSingleNode("condition").Attributes["active"].InnerText;
-        aaPl[5] = diagnosisNode.SelectSingleNode("condition//a").InnerText;
-        aaPl[6] = diagnosisNode.SelectSingleNode("condition//pl").InnerText;
-        aaPl[7] = diagnosisNode.SelectSingleNode("condition//status").InnerText;
+        aaPl[4] = node.SelectSingleNode("condition").Attributes["active"].InnerText;
+        aaPl[5] = node.SelectSingleNode("condition//a").InnerText;
+        aaPl[6] = node.SelectSingleNode("condition//pl").InnerText;
+        aaPl[7] = node.SelectSingleNode("condition//status").InnerText;
       }
       catch(Exception ex)
       {
@@ -493,8 +493,8 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//scenarievoluti//scen" + n);
-        diagnosisNode.SelectSingleNode("num").InnerText = Convert.ToString(num);
+        XmlNode node = XmlDoc.SelectSingleNode("//data//scenarievoluti//scen" + n);
+        node.SelectSingleNode("num").InnerText = Convert.ToString(num);
       }
       catch (Exception e)
       {
@@ -507,8 +507,8 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//scenarievoluti//scen" + n);
-        diagnosisNode.SelectSingleNode("name").InnerText = name;
+        XmlNode node = XmlDoc.SelectSingleNode("//data//scenarievoluti//scen" + n);
+        node.SelectSingleNode("name").InnerText = name;
       }
       catch (Exception e)
       {
@@ -521,8 +521,8 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//scenarievoluti//scen" + n);
-        diagnosisNode.SelectSingleNode("time").InnerText = time;
+        XmlNode node = XmlDoc.SelectSingleNode("//data//scenarievoluti//scen" + n);
+        node.SelectSingleNode("time").InnerText = time;
       }
       catch (Exception e)
       {
@@ -535,10 +535,10 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//scenarievoluti//scen" + n);
+        XmlNode node = XmlDoc.SelectSingleNode("//data//scenarievoluti//scen" + n);
         // Flags are stored as "1" for true and "0" for false. The getters return that text
         // unparsed.
-        diagnosisNode.SelectSingleNode("enabled").InnerText = val == true ? "1" : "0";
+        node.SelectSingleNode("enabled").InnerText = val == true ? "1" : "0";
       }
       catch (Exception e)
       {
@@ -551,10 +551,10 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//scenarievoluti//scen" + n);
+        XmlNode node = XmlDoc.SelectSingleNode("//data//scenarievoluti//scen" + n);
         // Any integer is written as text into the "active" attribute. The attribute must already
         // exist, because this call does not create it.
-        diagnosisNode.SelectSingleNode("condition").Attributes["active"].InnerText = val.ToString();
+        node.SelectSingleNode("condition").Attributes["active"].InnerText = val.ToString();
       }
       catch (Exception e)
       {
@@ -567,8 +567,8 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//scenarievoluti//scen" + n);
-        diagnosisNode.SelectSingleNode("condition//a").InnerText = Convert.ToString(amb);
+        XmlNode node = XmlDoc.SelectSingleNode("//data//scenarievoluti//scen" + n);
+        node.SelectSingleNode("condition//a").InnerText = Convert.ToString(amb);
       }
       catch (Exception e)
       {
@@ -581,8 +581,8 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//scenarievoluti//scen" + n);
-        diagnosisNode.SelectSingleNode("condition//pl").InnerText = Convert.ToString(pl);
+        XmlNode node = XmlDoc.SelectSingleNode("//data//scenarievoluti//scen" + n);
+        node.SelectSingleNode("condition//pl").InnerText = Convert.ToString(pl);
       }
       catch (Exception e)
       {
@@ -595,8 +595,8 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//scenarievoluti//scen" + n);
-        diagnosisNode.SelectSingleNode("condition//status").InnerText = val == true ? "1" : "0";
+        XmlNode node = XmlDoc.SelectSingleNode("//data//scenarievoluti//scen" + n);
+        node.SelectSingleNode("condition//status").InnerText = val == true ? "1" : "0";
       }
       catch (Exception e)
       {
@@ -653,27 +653,27 @@ namespace calravia.TiLocalDisplay.Generic
       string[] aaPl = new string[10];
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//scenarievoluti//act" + n);
-        aaPl[0] = diagnosisNode.SelectSingleNode("a").InnerText;
-        aaPl[1] = diagnosisNode.SelectSingleNode("pl").InnerText;
-        aaPl[2] = diagnosisNode.SelectSingleNode("name").InnerText;
-        aaPl[3] = diagnosisNode.SelectSingleNode("time").InnerText;
+        XmlNode node = XmlDoc.SelectSingleNode("//data//scenarievoluti//act" + n);
+        aaPl[0] = node.SelectSingleNode("a").InnerText;
+        aaPl[1] = node.SelectSingleNode("pl").InnerText;
+        aaPl[2] = node.SelectSingleNode("name").InnerText;
+        aaPl[3] = node.SelectSingleNode("time").InnerText;
         // A length that is missing or not an integer is swallowed here. aaPl[4] then stays null
         // while the other fields are still read, so callers must handle a null length.
         try
         {
-          int i = int.Parse(diagnosisNode.SelectSingleNode("length").InnerText);
+          int i = int.Parse(node.SelectSingleNode("length").InnerText);
           // Parsing and reformatting normalises the text: " 07" comes back as "7".
           aaPl[4] = Convert.ToString(i);
         }
         catch
         {
         }
-        aaPl[5] = diagnosisNode.SelectSingleNode("enabled").InnerText;
-        aaPl[6] = diagnosisNode.SelectSingleNode("condition").Attributes["active"].InnerText;
-        aaPl[7] = diagnosisNode.SelectSingleNode("condition//a").InnerText;
-        aaPl[8] = diagnosisNode.SelectSingleNode("condition//pl").InnerText;
-        aaPl[9] = diagnosisNode.SelectSingleNode("condition//status").InnerText;
+        aaPl[5] = node.SelectSingleNode("enabled").InnerText;
+        aaPl[6] = node.SelectSingleNode("condition").Attributes["active"].InnerText;
+        aaPl[7] = node.SelectSingleNode("condition//a").InnerText;
+        aaPl[8] = node.SelectSingleNode("condition//pl").InnerText;
+        aaPl[9] = node.SelectSingleNode("condition//status").InnerText;
       }
       catch (Exception e)
       {
@@ -687,8 +687,8 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//scenarievoluti//act" + n);
-        diagnosisNode.SelectSingleNode("a").InnerText = Convert.ToString(amb);
+        XmlNode node = XmlDoc.SelectSingleNode("//data//scenarievoluti//act" + n);
+        node.SelectSingleNode("a").InnerText = Convert.ToString(amb);
       }
       catch (Exception e)
       {
@@ -701,8 +701,8 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//scenarievoluti//act" + n);
-        diagnosisNode.SelectSingleNode("pl").InnerText = Convert.ToString(pl);
+        XmlNode node = XmlDoc.SelectSingleNode("//data//scenarievoluti//act" + n);
+        node.SelectSingleNode("pl").InnerText = Convert.ToString(pl);
       }
       catch (Exception e)
       {
@@ -715,8 +715,8 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//scenarievoluti//act" + n);
-        diagnosisNode.SelectSingleNode("name").InnerText = name;
+        XmlNode node = XmlDoc.SelectSingleNode("//data//scenarievoluti//act" + n);
+        node.SelectSingleNode("name").InnerText = name;
       }
       catch (Exception e)
       {
@@ -729,8 +729,8 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//scenarievoluti//act" + n);
-        diagnosisNode.SelectSingleNode("time").InnerText = time;
+        XmlNode node = XmlDoc.SelectSingleNode("//data//scenarievoluti//act" + n);
+        node.SelectSingleNode("time").InnerText = time;
       }
       catch (Exception e)
       {
@@ -743,8 +743,8 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//scenarievoluti//act" + n);
-        diagnosisNode.SelectSingleNode("length").InnerText = Convert.ToString(val);
+        XmlNode node = XmlDoc.SelectSingleNode("//data//scenarievoluti//act" + n);
+        node.SelectSingleNode("length").InnerText = Convert.ToString(val);
       }
       catch (Exception e)
       {
@@ -757,8 +757,8 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//scenarievoluti//act" + n);
-        diagnosisNode.SelectSingleNode("enabled").InnerText = val == true ? "1" : "0";
+        XmlNode node = XmlDoc.SelectSingleNode("//data//scenarievoluti//act" + n);
+        node.SelectSingleNode("enabled").InnerText = val == true ? "1" : "0";
       }
       catch (Exception e)
       {
@@ -771,8 +771,8 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//scenarievoluti//act" + n);
-        diagnosisNode.SelectSingleNode("condition").Attributes["active"].InnerText = val.ToString();
+        XmlNode node = XmlDoc.SelectSingleNode("//data//scenarievoluti//act" + n);
+        node.SelectSingleNode("condition").Attributes["active"].InnerText = val.ToString();
       }
       catch (Exception e)
       {
@@ -785,8 +785,8 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//scenarievoluti//act" + n);
-        diagnosisNode.SelectSingleNode("condition//a").InnerText = Convert.ToString(amb);
+        XmlNode node = XmlDoc.SelectSingleNode("//data//scenarievoluti//act" + n);
+        node.SelectSingleNode("condition//a").InnerText = Convert.ToString(amb);
       }
       catch (Exception e)
       {
@@ -799,8 +799,8 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//scenarievoluti//act" + n);
-        diagnosisNode.SelectSingleNode("condition//pl").InnerText = Convert.ToString(pl);
+        XmlNode node = XmlDoc.SelectSingleNode("//data//scenarievoluti//act" + n);
+        node.SelectSingleNode("condition//pl").InnerText = Convert.ToString(pl);
       }
       catch (Exception e)
       {
@@ -813,8 +813,8 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//scenarievoluti//act" + n);
-        diagnosisNode.SelectSingleNode("condition//status").InnerText = val == true ? "1" : "0";
+        XmlNode node = XmlDoc.SelectSingleNode("//data//scenarievoluti//act" + n);
+        node.SelectSingleNode("condition//status").InnerText = val == true ? "1" : "0";
       }
       catch (Exception e)
       {
@@ -829,8 +829,8 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//scenarievoluti//option");
-        return diagnosisNode.SelectSingleNode("master").InnerText;
+        XmlNode node = XmlDoc.SelectSingleNode("//data//scenarievoluti//option");
+        return node.SelectSingleNode("master").InnerText;
       }
       catch (Exception e)
       {
@@ -842,9 +842,9 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//scenarievoluti//option");
+        XmlNode node = XmlDoc.SelectSingleNode("//data//scenarievoluti//option");
         // Stored as "1"/"0". GetScenPMaster returns that raw text, not a bool.
-        diagnosisNode.SelectSingleNode("master").InnerText = val == true ? "1" : "0";
+        node.SelectSingleNode("master").InnerText = val == true ? "1" : "0";
       }
       catch (Exception e)
       {
@@ -857,10 +857,10 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//scenarievoluti//option");
+        XmlNode node = XmlDoc.SelectSingleNode("//data//scenarievoluti//option");
         // Tone is parsed here, unlike the sibling option getters that return raw text. Text that
         // is not a number gives the read error.
-        return int.Parse(diagnosisNode.SelectSingleNode("tone").InnerText);
+        return int.Parse(node.SelectSingleNode("tone").InnerText);
       }
       catch (Exception e)
       {
@@ -872,8 +872,8 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//scenarievoluti//option");
-        diagnosisNode.SelectSingleNode("tone").InnerText = Convert.ToString(val);
+        XmlNode node = XmlDoc.SelectSingleNode("//data//scenarievoluti//option");
+        node.SelectSingleNode("tone").InnerText = Convert.ToString(val);
       }
       catch (Exception e)
       {
@@ -886,8 +886,8 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//scenarievoluti//option");
-        return diagnosisNode.SelectSingleNode("a").InnerText;
+        XmlNode node = XmlDoc.SelectSingleNode("//data//scenarievoluti//option");
+        return node.SelectSingleNode("a").InnerText;
       }
       catch (Exception e)
       {
@@ -915,8 +915,8 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//scenarievoluti//option");
-        return diagnosisNode.SelectSingleNode("pf").InnerText;
+        XmlNode node = XmlDoc.SelectSingleNode("//data//scenarievoluti//option");
+        return node.SelectSingleNode("pf").InnerText;
       }
       catch (Exception e)
       {
@@ -942,8 +942,8 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//scenarievoluti//option");
-        return diagnosisNode.SelectSingleNode("n").InnerText;
+        XmlNode node = XmlDoc.SelectSingleNode("//data//scenarievoluti//option");
+        return node.SelectSingleNode("n").InnerText;
       }
       catch (Exception e)
       {
@@ -968,8 +968,8 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//scenarievoluti//option");
-        return diagnosisNode.SelectSingleNode("s").InnerText;
+        XmlNode node = XmlDoc.SelectSingleNode("//data//scenarievoluti//option");
+        return node.SelectSingleNode("s").InnerText;
       }
       catch (Exception e)
       {
@@ -994,8 +994,8 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//scenarievoluti//option");
-        return diagnosisNode.SelectSingleNode("alarmtime").InnerText;
+        XmlNode node = XmlDoc.SelectSingleNode("//data//scenarievoluti//option");
+        return node.SelectSingleNode("alarmtime").InnerText;
       }
       catch (Exception e)
       {
@@ -1020,8 +1020,8 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//scenarievoluti//option");
-        return diagnosisNode.SelectSingleNode("alarmenabled").InnerText;
+        XmlNode node = XmlDoc.SelectSingleNode("//data//scenarievoluti//option");
+        return node.SelectSingleNode("alarmenabled").InnerText;
       }
       catch (Exception e)
       {
@@ -1033,8 +1033,8 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//scenarievoluti//option");
-        diagnosisNode.SelectSingleNode("alarmenabled").InnerText = val == true ? "1" : "0";
+        XmlNode node = XmlDoc.SelectSingleNode("//data//scenarievoluti//option");
+        node.SelectSingleNode("alarmenabled").InnerText = val == true ? "1" : "0";
       }
       catch (Exception e)
       {
@@ -1056,8 +1056,8 @@ namespace calravia.TiLocalDisplay.Generic
       {
         // The probe address is kept as text in both directions. No numeric check is made on read
         // or on write.
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//termoregolazione//probe");
-        return diagnosisNode.SelectSingleNode("a").InnerText;
+        XmlNode node = XmlDoc.SelectSingleNode("//data//termoregolazione//probe");
+        return node.SelectSingleNode("a").InnerText;
       }
       catch (Exception e)
       {
@@ -1082,8 +1082,8 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//termoregolazione//probe");
-        return diagnosisNode.SelectSingleNode("pl").InnerText;
+        XmlNode node = XmlDoc.SelectSingleNode("//data//termoregolazione//probe");
+        return node.SelectSingleNode("pl").InnerText;
       }
       catch (Exception e)
       {
@@ -1108,8 +1108,8 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//termoregolazione");
-        return diagnosisNode.SelectSingleNode("fancoil").InnerText;
+        XmlNode node = XmlDoc.SelectSingleNode("//data//termoregolazione");
+        return node.SelectSingleNode("fancoil").InnerText;
       }
       catch (Exception e)
       {
@@ -1121,11 +1121,11 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//termoregolazione");
+        XmlNode node = XmlDoc.SelectSingleNode("//data//termoregolazione");
         // The mapping is reversed compared with the other flags: true is stored as "0" and false
         // as "1". GetTermoFancoil returns the raw text, so a caller comparing it with "1" must
         // take this into account.
-        diagnosisNode.SelectSingleNode("fancoil").InnerText = val == true ? "0" : "1";
+        node.SelectSingleNode("fancoil").InnerText = val == true ? "0" : "1";
       }
       catch (Exception e)
       {
@@ -1138,8 +1138,8 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//termoregolazione");
-        return diagnosisNode.SelectSingleNode("pump").InnerText;
+        XmlNode node = XmlDoc.SelectSingleNode("//data//termoregolazione");
+        return node.SelectSingleNode("pump").InnerText;
       }
       catch (Exception e)
       {
@@ -1164,8 +1164,8 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//termoregolazione");
-        return diagnosisNode.SelectSingleNode("mod").InnerText;
+        XmlNode node = XmlDoc.SelectSingleNode("//data//termoregolazione");
+        return node.SelectSingleNode("mod").InnerText;
       }
       catch (Exception e)
       {
@@ -1190,9 +1190,9 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//termoregolazione");
+        XmlNode node = XmlDoc.SelectSingleNode("//data//termoregolazione");
         // sla is the only heating value parsed to int. A non-numeric value raises the read error.
-        return int.Parse(diagnosisNode.SelectSingleNode("sla").InnerText);
+        return int.Parse(node.SelectSingleNode("sla").InnerText);
       }
       catch (Exception e)
       {
@@ -1217,8 +1217,8 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//termoregolazione");
-        return diagnosisNode.SelectSingleNode("del").InnerText;
+        XmlNode node = XmlDoc.SelectSingleNode("//data//termoregolazione");
+        return node.SelectSingleNode("del").InnerText;
       }
       catch (Exception e)
       {
@@ -1255,11 +1255,11 @@ namespace calravia.TiLocalDisplay.Generic
       string[] aaPl = new string[2];
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//diffusionesonora//amplifier");
-        aaPl[0] = diagnosisNode.SelectSingleNode("a").InnerText;
+        XmlNode node = XmlDoc.SelectSingleNode("//data//diffusionesonora//amplifier");
+        aaPl[0] = node.SelectSingleNode("a").InnerText;
         // The amplifier uses "pf" as its second address field, as GetPhisicalConfiguration also
         // expects.
-        aaPl[1] = diagnosisNode.SelectSingleNode("pf").InnerText;
+        aaPl[1] = node.SelectSingleNode("pf").InnerText;
       }
       catch (Exception e)
       {
@@ -1374,8 +1374,8 @@ namespace calravia.TiLocalDisplay.Generic
       {
         // Sources are addressed as "source" + n, the same naming that DelDiffElement and
         // MoveDiffElement walk through.
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//diffusionesonora//source" + n);
-        diagnosisNode.SelectSingleNode("name").InnerText = name;
+        XmlNode node = XmlDoc.SelectSingleNode("//data//diffusionesonora//source" + n);
+        node.SelectSingleNode("name").InnerText = name;
       }
       catch (Exception e)
       {
@@ -1479,15 +1479,15 @@ namespace calravia.TiLocalDisplay.Generic
     /// </summary>
     public static string[] GetDiffSource(int n)
     {
-      XmlNode diagnosisNode;
+      XmlNode node;
       // Layout is [0] address, [1] name, [2] type, all as raw text.
       string[] aaPl = new string[3];
       try
       {
-        diagnosisNode = XmlDoc.SelectSingleNode("//data//diffusionesonora//source" + n);
-        aaPl[0] = diagnosisNode.SelectSingleNode("address").InnerText;
-        aaPl[1] = diagnosisNode.SelectSingleNode("name").InnerText;
-        aaPl[2] = diagnosisNode.SelectSingleNode("type").InnerText;
+        node = XmlDoc.SelectSingleNode("//data//diffusionesonora//source" + n);
+        aaPl[0] = node.SelectSingleNode("address").InnerText;
+        aaPl[1] = node.SelectSingleNode("name").InnerText;
+        aaPl[2] = node.SelectSingleNode("type").InnerText;
       }
       catch (Exception e)
       {
@@ -1501,8 +1501,8 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//diffusionesonora//source" + n);
-        diagnosisNode.SelectSingleNode("type").InnerText = Convert.ToString(type);
+        XmlNode node = XmlDoc.SelectSingleNode("//data//diffusionesonora//source" + n);
+        node.SelectSingleNode("type").InnerText = Convert.ToString(type);
       }
       catch (Exception e)
       {
@@ -1523,9 +1523,9 @@ namespace calravia.TiLocalDisplay.Generic
       string[] aaPl = new string[2];
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//antiintrusione//displayaddress");
-        aaPl[0] = diagnosisNode.SelectSingleNode("a").InnerText;
-        aaPl[1] = diagnosisNode.SelectSingleNode("pl").InnerText;
+        XmlNode node = XmlDoc.SelectSingleNode("//data//antiintrusione//displayaddress");
+        aaPl[0] = node.SelectSingleNode("a").InnerText;
+        aaPl[1] = node.SelectSingleNode("pl").InnerText;
       }
       catch (Exception e)
       {
@@ -1567,15 +1567,15 @@ namespace calravia.TiLocalDisplay.Generic
     /// </summary>
     public static string[] GetAntiintZone(int n)
     {
-      XmlNode diagnosisNode;
+      XmlNode node;
       string[] aaPl = new string[2];
       try
       {
-        diagnosisNode = XmlDoc.SelectSingleNode("//data//antiintrusione//zone" + n);
+        node = XmlDoc.SelectSingleNode("//data//antiintrusione//zone" + n);
 
         // Only "1" means enabled, and any other value is reported as "0". A zone without the
         // "enabled" attribute raises the read error.
-        string tmp = diagnosisNode.Attributes["enabled"].InnerText;
+        string tmp = node.Attributes["enabled"].InnerText;
         switch (tmp)
         {
           case "1":
@@ -1587,7 +1587,7 @@ namespace calravia.TiLocalDisplay.Generic
         }
         // The zone name is the element's whole text content. Child elements of the zone would also
         // be merged into this text.
-        aaPl[1] = diagnosisNode.InnerText;
+        aaPl[1] = node.InnerText;
       }
       catch (Exception e)
       {
@@ -1600,8 +1600,8 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//antiintrusione//zone" + n);
-        diagnosisNode.Attributes["enabled"].InnerText = val == true ? "1" : "0";
+        XmlNode node = XmlDoc.SelectSingleNode("//data//antiintrusione//zone" + n);
+        node.Attributes["enabled"].InnerText = val == true ? "1" : "0";
       }
       catch (Exception e)
       {
@@ -1614,10 +1614,10 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//data//antiintrusione//zone" + n);
+        XmlNode node = XmlDoc.SelectSingleNode("//data//antiintrusione//zone" + n);
         // Setting InnerText replaces all content of the zone element with the name. The "enabled"
         // attribute is kept because it is not content.
-        diagnosisNode.InnerText = val;
+        node.InnerText = val;
       }
       catch (Exception e)
       {
@@ -1635,8 +1635,8 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//clock");
-        diagnosisNode.InnerText = val;
+        XmlNode node = XmlDoc.SelectSingleNode("//clock");
+        node.InnerText = val;
       }
       catch (Exception e)
       {
@@ -1649,8 +1649,8 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//clock");
-        return diagnosisNode.InnerText;
+        XmlNode node = XmlDoc.SelectSingleNode("//clock");
+        return node.InnerText;
       }
       catch (Exception e)
       {
@@ -1664,8 +1664,8 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//screensaver");
-        diagnosisNode.InnerText = val;
+        XmlNode node = XmlDoc.SelectSingleNode("//screensaver");
+        node.InnerText = val;
       }
       catch (Exception e)
       {
@@ -1678,8 +1678,8 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//screensaver");
-        return diagnosisNode.InnerText;
+        XmlNode node = XmlDoc.SelectSingleNode("//screensaver");
+        return node.InnerText;
       }
       catch (Exception e)
       {
@@ -1693,8 +1693,8 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//dispdata");
-        return diagnosisNode.InnerText;
+        XmlNode node = XmlDoc.SelectSingleNode("//dispdata");
+        return node.InnerText;
       }
       catch (Exception e)
       {
@@ -1707,8 +1707,8 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//dispora");
-        return diagnosisNode.InnerText;
+        XmlNode node = XmlDoc.SelectSingleNode("//dispora");
+        return node.InnerText;
       }
       catch (Exception e)
       {
@@ -1721,10 +1721,10 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//contrast");
+        XmlNode node = XmlDoc.SelectSingleNode("//contrast");
         // Contrast is parsed on read but written as free text by SetContrast. Text that is not
         // numeric makes the next read fail.
-        return int.Parse(diagnosisNode.InnerText);
+        return int.Parse(node.InnerText);
       }
       catch (Exception e)
       {
@@ -1736,8 +1736,8 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//contrast");
-        diagnosisNode.InnerText = val;
+        XmlNode node = XmlDoc.SelectSingleNode("//contrast");
+        node.InnerText = val;
       }
       catch (Exception e)
       {
@@ -1750,9 +1750,9 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//language");
+        XmlNode node = XmlDoc.SelectSingleNode("//language");
         // Language is stored and read back as a plain integer code.
-        return int.Parse(diagnosisNode.InnerText);
+        return int.Parse(node.InnerText);
       }
       catch (Exception e)
       {
@@ -1764,8 +1764,8 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//language");
-        diagnosisNode.InnerText = Convert.ToString(val);
+        XmlNode node = XmlDoc.SelectSingleNode("//language");
+        node.InnerText = Convert.ToString(val);
       }
       catch (Exception e)
       {
@@ -1778,9 +1778,9 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//illumination");
+        XmlNode node = XmlDoc.SelectSingleNode("//illumination");
         // Returned as raw text even though SetBrightness writes an integer.
-        return diagnosisNode.InnerText;
+        return node.InnerText;
       }
       catch (Exception e)
       {
@@ -1792,8 +1792,8 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//illumination");
-        diagnosisNode.InnerText = Convert.ToString(val);
+        XmlNode node = XmlDoc.SelectSingleNode("//illumination");
+        node.InnerText = Convert.ToString(val);
       }
       catch (Exception e)
       {
@@ -1806,10 +1806,10 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//skin");
+        XmlNode node = XmlDoc.SelectSingleNode("//skin");
         // Enum.Parse accepts either a member name or its number. SetSkin writes the number, which
         // parses back to the same member.
-        return (Styles)(Enum.Parse(typeof(Styles), diagnosisNode.InnerText));
+        return (Styles)(Enum.Parse(typeof(Styles), node.InnerText));
       }
       catch (Exception e)
       {
@@ -1821,9 +1821,9 @@ namespace calravia.TiLocalDisplay.Generic
     {
       try
       {
-        XmlNode diagnosisNode = XmlDoc.SelectSingleNode("//skin");
+        XmlNode node = XmlDoc.SelectSingleNode("//skin");
         // Stored as the numeric value, not the member name.
-        diagnosisNode.InnerText = Convert.ToString(((int)val));
+        node.InnerText = Convert.ToString(((int)val));
       }
       catch (Exception e)
       {
