@@ -24,8 +24,8 @@ namespace calravia.TiLocalDisplay.Generic
             }
         }
 
-        public ImgResourceManager(string str, Assembly A)
-            : base(str,A)
+        public ImgResourceManager(string baseName, Assembly assembly)
+            : base(baseName,assembly)
         { }
     }
 }

@@ -165,7 +165,7 @@ namespace calravia.TiLocalDisplay.Generic
       // under //function.
       aaPl[0] = ((int)pMode).ToString();
 
-      string tmp = "";
+      string subtree = "";
       string nam = "";
       string plam = "";
 
@@ -179,25 +179,25 @@ namespace calravia.TiLocalDisplay.Generic
         switch (pMode)
         {
           case Functions.Scenari: // AUTOMAZIONE
-            tmp = "automazione/module";
+            subtree = "automazione/module";
             break;
           case Functions.DiffusioneSonora: // DIFFUSIONE SONORA
-            tmp = "diffusionesonora/amplifier";
+            subtree = "diffusionesonora/amplifier";
             // The sound amplifier keeps its second address field as "pf" instead of "pl", so the
             // field name changes with the subtree.
             plam = "pf";
             break;
           case Functions.TermoregolazioneMODa: 
           case Functions.TermoregolazioneMODb:
-            tmp = "termoregolazione/probe";
+            subtree = "termoregolazione/probe";
             break;
         }
 
         XmlNode node = XmlDoc.SelectSingleNode("//data");
-        // If no case matched, tmp stays empty and the query becomes "/a". That query finds nothing
+        // If no case matched, subtree stays empty and the query becomes "/a". That query finds nothing
         // under //data, so the call ends in the read error.
-        aaPl[1] = node.SelectSingleNode(tmp + "/" + nam).InnerText;
-        aaPl[2] = node.SelectSingleNode(tmp + "/" + plam).InnerText;
+        aaPl[1] = node.SelectSingleNode(subtree + "/" + nam).InnerText;
+        aaPl[2] = node.SelectSingleNode(subtree + "/" + plam).InnerText;
       }
       catch (Exception e)
       {
