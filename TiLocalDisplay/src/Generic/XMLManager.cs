@@ -41,10 +41,9 @@ namespace calravia.TiLocalDisplay.Generic
         // parse is logged and rethrown as BTException carrying only the localised message, and the
         // original exception is not attached. '//' matches at any depth, and SelectSingleNode
         // returns only the first match.
-        string tmp = XmlDoc.SelectSingleNode("//function").InnerText;
         // Only the codes 0, 3, 4 and 8 are recognised. Any other text, such as "9" or "", reads
         // back as Scenari rather than failing.
-        switch (tmp)
+        switch (XmlDoc.SelectSingleNode("//function").InnerText)
         {
           case "0":
             return Functions.Scenari;
@@ -85,8 +84,7 @@ namespace calravia.TiLocalDisplay.Generic
       try
       {
         // Only "1" counts as valid. Any other text, including an empty element, reads as noValid.
-        string tmp = XmlDoc.SelectSingleNode("//isvalidate").InnerText;
-        switch (tmp)
+        switch (XmlDoc.SelectSingleNode("//isvalidate").InnerText)
         {
           case "0":
             return ProjectValidity.noValid;
@@ -1575,8 +1573,7 @@ namespace calravia.TiLocalDisplay.Generic
 
         // Only "1" means enabled, and any other value is reported as "0". A zone without the
         // "enabled" attribute raises the read error.
-        string tmp = node.Attributes["enabled"].InnerText;
-        switch (tmp)
+        switch (node.Attributes["enabled"].InnerText)
         {
           case "1":
             aaPl[0] = "1";
