@@ -261,21 +261,21 @@ namespace calravia.TiLocalDisplay.Generic
                     // to 9, matching the ranges DoCrossCheck accepts.
                     if (_ToneType == 1)
                     {
-                        string[] DisplayedValues = new string[8];
+                        string[] displayedValues = new string[8];
                         for (int i = 0; i <= 7; i++)
                         {
-                            DisplayedValues[i] = i.ToString();
+                            displayedValues[i] = i.ToString();
                         }
-                        e.DisplayedValues = DisplayedValues;
+                        e.DisplayedValues = displayedValues;
                     }
                     else if (_ToneType == 2)
                     {
-                        string[] DisplayedValues = new string[10];
+                        string[] displayedValues = new string[10];
                         for (int i = 0; i <= 9; i++)
                         {
-                            DisplayedValues[i] = i.ToString();
+                            displayedValues[i] = i.ToString();
                         }
-                        e.DisplayedValues = DisplayedValues;
+                        e.DisplayedValues = displayedValues;
                     }
                     break;
                 case 9:
@@ -296,7 +296,7 @@ namespace calravia.TiLocalDisplay.Generic
             base.OnPropertyChanged(e);
 
             int id = e.PropertyEnum.Property.Id;
-            string DisplayString = e.PropertyEnum.Property.Value.DisplayString;
+            string displayString = e.PropertyEnum.Property.Value.DisplayString;
             switch (id)
             {
                 case 2: // Master
@@ -367,7 +367,7 @@ namespace calravia.TiLocalDisplay.Generic
                     }
                     break;
                 case 8: // AlarmTime
-                    XMLManager.SetScenPAlarmtime(DisplayString);
+                    XMLManager.SetScenPAlarmtime(displayString);
                     break;
                 case 9: //AlarmEnabled
                     if (((PropInPlaceList)this.InPlaceControl).SelectedIndex == 1) XMLManager.SetScenPAlarmenabled(false);
@@ -376,8 +376,8 @@ namespace calravia.TiLocalDisplay.Generic
                 case 7: // NOS: Setting the property field in the xml tag
                     // The channel edit is stored as its display text. Any tone type other than 2
                     // writes to N.
-                    if (this._ToneType == 2) XMLManager.SetScenPS(DisplayString);
-                    else XMLManager.SetScenPN(DisplayString);
+                    if (this._ToneType == 2) XMLManager.SetScenPS(displayString);
+                    else XMLManager.SetScenPN(displayString);
                     break;
             }
             // The edited row's colour is reset before DoCrossCheck, so it turns red again only if

@@ -344,21 +344,21 @@ namespace calravia.TiLocalDisplay.Generic
 		//***************
 		public override void FullfillValues()
 		{
-			string[] s = XMLManager.GetScenSModule();
-			Amb = GenericUtility.RM.GetString("environment", s[0]);
-			PL = GenericUtility.RM.GetString("lightpoint", s[1]);
+			string[] settings = XMLManager.GetScenSModule();
+			Amb = GenericUtility.RM.GetString("environment", settings[0]);
+			PL = GenericUtility.RM.GetString("lightpoint", settings[1]);
 			// An unknown code such as "?" is shown empty.
 			string appoString="";
 			for (int i=0; i<=5; i++)
 			{
-				s = XMLManager.GetScenSScenario(i+1);
-				SetNumScenario(i,s[0]);
-				SetNameScenario(i,s[1]);
+				settings = XMLManager.GetScenSScenario(i+1);
+				SetNumScenario(i,settings[0]);
+				SetNameScenario(i,settings[1]);
 				// If the stored time cannot be parsed, both the grid and the store fall back to
 				// 00:00, so the stored data is rewritten during loading.
 				try
 				{
-					SetActivTimeScenario(i,CheckUtility.ParseTime(s[2]));
+					SetActivTimeScenario(i,CheckUtility.ParseTime(settings[2]));
 				}
 				catch
 				{
@@ -367,7 +367,7 @@ namespace calravia.TiLocalDisplay.Generic
 				}
 
 				//ENABLE
-				switch (s[3])
+				switch (settings[3])
 				{
 					case "0":
 						appoString = GenericUtility.RM.GetString("no");
@@ -381,7 +381,7 @@ namespace calravia.TiLocalDisplay.Generic
 				}
 				SetEnableScenario(i,appoString);
 				//CONDITION
-				switch(s[4])
+				switch(settings[4])
 				{
 					case "0":
 						appoString = GenericUtility.RM.GetString("disabled");
@@ -397,9 +397,9 @@ namespace calravia.TiLocalDisplay.Generic
 						break;
 				}
 				SetConditionScenario(i,appoString);
-				SetAConditionScenario(i,GenericUtility.RM.GetString("environment", s[5]));
-				SetPLConditionScenario(i,GenericUtility.RM.GetString("lightpoint", s[6]));
-				switch (s[7])
+				SetAConditionScenario(i,GenericUtility.RM.GetString("environment", settings[5]));
+				SetPLConditionScenario(i,GenericUtility.RM.GetString("lightpoint", settings[6]));
+				switch (settings[7])
 				{
 					case "0":
 						appoString = GenericUtility.RM.GetString("off");
@@ -817,15 +817,15 @@ namespace calravia.TiLocalDisplay.Generic
 		//***************************
 		public override bool DoCrossCheck()
 		{
-			string[] s;
+			string[] settings;
 			bool valid=true;
-			s = XMLManager.GetScenSModule();
-			if(!CheckUtility.IsInRange(0,9,s[0]))
+			settings = XMLManager.GetScenSModule();
+			if(!CheckUtility.IsInRange(0,9,settings[0]))
 			{
 				FindProperty(2).Property.Value.BackColor = Color.Red;
 				valid = false;
 			}
-			if(!CheckUtility.IsInRange(1,9,s[1]))
+			if(!CheckUtility.IsInRange(1,9,settings[1]))
 			{
 				FindProperty(3).Property.Value.BackColor = Color.Red;
 				valid = false;
@@ -833,45 +833,45 @@ namespace calravia.TiLocalDisplay.Generic
 			//ALL THE SCENARIO
 			for (int i=1; i<=_scenarioNumber; i++)
 			{
-				s = XMLManager.GetScenSScenario(i);
+				settings = XMLManager.GetScenSScenario(i);
 				// The number is checked against 1..16 as stored, so the stored index 0 fails this
 				// check.
-				if(!CheckUtility.IsInRange(1,16,s[0]))
+				if(!CheckUtility.IsInRange(1,16,settings[0]))
 				{
 					FindProperty(i*10+3).Property.Value.BackColor = Color.Red;
 					valid = false;
 				}
-				if(!CheckUtility.IsStrLenghtOK(1,8,s[1]))
+				if(!CheckUtility.IsStrLenghtOK(1,8,settings[1]))
 				{
 					FindProperty(i*10+4).Property.Value.BackColor = Color.Red;
 					valid = false;
 				}
 				// "?" marks an enable, condition or state value that was never set.
-				if(s[3]=="?")
+				if(settings[3]=="?")
 				{
 					FindProperty(i*10+2).Property.Value.BackColor = Color.Red;
 					valid = false;
 				}
-				if(s[4]=="?")
+				if(settings[4]=="?")
 				{
 					FindProperty(i*10+6).Property.Value.BackColor = Color.Red;
 					valid = false;
 				}
 				// Room, light point and state are validated only when the condition is enabled
 				// ("1").
-				if(s[4]=="1")
+				if(settings[4]=="1")
 				{
-					if(!CheckUtility.IsInRange(1,9,s[5]))
+					if(!CheckUtility.IsInRange(1,9,settings[5]))
 					{
 						FindProperty(i*10+7).Property.Value.BackColor = Color.Red;
 						valid = false;
 					}
-					if(!CheckUtility.IsInRange(1,9,s[6]))
+					if(!CheckUtility.IsInRange(1,9,settings[6]))
 					{
 						FindProperty(i*10+8).Property.Value.BackColor = Color.Red;
 						valid = false;
 					}
-					if(s[7]=="?")
+					if(settings[7]=="?")
 					{
 						FindProperty(i*10+9).Property.Value.BackColor = Color.Red;	
 						valid=false;
