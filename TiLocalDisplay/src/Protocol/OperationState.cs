@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using calravia.TiLocalDisplay.Generic;
-using Gra = calravia.TiLocalDisplay.Generic.GenericUtility;
 
 namespace calravia.TiLocalDisplay.Protocol
 {
@@ -54,7 +53,7 @@ namespace calravia.TiLocalDisplay.Protocol
             // A null message is replaced by the localized "_noMsgOp" text, so Msg is never null
             // after this constructor; an empty string is kept as it is.
             if (msg == null)
-                msg = Gra.RM.GetString("_noMsgOp");
+                msg = GenericUtility.RM.GetString("_noMsgOp");
             _msg = msg;
             _opType = opType;
         }

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using System.IO.Ports;
-using Gra = calravia.TiLocalDisplay.Generic.GenericUtility;
 using calravia.TiLocalDisplay.Managers;
 using calravia.TiLocalDisplay.Generic;
 using calravia.TiLocalDisplay.Protocol;
@@ -153,17 +152,17 @@ namespace calravia.TiLocalDisplay.Protocol
             // logged here.
             if (!IsOpen())
             {
-                throw new BTException(4001, Gra.RM.GetString("unavailablePort"));
+                throw new BTException(4001, GenericUtility.RM.GetString("unavailablePort"));
             }
             try
             {
                 if ((data == null) || (data.Length == 0))
                 {
-                    throw new BTException(4002, Gra.RM.GetString("_nullData"));
+                    throw new BTException(4002, GenericUtility.RM.GetString("_nullData"));
                 }
                 if (data.Length > maxWriteLen)
                 {
-                    throw new BTException(4003, Gra.RM.GetString("_dataTooLong",
+                    throw new BTException(4003, GenericUtility.RM.GetString("_dataTooLong",
                         new string[]{data.Length.ToString(), maxWriteLen.ToString()}));
                 }
 				
@@ -212,7 +211,7 @@ namespace calravia.TiLocalDisplay.Protocol
                 // Still false after 5000 ms means bytes were left unsent.
                 if (writeTimedOut == false)
                 {
-                    throw new BTException(4004, Gra.RM.GetString("_writeErrorTimeout"));
+                    throw new BTException(4004, GenericUtility.RM.GetString("_writeErrorTimeout"));
                 }
 
             }
@@ -227,7 +226,7 @@ namespace calravia.TiLocalDisplay.Protocol
                 }
                 else
                 {
-                    throw new BTException(4005, Gra.RM.GetString("_writeError"));
+                    throw new BTException(4005, GenericUtility.RM.GetString("_writeError"));
                 }
             }
             return true;
@@ -271,7 +270,7 @@ namespace calravia.TiLocalDisplay.Protocol
                     {
                         if (indx >= rebuf.Length)
                         {
-                            throw new BTException(4007, Gra.RM.GetString("_readError"));
+                            throw new BTException(4007, GenericUtility.RM.GetString("_readError"));
                         }
                         rebuf[indx] = (byte)_myComm.ReadByte();
                         indx++;
@@ -308,14 +307,14 @@ namespace calravia.TiLocalDisplay.Protocol
                 else
                 {
 
-                    throw new BTException(4007, Gra.RM.GetString("_readError"));
+                    throw new BTException(4007, GenericUtility.RM.GetString("_readError"));
                 }
             }
 
             // Running out of time without an EOT gives 4008, not empty data.
             if (EOTfound == false)
             {
-                throw new BTException(4008, Gra.RM.GetString("_readErrorMissingEOT"));
+                throw new BTException(4008, GenericUtility.RM.GetString("_readErrorMissingEOT"));
             }
 
             /* resize the destination buffer*/
