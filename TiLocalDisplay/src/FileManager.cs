@@ -111,7 +111,7 @@ namespace calravia.TiLocalDisplay
                             }
 
                             ProtocolUtility.CheckResult ck = 
-                                ProtocolUtility.CompareVersions(ProtocolUtility.FrwVersionSP, "1",
+                                ProtocolUtility.CompareVersions(ProtocolUtility.FrwVersionSP, ConfiguratorAttributes.ManagedFwVers,
                                 ProtocolUtility.PrecisionRequired.v);
 
                             // Only the managed major version "1" is accepted; a lower or a higher

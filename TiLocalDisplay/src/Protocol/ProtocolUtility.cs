@@ -897,7 +897,7 @@ namespace calravia.TiLocalDisplay.Protocol
                 int stile;
                 int maxSkinVersion;
 
-                if (!int.TryParse(aut.SkinVersion, out stile) || !int.TryParse("1", out maxSkinVersion))
+                if (!int.TryParse(aut.SkinVersion, out stile) || !int.TryParse(ConfiguratorAttributes.SkinVer, out maxSkinVersion))
                 {
                     MessageBox.Show(GenericUtility.RM.GetString("error_skin"), GenericUtility.RM.GetString("warning"),
                            MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -1054,7 +1054,7 @@ namespace calravia.TiLocalDisplay.Protocol
                 // After the PIC update, a skin version below 1 also rewrites the EEPROM images,
                 // forcing the brand's default skin file; a "/" skin version counts as 0. This step
                 // needs a successful authentication, because authResult is null otherwise.
-                if (authResult != null && (authResult.SkinVersion == "/" ? 0 : int.Parse(authResult.SkinVersion)) < int.Parse("1"))
+                if (authResult != null && (authResult.SkinVersion == "/" ? 0 : int.Parse(authResult.SkinVersion)) < int.Parse(ConfiguratorAttributes.SkinVer))
                 {
                     updateMode = (int)UpdateMode.EepromUpdate;
                     UpdateFirmware(true, updateMode, commManager, worker, e);
@@ -1282,7 +1282,7 @@ namespace calravia.TiLocalDisplay.Protocol
                         switch (tmpOp)
                         {
                             case Operations.Upload: //nel caso non sia in download controllo che la versione fw sia compatibile con il pacchetto etsX
-                                CheckResult fwupload = CompareVersions(fwVersion, "1", PrecisionRequired.v);
+                                CheckResult fwupload = CompareVersions(fwVersion, ConfiguratorAttributes.ManagedFwVers, PrecisionRequired.v);
                                 if (fwupload == CheckResult.gt)
                                 {
                                     commManager.Write(ProtocolParser.BuildCmd(ProtocolParser.ProtocolFunctions.NACK), worker, e);
@@ -1295,7 +1295,7 @@ namespace calravia.TiLocalDisplay.Protocol
                                 }
                                 break;
                             case Operations.Download:
-                                CheckResult fwdownload = CompareVersions(fwVersion, "1", PrecisionRequired.v);
+                                CheckResult fwdownload = CompareVersions(fwVersion, ConfiguratorAttributes.ManagedFwVers, PrecisionRequired.v);
                                 if (fwdownload == CheckResult.gt)
                                 {
                                     commManager.Write(ProtocolParser.BuildCmd(ProtocolParser.ProtocolFunctions.NACK), worker, e);
@@ -1315,7 +1315,7 @@ namespace calravia.TiLocalDisplay.Protocol
                                 break;
                             case Operations.UpdateFrw:
                                 LogManager.Log("Inizio controllo versione fw, la versione SP è: " + FrwVersionSP);
-                                CheckResult fwupdate = CompareVersions(fwVersion, "1", PrecisionRequired.v);
+                                CheckResult fwupdate = CompareVersions(fwVersion, ConfiguratorAttributes.ManagedFwVers, PrecisionRequired.v);
                                 if (fwupdate == CheckResult.gt)
                                 {
                                     commManager.Write(ProtocolParser.BuildCmd(ProtocolParser.ProtocolFunctions.NACK), worker, e);
