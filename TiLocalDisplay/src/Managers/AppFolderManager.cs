@@ -147,7 +147,7 @@ namespace calravia.TiLocalDisplay.Managers
             }
             catch (Exception)
             {
-                throw (new BTException(10008));
+                throw (new BTException((int)ErrorCodes.unableToCopyFolder));
             }
         }
     }

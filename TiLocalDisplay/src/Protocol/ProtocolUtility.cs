@@ -997,7 +997,7 @@ namespace calravia.TiLocalDisplay.Protocol
                         , GenericUtility.RM.GetString("fwzhexFileNotPresent"));
                 }
                 #region joined sections
-                int updateMode = 2; //PIC update
+                int updateMode = (int)UpdateMode.PicUpdate; //PIC update
                 #region authentication section
                 AuthenticationResult authResult = null;
                 try
