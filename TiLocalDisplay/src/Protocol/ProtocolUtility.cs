@@ -658,7 +658,7 @@ namespace calravia.TiLocalDisplay.Protocol
                 fixedSizeFirmware = BTUtil.ReadFully(firmwareStream, 0);
 
             int tmp;
-            int numPackets = (int)System.Math.DivRem(fixedSizeFirmware.Length, packetLen, out tmp);
+            int numPackets = System.Math.DivRem(fixedSizeFirmware.Length, packetLen, out tmp);
             if (tmp > 0)
             {
                 numPackets++;
@@ -1977,8 +1977,7 @@ namespace calravia.TiLocalDisplay.Protocol
                             , new OperationState(OperationState.OpType.ReportPercentageOnly));
                         // this additional array has been added to match the signature of QueryDevice
                         byte[] packetNumHexArray = IntToHexByteArray(packetNum, 4);
-                        int send_DWE_Function = (int)ProtocolParser.ProtocolFunctions.DWE;
-                        QueryDevice((ProtocolParser.ProtocolFunctions)send_DWE_Function, new object[][] { new Object[] { packetNumHexArray }, new Object[] { packet } }, commManager, worker, e);
+                        QueryDevice(ProtocolParser.ProtocolFunctions.DWE, new object[][] { new Object[] { packetNumHexArray }, new Object[] { packet } }, commManager, worker, e);
                     }
                 }
             }

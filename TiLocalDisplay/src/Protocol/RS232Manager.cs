@@ -77,7 +77,7 @@ namespace calravia.TiLocalDisplay.Protocol
                     {
                         // A missing, empty or non-numeric entry leaves the 10000 ms default in
                         // place.
-                        defaultReadPortTimeout = int.Parse(Convert.ToString(IniFileManager.GetValue("Misc", "readTimeout")));
+                        defaultReadPortTimeout = int.Parse(IniFileManager.GetValue("Misc", "readTimeout"));
                     }
                     catch (Exception) { } //Leave the default value
                 }

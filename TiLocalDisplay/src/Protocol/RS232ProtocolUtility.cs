@@ -29,7 +29,7 @@ namespace calravia.TiLocalDisplay.Protocol
 				{
 					// Releases the port opened in the previous pass before trying the next one.
 					commDrv.ClosePort();
-					if (commDrv.OpenPort(short.Parse(i.ToString())))
+					if (commDrv.OpenPort(i))
 					{
 						ctr++;
 						// The array grows by one per open port, so if ports 3 and 7 open the
