@@ -575,8 +575,7 @@ namespace calravia.TiLocalDisplay.Protocol
             var newbuf = new char[paramBuffer.Count];
             for (int i = 0; i < paramBuffer.Count; i++)
             {
-                var c = (char)paramBuffer[i];
-                newbuf[i] = c;
+                newbuf[i] = (char)paramBuffer[i];
             }
             return new string(newbuf);
         }
@@ -657,8 +656,7 @@ namespace calravia.TiLocalDisplay.Protocol
                 token = ExtractUnicodeToken(newbuff, i);
                 if (BTUtil.CompareByteArrays(US, token) )
                 {
-                    string str = ArrayListToString(buf);
-                    ((ArrayList)parametersRow[rowIndex-1]).Add(str);
+                    ((ArrayList)parametersRow[rowIndex-1]).Add(ArrayListToString(buf));
                     buf.Clear();
                 }
                 else if (BTUtil.CompareByteArrays(RS, token))

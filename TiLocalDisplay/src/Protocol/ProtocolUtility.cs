@@ -638,8 +638,7 @@ namespace calravia.TiLocalDisplay.Protocol
             // example, packet 3 with arrayLen 4 gives (3-1)*128 = 256, the string "00000100".
             // value must be at least 1.
             string hexStr = ((value - 1) * 128).ToString("X").PadLeft(arrayLen * 2, '0');
-            byte[] res = HexEncoding.GetBytes(hexStr, out bytesFilled);
-            return res;
+            return HexEncoding.GetBytes(hexStr, out bytesFilled);
         }
 
         /// <summary>
@@ -703,23 +702,22 @@ namespace calravia.TiLocalDisplay.Protocol
                         , GenericUtility.ThemeParser.RightToLeft
                         ? GenericUtility.RM.GetString("tryingToConnect")
                         : GenericUtility.RM.GetString("tryingToConnect", port)));
-                    int _port = port;
                     // The previous port is closed first, so only one port is held while scanning.
                     _commDrv.ClosePort();
                     // se la com è occupata da un altra applicazione OpenPort non va in
                     // eccezione, così vengono provate anche le altre porte del ciclo
-                    if (_commDrv.OpenPort(_port))
+                    if (_commDrv.OpenPort(port))
                     {
                         if (doTestAut)
                         {
                             if (TestAuthentication(_commDrv, worker, e))
                             {
-                                return _port;
+                                return port;
                             }
                         }
                         else
                         {
-                            return _port;
+                            return port;
                         }
                     }
                     // Caso DeviceNotFoundException
@@ -1272,14 +1270,13 @@ namespace calravia.TiLocalDisplay.Protocol
                     {
                         LogManager.Log("Inizio controllo versione fw");
                         // Per ora, salvo la stringa e non traduco il result
-                        Operations tmpOp = op;
 
 
                         // The device's major version is checked against 1 for every operation.
                         // Upload and firmware update refuse only a newer device. Download needs an
                         // exact match, because the device and this software must share the
                         // parameter layout. Every refusal sends NACK and uses error code 5.
-                        switch (tmpOp)
+                        switch (op)
                         {
                             case Operations.Upload: //nel caso non sia in download controllo che la versione fw sia compatibile con il pacchetto etsX
                                 CheckResult fwupload = CompareVersions(fwVersion, ConfiguratorAttributes.ManagedFwVers, PrecisionRequired.v);

@@ -98,8 +98,7 @@ namespace calravia.TiLocalDisplay.Protocol
          **********************************************/
         public bool IsOpen()
         {
-            bool isOpen = _myComm.IsOpen;
-            return isOpen;
+            return _myComm.IsOpen;
         }
 
         /**********************************************

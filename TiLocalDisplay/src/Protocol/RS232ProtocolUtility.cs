@@ -85,9 +85,8 @@ namespace calravia.TiLocalDisplay.Protocol
                         );
 
 
-                    int currPort = port;
                     _commDrv.ClosePort();
-                    if (_commDrv.OpenPort(currPort))
+                    if (_commDrv.OpenPort(port))
                     {
                         // With a null or empty test command, the first port that opens is accepted
                         // without checking the device.
@@ -105,13 +104,13 @@ namespace calravia.TiLocalDisplay.Protocol
 										new OperationState(OperationState.OpType.ReportMsgStatusOnly, GenericUtility.RM.GetString("deviceFound", port))
                                     );
 									
-									return currPort;
+									return port;
                         	   	}
                         	}
 						}
                         else
                         {
-                            return currPort;
+                            return port;
                         }
                     }
 
