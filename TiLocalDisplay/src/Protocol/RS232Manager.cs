@@ -176,7 +176,7 @@ namespace calravia.TiLocalDisplay.Protocol
 				}
 				
                 int len = 0;
-                bool writeTimedOut = false;
+                bool writeCompleted = false;
 
                 // Writes the whole frame at once, then polls until the driver output buffer is
                 // empty.
@@ -199,16 +199,16 @@ namespace calravia.TiLocalDisplay.Protocol
 
                     if ((_myComm.BytesToWrite == 0))
                     {
-                        // Despite its name, this flag turns true when the buffer has drained,
+                        // This flag turns true when the buffer has drained,
                         // which is the success case.
-                        writeTimedOut = true;
+                        writeCompleted = true;
                     }
-                } while ((Tnow < defaultWritePortTimeout) && (writeTimedOut == false));
+                } while ((Tnow < defaultWritePortTimeout) && (writeCompleted == false));
                 len += data.Length;
 
 
                 // Still false after 5000 ms means bytes were left unsent.
-                if (writeTimedOut == false)
+                if (writeCompleted == false)
                 {
                     throw new BTException(4004, GenericUtility.RM.GetString("_writeErrorTimeout"));
                 }
