@@ -90,7 +90,7 @@ namespace calravia.TiLocalDisplay
 
                 //Carico tutta le info..
                 string strLine;
-                string frwVersion = "";
+                string hwVersion = "";
                 do
                 {
                     strLine = srFirmware.ReadLine();
@@ -137,11 +137,11 @@ namespace calravia.TiLocalDisplay
                         // Not an else: one line may carry both tags.
                         if(strLine.Contains("[HW_VER]"))
                         {
-                            frwVersion = strLine.Substring(9);
-                            LogManager.Log("[FileManager][OpenFirmware] versione HW: " + frwVersion);
+                            hwVersion = strLine.Substring(9);
+                            LogManager.Log("[FileManager][OpenFirmware] versione HW: " + hwVersion);
                             // Keeps only the second character of the hardware value, so it needs
                             // at least 11 characters on the line.
-                            Story.PicStory = frwVersion.Substring(1, 1);
+                            Story.PicStory = hwVersion.Substring(1, 1);
                         }
                     }
                 }
@@ -149,7 +149,7 @@ namespace calravia.TiLocalDisplay
 
                 // A pack without a hardware line is rejected even when the firmware version was
                 // valid.
-                if (frwVersion == string.Empty)
+                if (hwVersion == string.Empty)
                 {
                     throw new BTException(GenericUtility.RM.GetString("unvalidFileFormat"));
                 }
