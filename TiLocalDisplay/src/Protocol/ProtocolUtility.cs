@@ -656,9 +656,9 @@ namespace calravia.TiLocalDisplay.Protocol
             using (FileStream firmwareStream = new FileStream(firmwareFile, FileMode.Open))
                 fixedSizeFirmware = BTUtil.ReadFully(firmwareStream, 0);
 
-            int tmp;
-            int numPackets = System.Math.DivRem(fixedSizeFirmware.Length, packetLen, out tmp);
-            if (tmp > 0)
+            int remainder;
+            int numPackets = System.Math.DivRem(fixedSizeFirmware.Length, packetLen, out remainder);
+            if (remainder > 0)
             {
                 numPackets++;
             }
@@ -911,12 +911,12 @@ namespace calravia.TiLocalDisplay.Protocol
                     else
                     {
                         LogManager.Log("[ProtocolUtility][UplConfiguration] Style sent: " + aut.SkinType);
-                        int inum;
-                        if (int.TryParse(aut.SkinType, out inum))
+                        int skinTypeCode;
+                        if (int.TryParse(aut.SkinType, out skinTypeCode))
                         {
                             // Skin type codes follow the BrandID constants (1 to 6 and 11). An
                             // unknown code falls back to the default skin with a warning.
-                            switch (inum)
+                            switch (skinTypeCode)
                             {
                                 case 1:
                                     GenericUtility.Style = Styles.Polyx;
@@ -987,9 +987,9 @@ namespace calravia.TiLocalDisplay.Protocol
             {
                 // The bootloader hex must already be in the service pack temp folder. Without it
                 // the update stops with 3022 before talking to the device.
-                string _firmwareFile = AppFolderManager.GetFolder(FolderTypes.ServicePackTempFolder);
-                string _firmwareFilePIC = Path.Combine(_firmwareFile, Firmware_Filename_BootLoader);
-                if (!File.Exists(_firmwareFilePIC))
+                string firmwareFolder = AppFolderManager.GetFolder(FolderTypes.ServicePackTempFolder);
+                string firmwareFilePIC = Path.Combine(firmwareFolder, Firmware_Filename_BootLoader);
+                if (!File.Exists(firmwareFilePIC))
                 {
                     throw new BTException(3022
                         , GenericUtility.RM.GetString("fwzhexFileNotPresent"));
@@ -1571,8 +1571,8 @@ namespace calravia.TiLocalDisplay.Protocol
 
                             // Index 2 of a scenario entry holds the icon and index 1 its text,
                             // which DownloadCustomText sends.
-                            int iconName = int.Parse(scenario[2]);
-                            _value.Add(GetEncodedValueForDW(iconName, 4));
+                            int iconNumber = int.Parse(scenario[2]);
+                            _value.Add(GetEncodedValueForDW(iconNumber, 4));
                         }
                         break;
                     case Functions.DiffusioneSonora:
@@ -1583,7 +1583,7 @@ namespace calravia.TiLocalDisplay.Protocol
                             LogManager.Log("<DiffusioneSonora> default source: "
                                 + GetEncodedValueForDW(XMLManager.GetDefaultSource(), 2));
 
-                            int scenNum = XMLManager.GetDiffSourceNum();
+                            int sourceNum = XMLManager.GetDiffSourceNum();
                             LogManager.Log("<DiffusioneSonora> source num: " + XMLManager.GetDiffSourceNum());
                             for (int i = 1; i <= 4; i++)
                             {
@@ -1610,7 +1610,7 @@ namespace calravia.TiLocalDisplay.Protocol
                                 // Sources beyond the configured count are sent as "F".
                                 // SetXMLAfterUpload counts the "F" answers to rebuild the source
                                 // count as 4 minus that number.
-                                if (i > scenNum)
+                                if (i > sourceNum)
                                 {
                                     _value.Add(GetEncodedValueForDW("F", 2));
                                     LogManager.Log("<DiffusioneSonora> source" + i + ": trasmesso F");
@@ -1755,8 +1755,8 @@ namespace calravia.TiLocalDisplay.Protocol
             // port to the bootloader and take it back. Any other type fails the cast and is
             // reported as error 3011.
             int commPort = ((RS232Manager)commManager).CurrentCOMPort;
-            string firmwareFileBL = AppFolderManager.GetFolder(FolderTypes.ServicePackTempFolder);
-            string firmwareFileEEprom = AppFolderManager.GetFolder(FolderTypes.PermanentFwFilesFolder);
+            string firmwareFolderBL = AppFolderManager.GetFolder(FolderTypes.ServicePackTempFolder);
+            string firmwareFolderEEprom = AppFolderManager.GetFolder(FolderTypes.PermanentFwFilesFolder);
             try
             {
                 // updateMode is a bit set: PicUpdate (2) flashes the microcontroller and
@@ -1777,7 +1777,7 @@ namespace calravia.TiLocalDisplay.Protocol
                     }
                     System.Threading.Thread.Sleep(500);
 
-                    string firmwareFile = Path.Combine(firmwareFileBL, Firmware_Filename_BootLoader);
+                    string firmwareFile = Path.Combine(firmwareFolderBL, Firmware_Filename_BootLoader);
                     ((RS232Manager)commManager).ClosePort();
                     int returnValue = 0;
                     PICBootManagerMainClass picUpdate = new PICBootManagerMainClass();
@@ -1947,11 +1947,11 @@ namespace calravia.TiLocalDisplay.Protocol
                     // is produced, so the existence check below fails with 3012.
                     if (forceDefaultSkin)
                     {
-                        firmwareFile = GetDefaultFirmwareFilename(firmwareFileEEprom);
+                        firmwareFile = GetDefaultFirmwareFilename(firmwareFolderEEprom);
                     }
                     else
                     {
-                        firmwareFile = GetFirmwareFilenameFromStyle(GenericUtility.Style, firmwareFileEEprom);
+                        firmwareFile = GetFirmwareFilenameFromStyle(GenericUtility.Style, firmwareFolderEEprom);
                     }
                     bool firmwareFilePresent = File.Exists(firmwareFile);
                     if (!firmwareFilePresent)
@@ -2022,9 +2022,9 @@ namespace calravia.TiLocalDisplay.Protocol
                 string[][] res = QueryDevice(ProtocolParser.ProtocolFunctions.UPC, commManager, worker, e);
                 // Fields 0 and 1 of the UPC answer fill A and PL for every function. The fields
                 // after them depend on the function.
-                string cnfId = res[0][0];
+                string moduleA = res[0][0];
                 // dati upload generico
-                string genericParamValue = res[0][1];
+                string modulePL = res[0][1];
 
                 ConfigResult cfg;
 
@@ -2038,14 +2038,14 @@ namespace calravia.TiLocalDisplay.Protocol
 
                         // Functions that do not use a field get empty strings or empty two-element
                         // arrays. This lets SetXMLAfterUpload log every field without null checks.
-                        cfg = new ConfigResult(cnfId, genericParamValue, scenNumIco1, scenNumIco2, scenNumIco3, scenNumIco4, "", "", "", "", "", "", "");
+                        cfg = new ConfigResult(moduleA, modulePL, scenNumIco1, scenNumIco2, scenNumIco3, scenNumIco4, "", "", "", "", "", "", "");
                         break;
                     case Functions.TermoregolazioneMODa:
                     case Functions.TermoregolazioneMODb:
                         // For thermostat functions field 2 is stored as TermoSLA, and TermoFancoil
                         // is left empty.
-                        string fc = res[0][2];
-                        cfg = new ConfigResult(cnfId, genericParamValue, new string[] { "", "" }, new string[] { "", "" }, new string[] { "", "" }, new string[] { "", "" }, "", fc, "", "", "", "", "");
+                        string termoSLA = res[0][2];
+                        cfg = new ConfigResult(moduleA, modulePL, new string[] { "", "" }, new string[] { "", "" }, new string[] { "", "" }, new string[] { "", "" }, "", termoSLA, "", "", "", "", "");
                         break;
                     case Functions.DiffusioneSonora:
                         string sdir = res[0][2],
@@ -2053,7 +2053,7 @@ namespace calravia.TiLocalDisplay.Protocol
                                     type2 = res[0][4],
                                     type3 = res[0][5],
                                     type4 = res[0][6];
-                        cfg = new ConfigResult(cnfId, genericParamValue, new string[] { "", "" }, new string[] { "", "" }, new string[] { "", "" }, new string[] { "", "" }, "", "", sdir, type1, type2, type3, type4);
+                        cfg = new ConfigResult(moduleA, modulePL, new string[] { "", "" }, new string[] { "", "" }, new string[] { "", "" }, new string[] { "", "" }, "", "", sdir, type1, type2, type3, type4);
                         break;
                     default:
                         throw new BTException(GenericUtility.ThemeParser.RightToLeft ? GenericUtility.RM.GetString("UPC_Error_UnsupportedFunction") : GenericUtility.RM.GetString("UPC_Error_UnsupportedFunction", func.ToString()));
