@@ -438,7 +438,7 @@ namespace calravia.TiLocalDisplay.Protocol
             this.Tag = "standardForm/mainOffice2007Form";
             this.Text = "$ProtocolOperations";
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.ProtocolOperations_FormClosing);
-            this.Load += new System.EventHandler(this.UpdateFrw_Load);
+            this.Load += new System.EventHandler(this.ProtocolOperations_Load);
             ((System.ComponentModel.ISupportInitialize)(this.groupConnectionPort)).EndInit();
             this.groupConnectionPort.ResumeLayout(false);
             this.groupConnectionPort.PerformLayout();
@@ -454,7 +454,7 @@ namespace calravia.TiLocalDisplay.Protocol
         }
 
 
-        private void UpdateFrw_Load(object sender, System.EventArgs e)
+        private void ProtocolOperations_Load(object sender, System.EventArgs e)
         {
             prpProtocolOperations1.SetImages(imageList);
         }
