@@ -476,18 +476,18 @@ namespace calravia.TiLocalDisplay.Protocol
                     labelChrono.Text = string.Empty;
                     // Result is set by the catch or success paths of the three jobs, or by
                     // RunWorkerCompleted for any other exception.
-                    OperationResult benchmark = (OperationResult)_doWorkEventArgs.Result;
-                    switch (benchmark.OperationRes)
+                    OperationResult result = (OperationResult)_doWorkEventArgs.Result;
+                    switch (result.OperationRes)
                     {
                         case OperationResult.OpResult.Error:
                             SetCancelButtonMode(CancelButtonMode.closeFormEndCancel, true);
-                            prpProtocolOperations1.AddOperation(calravia.common.Grids.PropertyGrids.PrpProtocolOperations.PrpGridMessageType.Error, benchmark.Msg);
+                            prpProtocolOperations1.AddOperation(calravia.common.Grids.PropertyGrids.PrpProtocolOperations.PrpGridMessageType.Error, result.Msg);
                             FormOperationResult = false;
                             break;
 
                         case OperationResult.OpResult.Success:
                             SetCancelButtonMode(CancelButtonMode.closeFormEndOk, true);
-                            prpProtocolOperations1.AddOperation(calravia.common.Grids.PropertyGrids.PrpProtocolOperations.PrpGridMessageType.Success, benchmark.Msg);
+                            prpProtocolOperations1.AddOperation(calravia.common.Grids.PropertyGrids.PrpProtocolOperations.PrpGridMessageType.Success, result.Msg);
                             FormOperationResult = true;
                             break;
 
