@@ -84,7 +84,7 @@ namespace calravia.TiLocalDisplay.Protocol
         /// tipo di connessione usata per la comunicazione
         /// </summary>
         private readonly ProtocolUtility.Protocol _currentProtocol;
-        private CancelButtonMode _currrentCancelButtonMode;
+        private CancelButtonMode _currentCancelButtonMode;
 
         //Communication Driver
         private RS232Manager _commDrv;
@@ -194,7 +194,7 @@ namespace calravia.TiLocalDisplay.Protocol
             }
             // Keeps the abort mode that the search step set in the constructor, so Cancel aborts
             // the running search instead of closing the form under it.
-            SetCancelButtonMode(_currrentCancelButtonMode, true);
+            SetCancelButtonMode(_currentCancelButtonMode, true);
         }
 
         /// <summary>
@@ -259,7 +259,7 @@ namespace calravia.TiLocalDisplay.Protocol
         {
             // In abort mode the form stays open. The worker reports Aborted and RunWorkerCompleted
             // moves the wizard to EndWizard.
-            switch (_currrentCancelButtonMode)
+            switch (_currentCancelButtonMode)
             {
                 case CancelButtonMode.abort:
                     backgroundWorker.CancelAsync();
@@ -829,7 +829,7 @@ namespace calravia.TiLocalDisplay.Protocol
         /// </summary>
         private void SetCancelButtonMode(CancelButtonMode mode, bool enabled)
         {
-            _currrentCancelButtonMode = mode;
+            _currentCancelButtonMode = mode;
             uiButtonCancel.Enabled    = enabled;
             switch (mode)
             {
