@@ -21,8 +21,8 @@ namespace calravia.TiLocalDisplay.Protocol
 
         public static string[] EnumSerialPorts(Form ownerForm, RS232Manager commDrv)  {
 			try {
-				string[] st = { };
-				int ctr = 0;
+				string[] ports = { };
+				int portCount = 0;
 				
 				// Probes ports 1 to 256 and keeps every port that opens, in ascending order.
 				for (int i = 1; i <= 256; i++)
@@ -31,14 +31,14 @@ namespace calravia.TiLocalDisplay.Protocol
 					commDrv.ClosePort();
 					if (commDrv.OpenPort(i))
 					{
-						ctr++;
+						portCount++;
 						// The array grows by one per open port, so if ports 3 and 7 open the
 						// result is {"3", "7"}.
-						st = (string[]) BTUtil.ReDimPreserve(st, ctr);
-						st[ctr - 1] = i.ToString(); 
+						ports = (string[]) BTUtil.ReDimPreserve(ports, portCount);
+						ports[portCount - 1] = i.ToString(); 
 					}
 				}
-				return st;
+				return ports;
 			}
 			catch(Exception ex){
 				LogManager.Log("!!! [RS232ProtocolUtility][EnumSerialPorts] " + ex.Message);
