@@ -685,7 +685,7 @@ namespace calravia.TiLocalDisplay.Protocol
 
         #region installation&setup
         public static int InitComm(
-            RS232Manager _commDrv
+            RS232Manager commDrv
             , int startPort
             , int endPort
             , bool doTestAut
@@ -703,14 +703,14 @@ namespace calravia.TiLocalDisplay.Protocol
                         ? GenericUtility.RM.GetString("tryingToConnect")
                         : GenericUtility.RM.GetString("tryingToConnect", port)));
                     // The previous port is closed first, so only one port is held while scanning.
-                    _commDrv.ClosePort();
+                    commDrv.ClosePort();
                     // se la com è occupata da un altra applicazione OpenPort non va in
                     // eccezione, così vengono provate anche le altre porte del ciclo
-                    if (_commDrv.OpenPort(port))
+                    if (commDrv.OpenPort(port))
                     {
                         if (doTestAut)
                         {
-                            if (TestAuthentication(_commDrv, worker, e))
+                            if (TestAuthentication(commDrv, worker, e))
                             {
                                 return port;
                             }

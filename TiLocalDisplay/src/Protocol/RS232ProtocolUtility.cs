@@ -62,8 +62,8 @@ namespace calravia.TiLocalDisplay.Protocol
         /// <param name="startPort"></param>
         /// <param name="endPort"></param>
         /// <returns>The port number</returns>
-        static int InitComm(RS232Manager _commDrv, byte[] testCommand, string expectedRes, int startPort, int endPort, BackgroundWorker worker, DoWorkEventArgs e) {
-            return InitComm(_commDrv, testCommand, expectedRes, startPort, endPort, false, worker, e);
+        static int InitComm(RS232Manager commDrv, byte[] testCommand, string expectedRes, int startPort, int endPort, BackgroundWorker worker, DoWorkEventArgs e) {
+            return InitComm(commDrv, testCommand, expectedRes, startPort, endPort, false, worker, e);
         }
 
 
@@ -71,7 +71,7 @@ namespace calravia.TiLocalDisplay.Protocol
         /// Returns the first port from startPort to endPort that opens and passes the test, or -1
         /// when none does.
         /// </summary>
-        static int InitComm(RS232Manager _commDrv, byte[] testCommand, string expectedRes, int startPort, int endPort, bool force, BackgroundWorker worker, DoWorkEventArgs e)
+        static int InitComm(RS232Manager commDrv, byte[] testCommand, string expectedRes, int startPort, int endPort, bool force, BackgroundWorker worker, DoWorkEventArgs e)
         {
 
             try
@@ -85,8 +85,8 @@ namespace calravia.TiLocalDisplay.Protocol
                         );
 
 
-                    _commDrv.ClosePort();
-                    if (_commDrv.OpenPort(port))
+                    commDrv.ClosePort();
+                    if (commDrv.OpenPort(port))
                     {
                         // With a null or empty test command, the first port that opens is accepted
                         // without checking the device.
@@ -98,7 +98,7 @@ namespace calravia.TiLocalDisplay.Protocol
                         	// Each open port gets up to three test attempts before moving on.
                         	for (int j = 0; j < 3; j++)
                         	{
-                            	if (IsReadyForCommand(_commDrv, testCommand, expectedRes, false, worker, e))
+                            	if (IsReadyForCommand(commDrv, testCommand, expectedRes, false, worker, e))
                             	{
                                 	worker.ReportProgress(-1, 
 										new OperationState(OperationState.OpType.ReportMsgStatusOnly, GenericUtility.RM.GetString("deviceFound", port))
@@ -123,7 +123,7 @@ namespace calravia.TiLocalDisplay.Protocol
             catch (Exception ex)
             {
                 LogManager.LogException(ex, "[ProtocolUtility][UpdFirmware]");
-                _commDrv.ClosePort();
+                commDrv.ClosePort();
                 // A BTException is rethrown unchanged; any other exception is wrapped as an
                 // internal error.
                 if (ex is BTException)
@@ -132,7 +132,7 @@ namespace calravia.TiLocalDisplay.Protocol
                     throw new BTException(GenericUtility.RM.GetString("internalError"), ex);
             }
             // No port in the range is the device: the last one tried is not left open.
-            _commDrv.ClosePort();
+            commDrv.ClosePort();
             return -1;
         }
 
@@ -144,7 +144,7 @@ namespace calravia.TiLocalDisplay.Protocol
         /// <param name="commandString">comand string to be sent</param>
         /// <param name="ackString">the expected ack string at the end of the execution of the command string</param>
         /// <returns>TRUE if the device responds</returns>
-        static bool IsReadyForCommand(RS232Manager _commDrv, byte[] testCommand, string ackString, bool force, BackgroundWorker worker, DoWorkEventArgs e)
+        static bool IsReadyForCommand(RS232Manager commDrv, byte[] testCommand, string ackString, bool force, BackgroundWorker worker, DoWorkEventArgs e)
         {
             try
             {
@@ -152,11 +152,11 @@ namespace calravia.TiLocalDisplay.Protocol
                     new OperationState(OperationState.OpType.ReportMsgStatusOnly, GenericUtility.RM.GetString("sendingData"))
                     );
 				worker.ReportProgress(-1, new OperationState(OperationState.OpType.StartRotatingBar));
-				_commDrv.Write(testCommand, worker, e);
+				commDrv.Write(testCommand, worker, e);
                 byte[] reply;
                 try
                 {
-                    reply = _commDrv.Read(worker, e);
+                    reply = commDrv.Read(worker, e);
                 }
                 catch (BTException)
                 {
