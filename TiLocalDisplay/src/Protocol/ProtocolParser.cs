@@ -645,27 +645,27 @@ namespace calravia.TiLocalDisplay.Protocol
                 newbuff[i - idxStart] = buffer[i];
 
             // parse rows and then fields
-            var rows = new ArrayList();
-            var parametersRow = new ArrayList();
-            // rowIndex is 1-based, while parametersRow is 0-based.
+            var firstRow = new ArrayList();
+            var parameterRows = new ArrayList();
+            // rowIndex is 1-based, while parameterRows is 0-based.
             int rowIndex = 1;
-            parametersRow.Add(rows);
+            parameterRows.Add(firstRow);
             var buf = new ArrayList();
             for (int i = 0; i < newbuff.Length; i += 2)
             {
                 token = ExtractUnicodeToken(newbuff, i);
                 if (BTUtil.CompareByteArrays(US, token) )
                 {
-                    ((ArrayList)parametersRow[rowIndex-1]).Add(ArrayListToString(buf));
+                    ((ArrayList)parameterRows[rowIndex-1]).Add(ArrayListToString(buf));
                     buf.Clear();
                 }
                 else if (BTUtil.CompareByteArrays(RS, token))
                 {
                     // An RS that directly follows a US adds no empty field.
-                    if(buf.Count > 0) ((ArrayList)parametersRow[rowIndex-1]).Add(ArrayListToString(buf));
+                    if(buf.Count > 0) ((ArrayList)parameterRows[rowIndex-1]).Add(ArrayListToString(buf));
                     buf.Clear();
                     rowIndex += 1;
-                    parametersRow.Add(new ArrayList());
+                    parameterRows.Add(new ArrayList());
                 }
                 else
                 {
@@ -676,13 +676,13 @@ namespace calravia.TiLocalDisplay.Protocol
             }
 
             // in the end, if last string not ended by US or RS :
-            if (buf.Count > 0) ((ArrayList)parametersRow[rowIndex - 1]).Add(ArrayListToString(buf));
+            if (buf.Count > 0) ((ArrayList)parameterRows[rowIndex - 1]).Add(ArrayListToString(buf));
 
             // copy values into string[][] _params
-            _params = new string[parametersRow.Count][];
-            for (int i = 0; i < parametersRow.Count; i++)
+            _params = new string[parameterRows.Count][];
+            for (int i = 0; i < parameterRows.Count; i++)
             {
-                var columns = (ArrayList)parametersRow[i];
+                var columns = (ArrayList)parameterRows[i];
                 _params[i] = new string[columns.Count];
                 for (int j = 0; j < columns.Count; j++)
                 {
