@@ -183,10 +183,10 @@ namespace calravia.TiLocalDisplay.Protocol
                 _myComm.Write(data, 0, data.Length);
                 // wait until all bytes have been transmitted.
                 DateTime Tstart = DateTime.Now;
-                double Tnow;
+                double Telapsed;
                 do
                 {
-                    Tnow = (DateTime.Now - Tstart).TotalMilliseconds;
+                    Telapsed = (DateTime.Now - Tstart).TotalMilliseconds;
 
                     // Checked on every pass, so cancelling the worker stops the wait at once;
                     // e.Cancel tells the worker the run was cancelled, not failed.
@@ -203,7 +203,7 @@ namespace calravia.TiLocalDisplay.Protocol
                         // which is the success case.
                         writeCompleted = true;
                     }
-                } while ((Tnow < defaultWritePortTimeout) && (writeCompleted == false));
+                } while ((Telapsed < defaultWritePortTimeout) && (writeCompleted == false));
                 len += data.Length;
 
 
@@ -248,8 +248,8 @@ namespace calravia.TiLocalDisplay.Protocol
             bool EOTfound = false;
             // Copy of the buffer from the last pass, so the EOT search only runs again when new
             // bytes have come in.
-            byte[] temp = new byte[1024];
-            double Tnow = 0;
+            byte[] lastPassBuffer = new byte[1024];
+            double Telapsed = 0;
             try
             {
                 DateTime Tstart = DateTime.Now;
@@ -276,17 +276,17 @@ namespace calravia.TiLocalDisplay.Protocol
                     }
 
                     /* Check if the EOT is arrived */
-                    if (!BTUtil.CompareByteArrays(rebuf, temp))
+                    if (!BTUtil.CompareByteArrays(rebuf, lastPassBuffer))
                     {
                         // The test is greater than 0, so an EOT in the very first byte does not
                         // count as the end of the frame.
                         EOTfound = (ProtocolParser.IndexOfControlChar(rebuf, ProtocolParser.ProtocolControlChar.EOT) > 0);
-                        Array.Copy(rebuf, temp, indx);
+                        Array.Copy(rebuf, lastPassBuffer, indx);
                     }
 
                     // The timeout counts from the start of the read, not from the last byte
                     // received, so a slow stream of bytes still ends at the deadline.
-                    Tnow = (DateTime.Now - Tstart).TotalMilliseconds;
+                    Telapsed = (DateTime.Now - Tstart).TotalMilliseconds;
 
                     if (worker.CancellationPending == true)
                     {
@@ -294,7 +294,7 @@ namespace calravia.TiLocalDisplay.Protocol
                         return null;
 
                     }
-                } while ((Tnow < timeout) && (EOTfound == false));
+                } while ((Telapsed < timeout) && (EOTfound == false));
             }
             catch (Exception myException)
             {
