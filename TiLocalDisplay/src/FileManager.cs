@@ -110,13 +110,13 @@ namespace calravia.TiLocalDisplay
                                 throw new BTException(GenericUtility.RM.GetString("unvalidFileFormat"));
                             }
 
-                            ProtocolUtility.CheckResult ck = 
+                            ProtocolUtility.CheckResult checkResult = 
                                 ProtocolUtility.CompareVersions(ProtocolUtility.FrwVersionSP, ConfiguratorAttributes.ManagedFwVers,
                                 ProtocolUtility.PrecisionRequired.v);
 
                             // Only the managed major version "1" is accepted; a lower or a higher
                             // one is rejected.
-                            switch (ck)
+                            switch (checkResult)
                             {
                                 case ProtocolUtility.CheckResult.lt:
                                     throw new BTException(GenericUtility.RM.GetString("servicePackVerError"));
