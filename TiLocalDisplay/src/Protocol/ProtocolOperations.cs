@@ -287,8 +287,7 @@ namespace calravia.TiLocalDisplay.Protocol
         private void uiButtonRefresh_Click(object sender, EventArgs e)
         {
             uiComboBoxPort.Items.Clear();
-            string[] ports = new string[0];
-            ports = SerialPort.GetPortNames();
+            string[] ports = SerialPort.GetPortNames();
 
             foreach (string item in ports)
             {
